@@ -1,0 +1,6 @@
+using UnityEngine;
+public class EnemyBloodScript : MonoBehaviour
+{
+    public UISlider enemySlider;
+    public UILabel baseBlood;
+}

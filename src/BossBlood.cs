@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BossBlood : MonoBehaviour
+{
+    public UISprite blood = null;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MineItemValueScript : MonoBehaviour {
+
+    public UISprite Icon;
+    public UILabel Num;
+    public UILabel Price;
+}
