@@ -248,7 +248,7 @@ public class BattleMap : MonoBehaviour
 		PlayerPrefs.DeleteKey("levelMap");
 		PlayerPrefs.DeleteKey("levelMax");
 		PlayerPrefs.DeleteKey("RankGroup");
-		RankScript.Instance.DelAllRecordsSave();
+		SignScript.Instance.DellAll();
 		JJCScript.Instance.DellAll();
 		ChestScript.Instance.DellChestTimes();
 		CaveScript.Instance.DellAll();

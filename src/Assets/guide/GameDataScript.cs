@@ -138,9 +138,9 @@ public class GameDataScript  {
 		{
 			TrophyScript.Instance.FlushMoneyData();
 		}
-		else if(RankScript.Instance.UIRank.activeInHierarchy)
+		else if(SignScript.Instance.UIsign.activeInHierarchy)
 		{
-			RankScript.Instance.FlushMoneyData();
+			SignScript.Instance.FlushMoneyData();
 		}
 		else if(JJCScript.Instance.UIPanel.activeInHierarchy)
 		{
@@ -166,9 +166,9 @@ public class GameDataScript  {
 		{
 			TrophyScript.Instance.FlushMoneyData();
 		}
-		else if(RankScript.Instance.UIRank.activeInHierarchy)
+		else if(SignScript.Instance.UIsign.activeInHierarchy)
 		{
-			RankScript.Instance.FlushMoneyData();
+			SignScript.Instance.FlushMoneyData();
 		}
 		else if(JJCScript.Instance.UIPanel.activeInHierarchy)
 		{

@@ -320,9 +320,9 @@ public class SignScript : MonoBehaviour
     /// </summary>
 	public void FlushCsmHint() {
 		if (CheckIsCanSign()) {
-			GameDataScript.MxjHint = true;
+			GameDataScript.CsmHint = true;
 		}else{
-			GameDataScript.MxjHint = false;
+			GameDataScript.CsmHint = false;
 		}
 
         TaskScript.Instance.CheckHintShow();

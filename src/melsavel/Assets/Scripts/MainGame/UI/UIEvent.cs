@@ -603,7 +603,7 @@ public class UIEvent : MonoBehaviour {
         powerPanel.Init();
         GameControy.instance.HideMainPanel();
 
-        RankScript.Instance.ShowPanel();
+        SignScript.Instance.ShowPanel();
     }
 
     private void OnClickUseTipsPanel(GameObject go)

@@ -1,0 +1,218 @@
+// The scene, as Unity's editor would have saved it: one object per scene script of the game,
+// its serialized fields set (cross-script fields point at the scene's instance of that class,
+// panels carry the Value script their script reads, widget fields get blank widgets named after
+// the field, prefab fields and Resources prefab paths get prefab objects with what the code looks up).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scene
+{
+	public static Transform Screen, World;
+	static readonly Dictionary<Type, Component> instances = new Dictionary<Type, Component>();
+	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+	// the scene scripts, each on its own object under the screen panel (or where named)
+	static readonly Type[] uiScripts = {
+		typeof(UIEvent), typeof(TaskScript), typeof(GrowScript), typeof(BagScript), typeof(JJCScript),
+		typeof(GiftShowScript), typeof(GameOver), typeof(NoticeScript), typeof(GuideScript), typeof(TrophyScript),
+		typeof(PauseScript), typeof(PopMsgScript), typeof(SignScript), typeof(ShopScript), typeof(QuickBuyScript),
+		typeof(HeroHeart), typeof(BossBlood), typeof(ChapterLogShow), typeof(PowerPanel), typeof(RewardScript),
+		typeof(RechargeScript), typeof(ActivityScript), typeof(CaveScript), typeof(ChestScript), typeof(AudioManager),
+		typeof(AnalyseScript), typeof(JJCAndDekaronTipsScript),
+	};
+
+	// Script.field -> the Value script its panel carries
+	static readonly Dictionary<string, Type> panels = new Dictionary<string, Type> {
+		{ "TaskScript.UITask", typeof(TaskValueScript) }, { "StoryScript.UIStory", typeof(StoryValueScript) },
+		{ "GrowScript.UIGrow", typeof(GrowValueScript) }, { "BagScript.UIBag", typeof(BagValueScript) },
+		{ "JJCScript.UIPanel", typeof(JJCValueScript) }, { "GiftShowScript.UIPanel", typeof(GiftValueScript) },
+		{ "NoticeScript.NoticePanel", typeof(NoticeValueScript) }, { "GuideScript.UIGuide", typeof(GuideValueScript) },
+		{ "TrophyScript.UITrophy", typeof(TrophyValueScript) }, { "PauseScript.UIPause", typeof(PauseValueScript) },
+		{ "SignScript.UIsign", typeof(SignValueScript) }, { "ShopScript.UIShop", typeof(ShopValueScript) },
+		{ "PopMsgScript.UIPop", typeof(PopValueScript) }, { "RewardScript.UIReward", typeof(RewardValueScript) },
+		{ "RechargeScript.UIRecharge", typeof(RechargeValueScript) }, { "ActivityScript.UIActivity", typeof(ActivityValueScript) },
+		{ "CaveScript.UICave", typeof(CaveValueScript) }, { "BagValueScript.Quick1", typeof(BagItemValueScript) },
+		{ "BagValueScript.Quick2", typeof(BagItemValueScript) }, { "BagValueScript.Quick3", typeof(BagItemValueScript) },
+	};
+
+	// Script.field -> the component its prefab carries
+	static readonly Dictionary<string, Type> itemPrefabs = new Dictionary<string, Type> {
+		{ "RewardValueScript.PrefabItem", typeof(RewardItemScript) }, { "JJCValueScript.PrefabItem", typeof(JJCItemValueScript) },
+		{ "TrophyValueScript.PrefabItem", typeof(TrophyItemValueScript) }, { "SignValueScript.PrefabItem", typeof(SignItemValueScript) },
+		{ "ShopValueScript.PrefabShopItem", typeof(ShopItemValueScript) }, { "GrowScript.PrefabGrowItem", typeof(GrowItemScript) },
+		{ "CaveValueScript.PrefabItem", typeof(CaveItemValueScript) }, { "BagValueScript.PrefabBagItem", typeof(BagItemValueScript) },
+		{ "BagValueScript.PrefabMineItem", typeof(MineItemValueScript) },
+	};
+
+	// Script.field -> where the editor put that object (a path from the screen panel, or "world/...")
+	static readonly Dictionary<string, string> places = new Dictionary<string, string> {
+		{ "GameControy.UIPanel", "" },
+		{ "UIEvent.cunZhang", "world/village/NPCContainer" }, { "UIEvent.Upgrade", "world/village/NPCContainer" },
+		{ "UIEvent.EndLess", "world/village/NPCContainer" }, { "UIEvent.businessman", "world/village/NPCContainer" },
+		{ "UIEvent.girl", "world/village/NPCContainer" }, { "UIEvent.Transfer", "world/village/NPCContainer" },
+		{ "GameControy.NPCContainer", "world/village" }, { "BattleMap.villageObject", "world" },
+		{ "GameControy.BeginLoadClick", "UI7" }, { "GameControy.MoreGame", "UI7" }, { "GameControy.AboutUs", "UI7" },
+		{ "GameControy.Version", "UI7" }, { "GameControy.LoadBack", "UI7" },
+		{ "GameControy.Zoom", "UI2" }, { "GameControy.chapter", "UI2" }, { "GameControy.JJCBloodContent", "UI2" },
+		{ "GameControy.NormalBloodContet", "UI2" }, { "BattleMap.heroOxygen", "UI2/NormalBloodContet" },
+		{ "BattleMap.heroBlood", "UI2/NormalBloodContet" }, { "BattleMap.heroM", "UI2" },
+		{ "UIEvent.left", "UI1" }, { "UIEvent.right", "UI1" }, { "UIEvent.up", "UI1" }, { "UIEvent.down", "UI1" },
+		{ "UIEvent.props1", "UI3" }, { "UIEvent.props2", "UI3" }, { "UIEvent.props3", "UI3" },
+		{ "UIEvent.bagSprite", "UI4" }, { "UIEvent.close", "UI4" }, { "UIEvent.QuitDekaron", "UI4" },
+		{ "UIEvent.endLessFloor", "UI4" }, { "UIEvent.ResPanel", "UI5" }, { "UIEvent.MallBtn", "UI5" },
+		{ "UIEvent.TalkButton", "UI6" },
+	};
+
+	// on-screen positions (screen panel pixels) the touch checks need
+	static readonly Dictionary<string, Vector3> positions = new Dictionary<string, Vector3> {
+		{ "UIEvent.left", new Vector3(-560, -250, 0) }, { "UIEvent.right", new Vector3(-400, -250, 0) },
+		{ "UIEvent.up", new Vector3(500, -150, 0) }, { "UIEvent.down", new Vector3(500, -300, 0) },
+	};
+
+	public static void Load()
+	{
+		Engine.Loading = true;
+		GameObject root = new GameObject("UIRoot");
+		root.AddComponent<UIRoot>();
+		World = root.transform;
+		GameObject camera = Child(root, "Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		GameObject screen = Child(camera, "UIPanel");
+		screen.AddComponent<UIPanel>();
+		Screen = screen.transform;
+
+		Add(root, typeof(GameControy));
+		GameObject map = Child(root, "BattleMap");
+		Add(map, typeof(BattleMap));
+		GameObject hero = Child(map, "Hero");
+		hero.tag = "Hero";
+		Add(hero, typeof(HeroScript));
+		hero.AddComponent<BoxCollider>().size = new Vector3(60, 60, 1);
+		GameObject mask = Child(map, "Mask");
+		Add(mask, typeof(Mask));
+		foreach (Type t in uiScripts)
+			Add(Child(screen, t.Name), t);
+		Add(instances[typeof(TaskScript)].gameObject, typeof(StoryScript));
+		GameObject quickBuy = instances[typeof(QuickBuyScript)].gameObject;
+		Fill(quickBuy.AddComponent<QuickBuyValueScript>());
+		quickBuy.AddComponent<TweenPosition>();
+
+		foreach (Component c in instances.Values.ToList())
+			Fill(c);
+		BuildPrefabs();
+		Engine.EndLoad();
+	}
+
+	static void Add(GameObject go, Type t)
+	{
+		instances[t] = go.AddComponent(t);
+	}
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = Vector3.one;
+			go.layer = parent.layer;
+		}
+		return go;
+	}
+
+	static GameObject At(string path, GameObject own)
+	{
+		if (path == null) return own;
+		GameObject at = path.StartsWith("world") ? World.gameObject : Screen.gameObject;
+		foreach (string part in path.Split('/').Where(p => p != "" && p != "world"))
+		{
+			Transform next = at.transform.Find(part);
+			at = next != null ? next.gameObject : Child(at, part);
+		}
+		return at;
+	}
+
+	static bool Serialized(FieldInfo f) =>
+		!f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(HideInInspector), false) && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
+		(f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+
+	// sets the component's empty serialized fields as the editor would have
+	static void Fill(Component c)
+	{
+		for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly && t.Assembly != typeof(UIWidget).Assembly; t = t.BaseType)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			{
+				if (!Serialized(f)) continue;
+				Type ft = f.FieldType;
+				string key = t.Name + "." + f.Name;
+				if (ft.IsSZArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
+				{
+					if (f.GetValue(c) != null) continue;
+					Array items = Array.CreateInstance(ft.GetElementType(), 5);
+					GameObject holder = Child(c.gameObject, f.Name);
+					for (int i = 0; i < items.Length; i++)
+						items.SetValue(Widget(Child(holder, f.Name + i), ft.GetElementType()), i);
+					f.SetValue(c, items);
+					continue;
+				}
+				if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
+				if (f.GetValue(c) as UnityEngine.Object) continue;
+				object value;
+				if (instances.TryGetValue(ft, out Component instance))
+					value = instance;
+				else if (itemPrefabs.TryGetValue(key, out Type item))
+					value = ItemPrefab(f.Name, item);
+				else if (ft == typeof(GameObject) && f.Name.Contains("Prefab"))
+					value = null;   // left empty: the script loads it from Resources
+				else if (typeof(MonoBehaviour).IsAssignableFrom(ft) && !ft.Assembly.Equals(typeof(UIWidget).Assembly) || f.Name == "animator" || f.Name == "spriteRender")
+					value = Widget(c.gameObject, ft);
+				else
+				{
+					places.TryGetValue(key, out string place);
+					GameObject parent = At(place, c.gameObject);
+					Transform existing = place == "" ? parent.transform : null;
+					GameObject go = existing != null ? existing.gameObject : Child(parent, f.Name);
+					if (positions.TryGetValue(key, out Vector3 p)) go.transform.localPosition = p;
+					if (panels.TryGetValue(key, out Type panel)) Fill(go.AddComponent(panel));
+					value = ft == typeof(GameObject) ? go : (object)Widget(go, ft);
+				}
+				f.SetValue(c, value);
+			}
+		}
+	}
+
+	// the component of that type on go (added and filled if new); buttons get their collider
+	static Component Widget(GameObject go, Type t)
+	{
+		Component c = go.GetComponent(t);
+		if (c != null) return c;
+		c = go.AddComponent(t);
+		if (c is UIButton)
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UISprite>();
+		}
+		if (t.Assembly == typeof(Scene).Assembly || t.Assembly == typeof(HeroScript).Assembly) Fill(c);
+		return c;
+	}
+
+	static GameObject ItemPrefab(string name, Type item)
+	{
+		GameObject go = Child(null, name);
+		go.AddComponent<BoxCollider>();
+		Widget(go, item);
+		Engine.MarkPrefab(go);
+		return go;
+	}
+
+	// prefabs that the game loads by path
+	static void BuildPrefabs()
+	{
+	}
+}
