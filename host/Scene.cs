@@ -62,7 +62,7 @@ public static class Scene
 		{ "UIEvent.left", "UI1" }, { "UIEvent.right", "UI1" }, { "UIEvent.up", "UI1" }, { "UIEvent.down", "UI1" },
 		{ "UIEvent.props1", "UI3" }, { "UIEvent.props2", "UI3" }, { "UIEvent.props3", "UI3" },
 		{ "UIEvent.bagSprite", "UI4" }, { "UIEvent.close", "UI4" }, { "UIEvent.QuitDekaron", "UI4" },
-		{ "UIEvent.endLessFloor", "UI4" }, { "UIEvent.ResPanel", "UI5" }, { "UIEvent.MallBtn", "UI5" },
+		{ "UIEvent.endLessFloor", "UI4" }, { "UIEvent.ResPanel", "UI5" }, { "UIEvent.MoneyNum", "UI5/ResPanel" }, { "UIEvent.DiamondNum", "UI5/ResPanel" }, { "UIEvent.MallBtn", "UI5" },
 		{ "UIEvent.TalkButton", "UI6" },
 	};
 
@@ -82,6 +82,7 @@ public static class Scene
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		GameObject screen = Child(camera, "UIPanel");
+		screen.layer = LayerMask.NameToLayer("UI");
 		screen.AddComponent<UIPanel>();
 		Screen = screen.transform;
 
@@ -214,5 +215,32 @@ public static class Scene
 	// prefabs that the game loads by path
 	static void BuildPrefabs()
 	{
+		GameObject cell = Prefab("MapItem", typeof(MapItemBox));
+		cell.GetComponent<BoxCollider>().size = new Vector3(84, 84, 1);
+		GameObject tips = Prefab("ShowTips");
+		Child(tips, "Label").AddComponent<UILabel>();
+		Prefab("MapGoods", typeof(UISprite)).GetComponent<BoxCollider>().size = new Vector3(60, 60, 1);
+		Prefab("Effector/Prefab/Finger", typeof(SpriteRenderer));
+		foreach (string name in new[] { "Bomb1", "Bomb2", "Bomb3", "FBomb1", "FBomb2", "FBomb3", "rocket", "TNTPrefab", "Shoot", "Bullet",
+			"cunzhang", "eBaPrefab", "Lightning", "FlushPre", "ShapeEffector", "FireEffector", "HeroPrfeab" })
+			Prefab("Effector/Prefab/" + name, typeof(Animator), typeof(SpriteRenderer));
+		// monsters: the prefab names of the Monster table, a body child with the sprite and animator
+		string[] rows = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources/LevelData/Monster.txt"));
+		foreach (string row in rows.Skip(1).Where(r => r.Length >= 2).Select(r => r.Split('\t')[7]).Distinct())
+		{
+			GameObject monster = Prefab("Effector/Prefab/" + row);
+			GameObject body = Child(monster, "Body");
+			body.AddComponent<SpriteRenderer>();
+			body.AddComponent<Animator>();
+		}
+	}
+
+	static GameObject Prefab(string path, params Type[] components)
+	{
+		GameObject go = Child(null, path.Substring(path.LastIndexOf('/') + 1));
+		go.AddComponent<BoxCollider>();
+		foreach (Type t in components) Widget(go, t);
+		Engine.RegisterPrefab(path, go);
+		return go;
 	}
 }

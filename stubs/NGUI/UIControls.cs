@@ -92,7 +92,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in list)
 		{
 			float z = t.localPosition.z;
-			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
+			t.localPosition = new Vector3(cellWidth * x, 0f - cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

@@ -17,6 +17,8 @@ namespace UnityEngine
 
 		// Where Debug.Log and caught exceptions are printed.
 		public static Action<string> Log = Console.WriteLine;
+		// Where Debug.Log / print go (the console window): the host keeps them off the screen.
+		public static Action<string> DebugLog = s => Log(s);
 
 		internal static double s_Time;
 		internal static int s_FrameCount;

@@ -53,19 +53,19 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Cloner.Instantiate(original, null, false, null);
+			return Cloner.Instantiate(original, null, null);
 		}
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Instantiate(original, null, false, null);
+			return (T)Cloner.Instantiate(original, null, null);
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Cloner.Instantiate(original, null, true, tr => { tr.position = position; tr.rotation = rotation; });
+			return Cloner.Instantiate(original, null, tr => { tr.position = position; tr.rotation = rotation; });
 		}
 		public static Object Instantiate(Object original, Transform parent)
 		{
-			return Cloner.Instantiate(original, parent, false, null);
+			return Cloner.Instantiate(original, parent, null);
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -88,7 +88,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldSet> s_Fields = new Dictionary<Type, FieldSet>();
 		static readonly Dictionary<Type, bool> s_Serializable = new Dictionary<Type, bool>();
 
-		public static Object Instantiate(Object original, Transform parent, bool worldPlaced, Action<Transform> place)
+		public static Object Instantiate(Object original, Transform parent, Action<Transform> place)
 		{
 			if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
 			if (!(original is GameObject) && !(original is Component)) return original.CloneAsset();

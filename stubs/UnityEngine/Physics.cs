@@ -15,7 +15,11 @@ namespace UnityEngine
 
 		internal bool IsLive
 		{
-			get { return m_Enabled && !m_Destroyed && !m_GameObject.m_IsAsset && m_GameObject.activeInHierarchy; }
+			get
+			{
+				var go = m_GameObject;
+				return m_Enabled && go.m_ActiveSelf && !m_Destroyed && !go.m_IsAsset && go.activeInHierarchy;
+			}
 		}
 
 		// The world box on x/y.

@@ -91,7 +91,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
+		public static void Log(object message) { Engine.DebugLog(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}

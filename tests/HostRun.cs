@@ -1,0 +1,31 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Runs the built host as a player would: a command script on standard input, a save file and a seed.
+public static class HostRun
+{
+	public static string NewSave() => Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N") + ".json");
+
+	public static string Play(string script, string save = null, int seed = 1)
+	{
+		save ??= NewSave();
+		var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "host.dll")}\" --save \"{save}\" --seed {seed}")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			WorkingDirectory = AppContext.BaseDirectory,
+		};
+		using Process host = Process.Start(start);
+		var stderr = host.StandardError.ReadToEndAsync();
+		host.StandardInput.Write(script.Replace("\r", ""));
+		host.StandardInput.Close();
+		string output = host.StandardOutput.ReadToEnd();
+		host.WaitForExit();
+		return output + stderr.Result;
+	}
+
+	// what the game kept in the save file
+	public static string Saved(string save) => File.Exists(save) ? File.ReadAllText(save) : "";
+}
