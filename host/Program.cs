@@ -11,6 +11,7 @@ using UnityEngine;
 public static class Program
 {
 	static readonly Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>();
+	static string screenSize;
 
 	public static int Main(string[] args)
 	{
@@ -91,6 +92,9 @@ public static class Program
 	static void Frame()
 	{
 		Engine.Frame();
+		UIRoot root = Scene.World.GetComponent<UIRoot>();
+		string size = root.manualWidth + "x" + root.manualHeight;
+		if (size != screenSize) Console.WriteLine("screen: " + (screenSize = size));
 		var now = Labels().ToList();
 		foreach (UILabel gone in shown.Keys.Except(now).ToList())
 			shown.Remove(gone);

@@ -11,4 +11,23 @@ public class StartTests
 		Assert.Contains("ResPanel/MoneyNum: 0", output);
 		Assert.DoesNotContain("Exception", output);
 	}
+
+	[Fact]
+	public void ZoomTogglesTheScreenAndBack()
+	{
+		string output = HostRun.Play("click closeButton\nclick BeginLoadClick\nclick Zoom\nclick Zoom\n");
+		int big = output.IndexOf("screen: 1920x1080");
+		Assert.True(big > 0);
+		Assert.Contains("screen: 1280x720", output.Substring(big));
+	}
+
+	[Fact]
+	public void NoticeIsShownAtStartAndClosedByItsButton()
+	{
+		string output = HostRun.Play("click closeButton\nclick closeButton\n");
+		string[] clicks = output.Split("> click closeButton");
+		Assert.Equal(3, clicks.Length);
+		Assert.DoesNotContain("nothing active", clicks[1]);
+		Assert.Contains("nothing active named closeButton", clicks[2]);
+	}
 }
