@@ -1,6 +1,6 @@
 // The start: a console program that does the host's (Unity's) part and no more.
 // It loads the scene, runs frames of 1/30 s and reads typed commands, one a line:
-//   click NAME | press NAME | hold NAME SECONDS | wait SECONDS | show
+//   click NAME[#N] | press NAME | hold NAME [NAME...] SECONDS | wait SECONDS | show | message NAME METHOD [TEXT]
 // and prints, after each frame, each active label whose text is new or changed, as `path: text`.
 using System;
 using System.Collections.Generic;
@@ -58,12 +58,15 @@ public static class Program
 				Run(0);
 				break;
 			case "hold":
-				GameObject held = Find(words[1]);
-				float seconds = Seconds(words[2]);
+				GameObject[] held = words.Skip(1).Take(words.Length - 2).Select(Find).ToArray();
+				float seconds = Seconds(words[words.Length - 1]);
 				for (float t = 0; t < seconds; t += Engine.FrameTime)
 				{
-					Vector3 screen = Camera.main.WorldToScreenPoint(held.transform.position);
-					Input.SetTouches(new Touch { position = new Vector2(screen.x, screen.y), phase = TouchPhase.Stationary });
+					Input.SetTouches(held.Select((h, i) =>
+					{
+						Vector3 screen = Camera.main.WorldToScreenPoint(h.transform.position);
+						return new Touch { fingerId = i, position = new Vector2(screen.x, screen.y), phase = TouchPhase.Stationary };
+					}).ToArray());
 					Frame();
 				}
 				Input.SetTouches();
@@ -75,6 +78,11 @@ public static class Program
 			case "show":
 				foreach (UILabel label in Labels())
 					Console.WriteLine(Path(label.gameObject) + ": " + label.text);
+				break;
+			case "message":
+				// what the phone's side sends with UnitySendMessage(object, method, text)
+				Find(words[1]).SendMessage(words[2], string.Join(" ", words.Skip(3)));
+				Run(0);
 				break;
 			default:
 				Console.WriteLine("host: unknown command " + words[0]);
@@ -119,7 +127,9 @@ public static class Program
 	// an on-screen object by name or by the end of its path (a/b), active ones only
 	static GameObject Find(string name)
 	{
-		GameObject found = Engine.All.FirstOrDefault(go => go.activeInHierarchy && (go.name == name || Path(go).EndsWith("/" + name)));
+		int hash = name.LastIndexOf('#'), nth = 1;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash); else nth = 1;
+		GameObject found = Engine.All.Where(go => go.activeInHierarchy && (go.name == name || Path(go).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
 		if (found == null) throw new Exception("nothing active named " + name);
 		return found;
 	}

@@ -21,7 +21,7 @@ public static class Scene
 		typeof(PauseScript), typeof(PopMsgScript), typeof(SignScript), typeof(ShopScript), typeof(QuickBuyScript),
 		typeof(HeroHeart), typeof(BossBlood), typeof(ChapterLogShow), typeof(PowerPanel), typeof(RewardScript),
 		typeof(RechargeScript), typeof(ActivityScript), typeof(CaveScript), typeof(ChestScript), typeof(AudioManager),
-		typeof(AnalyseScript), typeof(JJCAndDekaronTipsScript),
+		typeof(AnalyseScript),
 	};
 
 	// Script.field -> the Value script its panel carries
@@ -34,7 +34,7 @@ public static class Scene
 		{ "SignScript.UIsign", typeof(SignValueScript) }, { "ShopScript.UIShop", typeof(ShopValueScript) },
 		{ "PopMsgScript.UIPop", typeof(PopValueScript) }, { "RewardScript.UIReward", typeof(RewardValueScript) },
 		{ "RechargeScript.UIRecharge", typeof(RechargeValueScript) }, { "ActivityScript.UIActivity", typeof(ActivityValueScript) },
-		{ "CaveScript.UICave", typeof(CaveValueScript) }, { "BagValueScript.Quick1", typeof(BagItemValueScript) },
+		{ "GameOver.dekaron", typeof(JJCAndDekaronTipsScript) }, { "CaveScript.UICave", typeof(CaveValueScript) }, { "BagValueScript.Quick1", typeof(BagItemValueScript) },
 		{ "BagValueScript.Quick2", typeof(BagItemValueScript) }, { "BagValueScript.Quick3", typeof(BagItemValueScript) },
 	};
 
@@ -42,28 +42,41 @@ public static class Scene
 	static readonly Dictionary<string, Type> itemPrefabs = new Dictionary<string, Type> {
 		{ "RewardValueScript.PrefabItem", typeof(RewardItemScript) }, { "JJCValueScript.PrefabItem", typeof(JJCItemValueScript) },
 		{ "TrophyValueScript.PrefabItem", typeof(TrophyItemValueScript) }, { "SignValueScript.PrefabItem", typeof(SignItemValueScript) },
-		{ "ShopValueScript.PrefabShopItem", typeof(ShopItemValueScript) }, { "GrowScript.PrefabGrowItem", typeof(GrowItemScript) },
+		{ "ShopValueScript.PrefabShopItem", typeof(ShopItemValueScript) }, { "GrowValueScript.PrefabGrowItem", typeof(GrowItemScript) },
 		{ "CaveValueScript.PrefabItem", typeof(CaveItemValueScript) }, { "BagValueScript.PrefabBagItem", typeof(BagItemValueScript) },
 		{ "BagValueScript.PrefabMineItem", typeof(MineItemValueScript) },
 	};
 
 	// Script.field -> where the editor put that object (a path from the screen panel, or "world/...")
 	static readonly Dictionary<string, string> places = new Dictionary<string, string> {
-		{ "GameControy.UIPanel", "" },
-		{ "UIEvent.cunZhang", "world/village/NPCContainer" }, { "UIEvent.Upgrade", "world/village/NPCContainer" },
-		{ "UIEvent.EndLess", "world/village/NPCContainer" }, { "UIEvent.businessman", "world/village/NPCContainer" },
-		{ "UIEvent.girl", "world/village/NPCContainer" }, { "UIEvent.Transfer", "world/village/NPCContainer" },
-		{ "GameControy.NPCContainer", "world/village" }, { "BattleMap.villageObject", "world" },
+		{ "GameControy.UIPanel", "=" }, { "GameControy.UI1", "" }, { "GameControy.UI2", "" }, { "GameControy.UI3", "" },
+		{ "GameControy.UI4", "" }, { "GameControy.UI5", "" }, { "GameControy.UI6", "" }, { "GameControy.UI7", "" },
+		{ "UIEvent.cunZhang", "world/villageObject/NPCContainer" }, { "UIEvent.Upgrade", "world/villageObject/NPCContainer" },
+		{ "UIEvent.EndLess", "world/villageObject/NPCContainer" }, { "UIEvent.businessman", "world/villageObject/NPCContainer" },
+		{ "UIEvent.girl", "world/villageObject/NPCContainer" }, { "UIEvent.Transfer", "world/villageObject/NPCContainer" },
+		{ "UIEvent.Finger", "world/villageObject/NPCContainer" },
+		{ "GameControy.NPCContainer", "world/villageObject" }, { "BattleMap.villageObject", "world" },
 		{ "GameControy.BeginLoadClick", "UI7" }, { "GameControy.MoreGame", "UI7" }, { "GameControy.AboutUs", "UI7" },
 		{ "GameControy.Version", "UI7" }, { "GameControy.LoadBack", "UI7" },
 		{ "GameControy.Zoom", "UI2" }, { "GameControy.chapter", "UI2" }, { "GameControy.JJCBloodContent", "UI2" },
+		{ "GameControy.CampBlood1", "UI2/JJCBloodContent" }, { "GameControy.CampBlood3", "UI2/JJCBloodContent" },
+		{ "GameControy.CampBlood4", "UI2/JJCBloodContent" }, { "GameControy.CampBlood5", "UI2/JJCBloodContent" },
 		{ "GameControy.NormalBloodContet", "UI2" }, { "BattleMap.heroOxygen", "UI2/NormalBloodContet" },
 		{ "BattleMap.heroBlood", "UI2/NormalBloodContet" }, { "BattleMap.heroM", "UI2" },
 		{ "UIEvent.left", "UI1" }, { "UIEvent.right", "UI1" }, { "UIEvent.up", "UI1" }, { "UIEvent.down", "UI1" },
 		{ "UIEvent.props1", "UI3" }, { "UIEvent.props2", "UI3" }, { "UIEvent.props3", "UI3" },
 		{ "UIEvent.bagSprite", "UI4" }, { "UIEvent.close", "UI4" }, { "UIEvent.QuitDekaron", "UI4" },
-		{ "UIEvent.endLessFloor", "UI4" }, { "UIEvent.ResPanel", "UI5" }, { "UIEvent.MoneyNum", "UI5/ResPanel" }, { "UIEvent.DiamondNum", "UI5/ResPanel" }, { "UIEvent.MallBtn", "UI5" },
-		{ "UIEvent.TalkButton", "UI6" },
+		{ "UIEvent.endLessFloor", "UI4" }, { "UIEvent.ResPanel", "UI5" }, { "UIEvent.MoneyNum", "UI5/ResPanel" }, { "UIEvent.DiamondNum", "UI5/ResPanel" }, { "UIEvent.MallBtn", "UI5" }, { "UIEvent.LbMallBtnName", "UI5/MallBtn" },
+		{ "UIEvent.TalkButton", "UI6" }, { "UIEvent.resurgeButton", "HeroHeart" },
+		{ "GameOver.backToGame", "GameOver/dekaron" }, { "GameOver.CancelbackToGame", "GameOver/dekaron" },
+		{ "UIEvent.LoadingTxt", "UIEvent/Loading" },
+	};
+
+	// objects the editor saved inactive (shown later by their scripts)
+	static readonly HashSet<string> hidden = new HashSet<string> {
+		"UIEvent.Loading",
+		"GameOver.dekaron",
+		"UIEvent.MallBtn",
 	};
 
 	// on-screen positions (screen panel pixels) the touch checks need
@@ -104,8 +117,100 @@ public static class Scene
 
 		foreach (Component c in instances.Values.ToList())
 			Fill(c);
+		Combat();
+		Village();
+		// the power panel sits in the sign-in/challenge screen
+		instances[typeof(PowerPanel)].transform.parent = ((SignScript)instances[typeof(SignScript)]).UIsign.transform;
+		// the game over panel's tap area
+		((GameOver)instances[typeof(GameOver)]).levelModel.AddComponent<BoxCollider>();
+		Growth();
 		BuildPrefabs();
+		Arena();
 		Engine.EndLoad();
+	}
+
+	// the fight's scene facts: prop buttons named "1".."3", the quick-use icon, the heart panel that holds the
+	// resurge button, the guide picture, the blood bar's blinking child; the game over panel and boss bar start hidden
+	static void Combat()
+	{
+		UIEvent ui = (UIEvent)instances[typeof(UIEvent)];
+		ui.props1.name = "1";
+		ui.props2.name = "2";
+		ui.props3.name = "3";
+		Child(ui.UseTipsPanel, "Icon").AddComponent<UISprite>();
+		ui.UseTipsPanel.SetActive(false);
+		instances[typeof(HeroHeart)].gameObject.AddComponent<UIPanel>();
+		((GuideScript)instances[typeof(GuideScript)]).UIGuide.GetComponent<GuideValueScript>().MainGuide.AddComponent<UITexture>();
+		GameObject blood = ((BattleMap)instances[typeof(BattleMap)]).heroBlood.gameObject;
+		Child(blood, "Back");
+		Child(blood, "Warn").AddComponent<UISprite>();
+		instances[typeof(GameOver)].gameObject.SetActive(false);
+		instances[typeof(BossBlood)].gameObject.SetActive(false);
+	}
+
+	// the village on the surface row 7 (x follows the hero's start): NPCs tagged "npc" with a collider, their name
+	// label and red dot at the child indexes TaskScript reads, the finger beside them, the talk button's tween
+	static void Village()
+	{
+		UIEvent ui = (UIEvent)instances[typeof(UIEvent)];
+		ui.cunZhang.transform.parent.parent.localPosition = BattleMap.SetPosition(0, 7);
+		var npcs = new (GameObject npc, int x, bool body)[] {
+			(ui.Transfer, -6, false), (ui.EndLess, -4, true), (ui.cunZhang, -2, false),
+			(ui.businessman, 2, true), (ui.Upgrade, 4, true), (ui.girl, 6, true),
+		};
+		foreach (var n in npcs)
+		{
+			n.npc.tag = "npc";
+			n.npc.transform.localPosition = BattleMap.SetPosition(n.x, 0);
+			n.npc.AddComponent<BoxCollider>().size = new Vector3(76, 76, 1);
+			if (n.body) Child(n.npc, "Body").AddComponent<UISprite>();
+			Child(n.npc, "Name").AddComponent<UILabel>();
+			Child(n.npc, "Hint").SetActive(false);
+		}
+		ui.Finger.SetActive(false);
+		ui.TalkButton.gameObject.AddComponent<TweenScale>().enabled = false;
+	}
+
+	// the blacksmith's upgrade button carries its caption label as a child
+	static void Growth()
+	{
+		GrowValueScript grow = ((GrowScript)instances[typeof(GrowScript)]).UIGrow.GetComponent<GrowValueScript>();
+		Child(grow.Upgrad.gameObject, "Label").AddComponent<UILabel>();
+	}
+
+	// the arena: camp blood bars (a sprite, its "blood/max" label first), the hero's arena blood slider, and the
+	// prefabs of bases (tag "HomeTown") and AI heroes (tag "MonsterEnemy", AiEffectScript's objects), each with its
+	// blood bar child tagged "EnemyBlood" (a slider, its coloured sprite at index 1, the base blood label)
+	static void Arena()
+	{
+		GameControy gc = (GameControy)instances[typeof(GameControy)];
+		foreach (GameObject camp in new[] { gc.CampBlood1, gc.CampBlood3, gc.CampBlood4, gc.CampBlood5 })
+		{
+			camp.AddComponent<UISprite>();
+			Child(camp, "Label").AddComponent<UILabel>();
+		}
+		((HeroScript)instances[typeof(HeroScript)]).JJCBlood.AddComponent<UISlider>();
+		GameObject home = (GameObject)Resources.Load("Effector/Prefab/HomeTown");
+		home.tag = "HomeTown";
+		BloodBar(home);
+		GameObject enemy = (GameObject)Resources.Load("Effector/Prefab/EnemyAI");
+		enemy.tag = "MonsterEnemy";
+		Widget(enemy, typeof(AiEffectScript));
+		GameObject bar = BloodBar(enemy);
+		EnemyBloodScript blood = bar.AddComponent<EnemyBloodScript>();
+		blood.enemySlider = bar.GetComponent<UISlider>();
+		blood.baseBlood = bar.transform.GetChild(2).GetComponent<UILabel>();
+	}
+
+	static GameObject BloodBar(GameObject monster)
+	{
+		GameObject bar = Child(monster, "Blood");
+		bar.tag = "EnemyBlood";
+		bar.AddComponent<UISlider>();
+		Child(bar, "Back").AddComponent<UISprite>();
+		Child(bar, "Fore").AddComponent<UISprite>();
+		Child(bar, "Base").AddComponent<UILabel>();
+		return bar;
 	}
 
 	static void Add(GameObject go, Type t)
@@ -162,6 +267,8 @@ public static class Scene
 					f.SetValue(c, items);
 					continue;
 				}
+				if (ft == typeof(AudioClip) && f.GetValue(c) == null)
+					f.SetValue(c, new AudioClip(f.Name));   // the sound the editor assigned, named after the field
 				if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 				if (f.GetValue(c) as UnityEngine.Object) continue;
 				object value;
@@ -176,11 +283,12 @@ public static class Scene
 				else
 				{
 					places.TryGetValue(key, out string place);
-					GameObject parent = At(place, c.gameObject);
-					Transform existing = place == "" ? parent.transform : null;
+					GameObject parent = At(place == "=" ? "" : place, c.gameObject);
+					Transform existing = place == "=" ? parent.transform : parent.transform.Find(f.Name);
 					GameObject go = existing != null ? existing.gameObject : Child(parent, f.Name);
 					if (positions.TryGetValue(key, out Vector3 p)) go.transform.localPosition = p;
 					if (panels.TryGetValue(key, out Type panel)) Fill(go.AddComponent(panel));
+					if (hidden.Contains(key)) go.SetActive(false);
 					value = ft == typeof(GameObject) ? go : (object)Widget(go, ft);
 				}
 				f.SetValue(c, value);

@@ -274,6 +274,9 @@ public class TaskScript : MonoBehaviour {
         GameDataScript.ShowUseList();
         Task TaskCfg = ConfigData.Task[CurrentTid];
         StoryScript.Instance.ShowPanel(TaskCfg.AccessDialogueBegin, TaskCfg.AccessDialogueEnd);
+        if (IsJJCGuidMode()) {
+            JJCTeachStart();
+        }
     }
 
     private void TimerForFlushProps() {

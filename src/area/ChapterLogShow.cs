@@ -21,10 +21,15 @@ public class ChapterLogShow : MonoBehaviour
 	private float showLeft;
 
 	/// <summary>
-	/// 立刻显示一行文字
+	/// 显示一行文字；正在显示别的横幅时，排在它后面
 	/// </summary>
 	public void SetLabelShow(string text)
 	{
+		if (showLeft > 0)
+		{
+			Enqueue(text, null, 0f);
+			return;
+		}
 		Show(text, null);
 	}
 
@@ -33,16 +38,21 @@ public class ChapterLogShow : MonoBehaviour
 	/// </summary>
 	public void SetLabelShowDelay(string text, float delay)
 	{
+		Enqueue(text, null, delay);
+	}
+
+	private void Enqueue(string text, string sprite, float delay)
+	{
 		LogItem item = new LogItem();
 		item.text = text;
-		item.sprite = null;
+		item.sprite = sprite;
 		item.delay = delay;
 		waitList.Enqueue(item);
 		gameObject.SetActive(true);
 	}
 
 	/// <summary>
-	/// 立刻显示一张横幅图片："complete"（任务完成）、"complete1"（挑战完成）、"NewRecord"（新记录）
+	/// 显示一张横幅图片："complete"（任务完成）、"complete1"（挑战完成）、"NewRecord"（新记录）；正在显示别的横幅时，排在它后面
 	/// </summary>
 	public void SetShow(string id)
 	{
@@ -61,6 +71,11 @@ public class ChapterLogShow : MonoBehaviour
 		default:
 			text = string.Empty;
 			break;
+		}
+		if (showLeft > 0)
+		{
+			Enqueue(text, id, 0f);
+			return;
 		}
 		Show(text, id);
 	}

@@ -1,5 +1,5 @@
 // A plain stand-in for the game's analytics service (there is none here):
-// every call only prints its event with Debug.Log.
+// every call only prints its event on the console (Debug.Log is kept off the screen).
 using UnityEngine;
 
 public class AnalyseScript : MonoBehaviour
@@ -16,7 +16,7 @@ public class AnalyseScript : MonoBehaviour
 	/// </summary>
 	public void AnalyseTrigger(string eventId, int value)
 	{
-		Debug.Log("[Analyse] event " + eventId + " " + value);
+		System.Console.WriteLine("[Analyse] event " + eventId + " " + value);
 	}
 
 	/// <summary>
@@ -24,7 +24,7 @@ public class AnalyseScript : MonoBehaviour
 	/// </summary>
 	public void Cost(string item, int num)
 	{
-		Debug.Log("[Analyse] cost " + item + " " + num);
+		System.Console.WriteLine("[Analyse] cost " + item + " " + num);
 	}
 
 	/// <summary>
@@ -32,7 +32,7 @@ public class AnalyseScript : MonoBehaviour
 	/// </summary>
 	public void Buy(int propsId, int count, int price)
 	{
-		Debug.Log("[Analyse] buy " + propsId + " x" + count + " price " + price);
+		System.Console.WriteLine("[Analyse] buy " + propsId + " x" + count + " price " + price);
 	}
 
 	/// <summary>
@@ -45,7 +45,7 @@ public class AnalyseScript : MonoBehaviour
 
 	public void Gain(int num, int gainType)
 	{
-		Debug.Log("[Analyse] gain " + num + " type " + gainType);
+		System.Console.WriteLine("[Analyse] gain " + num + " type " + gainType);
 	}
 
 	/// <summary>
@@ -53,6 +53,6 @@ public class AnalyseScript : MonoBehaviour
 	/// </summary>
 	public void PlayerLv(int lv)
 	{
-		Debug.Log("[Analyse] player lv " + lv);
+		System.Console.WriteLine("[Analyse] player lv " + lv);
 	}
 }

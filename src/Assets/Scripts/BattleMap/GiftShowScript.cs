@@ -76,7 +76,7 @@ public class GiftShowScript : MonoBehaviour {
         Dictionary<int, int> dic = new Dictionary<int, int>();
 
         GameDataScript.SetDaimond(GameDataScript.Daimond + 20);
-        GameDataScript.SetMoney(2000);
+        GameDataScript.SetMoney(GameDataScript.Money + 2000);
 
         dic.Add(201,20);
         dic.Add(200,2000);

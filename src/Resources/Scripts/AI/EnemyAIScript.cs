@@ -15,4 +15,9 @@ public class EnemyAIScript : BaseAIScript {
 	{
 		return monster.Camp;
 	}
+
+	public int BagProps()
+	{
+		return BagPropsId;
+	}
 }

@@ -73,6 +73,7 @@ public class BagItemValueScript : MonoBehaviour {
                 if (index > 0)
                 {
                     GameDataScript.SetUseList(bag.SelectId, index);
+                    BattleMap.instance.SaveBagProps();
                     bag.FlushQuickUse();
                 }
             }
