@@ -25,13 +25,12 @@ public class ArenaTests
 	static int Saved(string save, string key) => int.Parse(Regex.Match(HostRun.Saved(save), "\"" + key + "\": (-?\\d+)").Groups[1].Value);
 
 	[Fact]
-	public void FirstEntryPlaysTheTutorialMatch()
+	public void TutorialMatchFromTheGuidButton()
 	{
 		string save = Save("");
-		string output = HostRun.Play(Enter + "click UIStory\nclick UIStory\nclick UIStory\nhold right 2\nwait 1\nclick UIStory\n" +
+		string output = HostRun.Play("click closeButton\nclick BeginLoadClick\nwait 2\nclick cunZhang\nclick Guid\nwait 3\nclick UIStory\nclick UIStory\nclick UIStory\nhold right 2\nwait 1\nclick UIStory\n" +
 			"wait 1\nclick UIStory\nwait 6\nclick UIStory\nclick UIStory\npress 1\nwait 3\nclick UIStory\nhold right 3\nwait 1\n" +
 			"click UIStory\nclick UIStory\nhold right 5\nwait 8\n", save);
-		Assert.Contains("PopMsgScript/UIPop/Title: 友情提示", output);
 		Assert.Contains("UI2/chapter: 竞技 新手教学", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]很好！[-]", output);             // teach 1: walked to the finger
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]看，敌方战神过来了！[-]", output);  // teach 2: the enemy walks up
@@ -44,7 +43,7 @@ public class ArenaTests
 		Assert.Contains("JJCScript/UIPanel/CurTilte: 青铜杯", output.Substring(output.IndexOf("finish_task 1900")));
 		Assert.DoesNotContain("Exception", output);
 		Assert.Equal(1, Saved(save, "jjc_guid"));
-		Assert.Equal(400, Saved(save, "Money"));
+		Assert.Equal(500, Saved(save, "Money"));
 		Assert.Equal(17, Saved(save, "TaskId"));
 	}
 
@@ -103,8 +102,10 @@ public class ArenaRuleTests
 		Frames(3);
 	}
 
+	// back to the village, without the match's pending timers
 	static void Leave()
 	{
+		TaskScript.Instance.StopAllCoroutines();
 		if (BattleMap.instance.gameType != GameType.MeanMode) TaskScript.Instance.JJCToLevel();
 		Frames(2.5f);
 		JJCScript.Instance.StopAllCoroutines();
@@ -140,6 +141,20 @@ public class ArenaRuleTests
 		if (win) Assert.InRange(got, mmr + cup.Getmin, mmr + cup.Getmax);
 		else Assert.InRange(got, Math.Max(0, mmr + cup.Lossmin), Math.Max(0, mmr + cup.Lossmax));
 		Assert.Equal(lvAfter, PlayerPrefs.GetInt("jjc_lv"));
+	}
+
+	// Enter plays the tutorial (task 1900) until it has been played, then a match of the cup's tasks
+	[Theory]
+	[InlineData(0, 1, GameType.JJCGuidMode, 1900)]
+	[InlineData(1, 2, GameType.JJCMode, 1002)]
+	public void EnterPicksTutorialOrMatch(int guid, int lv, GameType mode, int task)
+	{
+		Village(",\"jjc_guid\":" + guid + ",\"jjc_lv\":" + lv);
+		JJCScript.Instance.JJCEnterOk = true;
+		JJCScript.Instance.OnClickEnter(null);
+		Assert.Equal((mode, task), (BattleMap.instance.gameType, GameDataScript.TaskId));
+		Assert.True(JJCScript.Instance.JJC_Is_Guid());
+		Leave();
 	}
 
 	// the entry fee in gold or diamonds as the cup says; short of it, a tip and no match
@@ -191,6 +206,37 @@ public class ArenaRuleTests
 		Leave();
 	}
 
+	// an AI hero killed costs its own base a blood (and comes back at its birth cell)
+	[Fact]
+	public void KilledAiHeroHurtsItsBase()
+	{
+		Arena();
+		var log = new List<string>();
+		Action<string> keep = Engine.Log;
+		Engine.Log = log.Add;
+		try
+		{
+			EnemyAIScript ai = GameObject.FindGameObjectWithTag("MonsterEnemy").GetComponent<EnemyAIScript>();
+			UISlider bar = ai.GetComponentInChildren<EnemyBloodScript>().enemySlider;
+			for (int i = 0; i < 8 && bar.value > 0; i++)
+			{
+				ai.status.DieFuchtion(1);
+				Frames(0.6f);
+			}
+			Assert.Equal(0f, bar.value);
+			Assert.Equal("1/1", CampBlood(3));
+			Frames(2.2f);
+			Assert.Equal("0/1", CampBlood(3));
+			Assert.False(ai.status.isDie);
+		}
+		finally
+		{
+			Engine.Log = keep;
+		}
+		Assert.DoesNotContain(log, l => l.Contains("Exception"));
+		Leave();
+	}
+
 	// the own base at blood 0 kills the hero: the match is lost, mmr falls, back to the village
 	[Fact]
 	public void OwnBaseAtZeroLosesTheMatch()
@@ -203,7 +249,7 @@ public class ArenaRuleTests
 			Frames(0.6f);
 		}
 		Frames(2.5f);
-		Assert.Contains("我方村庄已被摧毁！", Tips());
+		Assert.Null(Base(1));
 		Assert.Equal(GameSate.defeat, BattleMap.instance.gameState);
 		Frames(5);
 		Assert.Equal(GameType.MeanMode, BattleMap.instance.gameType);

@@ -42,12 +42,12 @@ public class CombatTests
 	[Fact]
 	public void PropsFromTheQuickSlots()
 	{
-		string save = Save(new Dictionary<string, object> { { "TaskStatus", 1 }, { "TaskTarget", 301 }, { "TaskTargetMax", 1 },
-			{ "PropsList", "205:1;202:2;262:1;" }, { "UseList", "1:205;2:202;3:262;" }, { "FristGetProps", "4;5;202;205;262;" } }, 21, 12, 100301);
+		string save = Save(new Dictionary<string, object> { { "TrophyCurrentValue", "2:9;" }, { "TrophyCurrentLv", "2:1;" },
+			{ "TrophyCurrentLvFinish", "2:0;" }, { "PropsList", "205:1;202:2;262:1;" }, { "UseList", "1:205;2:202;3:262;" }, { "FristGetProps", "4;5;202;205;262;" } }, 21, 12, 100301);
 		string output = HostRun.Play(Start + "press 1\nwait 5\npress 3\nwait 3\npress 1\nwait 4\npress 2\nwait 1\nshow\n", save);
 		string shown = output.Substring(output.LastIndexOf("> show"));
 		Assert.Contains("ShowTips(Clone)/Label: 地面不能使用！", output);
-		Assert.Contains("ChapterLogShow/Label: 任务完成！", output);   // the bullet killed the walker of the kill task
+		Assert.Contains("ChapterLogShow/Label: 降妖除魔 成就达成", output);   // the bullet killed the walker: the 10th kill
 		Assert.Contains("UI2/heroM: 6 米", output);                   // the bomb blasted the floor, the hero fell in
 		Assert.Contains("UIEvent/props2Num: 1", shown);
 		Assert.DoesNotContain("props1Num", shown);
@@ -71,7 +71,7 @@ public class CombatTests
 	{
 		string save = Save(new Dictionary<string, object> { { "FristGetProps", "5;262;" }, { "PropsList", "262:3;" }, { "UseList", "1:262;" } },
 			17, 12, 100303, 20, 12, 101000, 21, 12, 100310, 22, 12, 101000);   // the boss held in its hole
-		string output = HostRun.Play(Start + "wait 6\nclick WordClose\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n", save);
+		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n", save);
 		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", output);   // the mine hurt the hero
 		Assert.Contains("UI2/heroM: 6 米", output);                       // and blew the floor away
 		Assert.Contains("ShowTips(Clone)/Label: 钻石", output);            // the boss's rewardProps
@@ -134,7 +134,7 @@ public class CombatRuleTests
 		}
 		PlayerPrefs.FilePath = CombatTests.Save(new Dictionary<string, object> {
 			{ "PropsList", "202:2;205:2;206:1;260:1;261:1;262:2;" }, { "UseList", "1:202;2:205;3:262;" },
-			{ "FristGetProps", "4;5;202;205;206;260;261;262;265;" } });
+			{ "FristGetProps", "4;5;202;205;206;260;261;262;265;" } }, 29, 12, 100310);   // a boss in its hole, out of the bullet's reach
 		Frames(1);
 		GameControy.instance.ClickBeginLoad(null);
 		Frames(6);
@@ -244,6 +244,28 @@ public class CombatRuleTests
 		Assert.Equal(after, hero.GetBloodPercent(), 3);
 		BattleMap.instance.heroCurrentM = 5;
 		hero.status.dieOverTime = 2;
+	}
+
+	// the boss bar follows the boss's blood; at 0 the boss drops from its drops row (3: the pearl 404), gives its
+	// rewardProps (a diamond) and its death wins the level
+	[Fact]
+	public void BossBarDropRewardAndVictory()
+	{
+		Cave();
+		MonsterOneAI boss = BattleMap.instance.GetComponentsInChildren<MonsterOneAI>().Single(m => m.monster.type == 2 && m.gameObject.activeInHierarchy);
+		Assert.True(BattleMap.instance.bossBlood.gameObject.activeSelf);
+		Assert.Equal(1f, BattleMap.instance.bossBlood.blood.fillAmount);
+		boss.status.DieFuchtion(1);
+		Frames(0.1f);
+		Assert.Equal(2f / 3f, BattleMap.instance.bossBlood.blood.fillAmount, 3);
+		int diamonds = GameDataScript.Daimond;
+		for (int i = 0; i < 2; i++) { boss.status.DieFuchtion(1); Frames(0.1f); }
+		Frames(2.1f);
+		Assert.False(boss);
+		Transform cell = BattleMap.instance.mapItemArray[29, 12].transform;
+		Assert.Equal("404", BattleMap.instance.cacheGoodsObject.Single(g => g.activeSelf && g.transform.parent == cell).GetComponent<UISprite>().spriteName);
+		Assert.Equal(diamonds + 1, GameDataScript.Daimond);
+		Assert.Equal(GameSate.victory, BattleMap.instance.gameState);
 	}
 
 	// out of oxygen, the quick-use panel offers the owned gourd; a tap uses it

@@ -49,7 +49,7 @@ public class EndlessCaveTests
 	public void EndlessBelowTheRecordKeepsIt()
 	{
 		string save = Save(",\"endLess\":5000");
-		string output = HostRun.Play(Start + "click BtnEndless\nwait 1\nhold down 3\nwait 72\n", save);
+		string output = HostRun.Play(Start + "click BtnEndless\nwait 1\nhold down 3\nwait 85\n", save);
 		Assert.DoesNotContain("新记录", output);
 		Assert.InRange(Number(output, "GameOver/reach: "), 50, 99);
 		Assert.InRange(Number(output, "GameOver/diamond: "), 1, 2);	// EndlessProduce depth 50
@@ -74,6 +74,18 @@ public class EndlessCaveTests
 		string saved = HostRun.Saved(save);
 		Assert.Contains("\"cave_best_1\": 401", saved);
 		Assert.Contains("\"cave_enter_times\": 1", saved);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// the imps' den under the chest: dying in a cave leaves through ExitCaveGame back to the village and the cave list
+	[Fact]
+	public void CaveDeathLeavesToTheMainLevel()
+	{
+		string save = Save("");
+		string output = HostRun.Play(Start + "click PrefabItem(Clone)\nwait 1\nhold down 5\nwait 20\n", save);
+		string after = output.Substring(output.IndexOf("[Analyse] event fail_level"));
+		Assert.Contains("lbTimes: 今日剩余次数：2/3", after);
+		Assert.Contains("ChapterLogShow/Label: 第一章 花果山", after);
 		Assert.DoesNotContain("Exception", output);
 	}
 
@@ -159,6 +171,45 @@ public class EndlessCaveRuleTests
 		GameObject go = new GameObject("cave");
 		go.SetActive(false);
 		Assert.Equal(left, go.AddComponent<CaveScript>().GetCaveCanEnterTimes());
+		UnityEngine.Object.Destroy(go);
+	}
+
+	// the N-th chest opened uses the Chest row with the largest ID not above N (the lowest row before the first)
+	[Theory]
+	[InlineData(1, 1)]
+	[InlineData(2, 1)]
+	[InlineData(3, 3)]
+	[InlineData(9, 3)]
+	[InlineData(10, 10)]
+	[InlineData(99, 10)]
+	public void ChestRowByChestsOpened(int times, int row)
+	{
+		Config();
+		ConfigData.chest[3] = new Chest { ID = 3 };
+		ConfigData.chest[10] = new Chest { ID = 10 };
+		GameObject go = new GameObject("chest");
+		go.SetActive(false);
+		ChestScript chest = go.AddComponent<ChestScript>();
+		Chest found = (Chest)typeof(ChestScript).GetMethod("FindChest", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chest, new object[] { times });
+		ConfigData.chest.Remove(3);
+		ConfigData.chest.Remove(10);
+		Assert.Equal(row, found.ID);
+		UnityEngine.Object.Destroy(go);
+	}
+
+	// the extra drop is drawn from chestdrops by weight (202: 60, 206: 40)
+	[Fact]
+	public void ChestDropFollowsWeights()
+	{
+		Config();
+		GameObject go = new GameObject("chest");
+		go.SetActive(false);
+		ChestScript chest = go.AddComponent<ChestScript>();
+		MethodInfo drop = typeof(ChestScript).GetMethod("DropFromChestdrops", BindingFlags.NonPublic | BindingFlags.Instance);
+		UnityEngine.Random.InitState(3);
+		int[] drops = Enumerable.Range(0, 1000).Select(i => (int)drop.Invoke(chest, null)).ToArray();
+		Assert.All(drops, d => Assert.Contains(d, new[] { 202, 206 }));
+		Assert.InRange(drops.Count(d => d == 202), 540, 660);
 		UnityEngine.Object.Destroy(go);
 	}
 

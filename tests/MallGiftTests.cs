@@ -63,7 +63,10 @@ public class MallGiftTests
 	[InlineData("\"TaskId\":17,\"wechatmoments\":1", 0)]
 	public void ShareGiftShows(string keys, int shows)
 	{
-		string output = HostRun.Play(Start + "wait 300\nclick BtnClose\nwait 301\nclick BtnClose\nwait 301\n", Save(keys));
+		string script = Start;
+		for (int i = 0; i <= shows; i++)
+			script += "wait 301\nclick BtnClose\n";
+		string output = HostRun.Play(script, Save(keys));
 		Assert.Equal(shows, Regex.Matches(output, "GiftShowScript/UIPanel/lbBtnLook: 分享").Count);
 		Assert.DoesNotContain("Exception", output);
 	}

@@ -1253,7 +1253,7 @@ public class HeroScript : MonoBehaviour {
 					tempObj.transform.parent = this.gameObject.transform.parent;
 					tempObj.transform.localPosition = BattleMap.SetPosition(x, y);
 					tempObj.transform.localScale = Vector3.one;
-					tempObj.AddComponent<BombThree>().SetData(props.ID, item.transform, item.transform.localPosition, this.gameObject);
+					tempObj.AddComponent<BombThree>().SetData2(props.ID, item.transform, item.transform.localPosition);
 				}
 			}
 		} else if(props.Type == 26) {
