@@ -47,11 +47,11 @@ public static class Program
 		switch (words[0])
 		{
 			case "click":
-				Find(words[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				Tappable(Find(words[1])).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				Run(0);
 				break;
 			case "press":
-				GameObject pressed = Find(words[1]);
+				GameObject pressed = Tappable(Find(words[1]));
 				pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				Run(0);
 				pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -132,6 +132,14 @@ public static class Program
 		GameObject found = Engine.All.Where(go => go.activeInHierarchy && (go.name == name || Path(go).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
 		if (found == null) throw new Exception("nothing active named " + name);
 		return found;
+	}
+
+	// NGUI's camera only hits enabled colliders: a disabled button takes no tap
+	static GameObject Tappable(GameObject go)
+	{
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) throw new Exception(go.name + " takes no taps now");
+		return go;
 	}
 
 	public static string Path(GameObject go)

@@ -29,12 +29,12 @@ public class ArenaTests
 	{
 		string save = Save("");
 		string output = HostRun.Play("click closeButton\nclick BeginLoadClick\nwait 2\nclick cunZhang\nclick Guid\nwait 3\nclick UIStory\nclick UIStory\nclick UIStory\nhold right 2\nwait 1\nclick UIStory\n" +
-			"wait 1\nclick UIStory\nwait 6\nclick UIStory\nclick UIStory\npress 1\nwait 3\nclick UIStory\nhold right 3\nwait 1\n" +
+			"wait 1\nclick UIStory\nwait 6\nclick UIStory\nclick UIStory\nwait 1\npress 1\nwait 3\nclick UIStory\nhold right 3\nwait 1\n" +
 			"click UIStory\nclick UIStory\nhold right 5\nwait 8\n", save);
 		Assert.Contains("UI2/chapter: 竞技 新手教学", output);
-		Assert.Contains("UIStory/Dialogue: [FFFFFF]很好！[-]", output);             // teach 1: walked to the finger
-		Assert.Contains("UIStory/Dialogue: [FFFFFF]看，敌方战神过来了！[-]", output);  // teach 2: the enemy walks up
-		Assert.Contains("UIEvent/props1Num: 3", output);                           // teach 3: the guided prop in slot 1
+		Assert.Contains("UIStory/Dialogue: [FFFFFF]很好！[-]", output);
+		Assert.Contains("UIStory/Dialogue: [FFFFFF]看，敌方战神过来了！[-]", output);
+		Assert.Contains("UIEvent/props1Num: 3", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]定住了！[-]", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]这是妖火葫芦，带到敌方基地就能烧掉它一点血。[-]", output);
 		Assert.Contains("CampBlood3/Label: 0/1", output);
@@ -112,8 +112,7 @@ public class ArenaRuleTests
 		JJCScript.Instance.HidePanel();
 	}
 
-	static List<string> Tips() =>
-		Camera.main.GetComponentsInChildren<ShowTips>().Select(t => t.GetComponentInChildren<UILabel>().text).ToList();
+	static List<string> Tips() => Camera.main.GetComponentsInChildren<ShowTips>().Select(t => t.GetComponentInChildren<UILabel>().text).ToList();
 
 	static HomeTownAIScript Base(int camp) =>
 		GameObject.FindGameObjectsWithTag("HomeTown").Select(g => g.GetComponent<HomeTownAIScript>()).SingleOrDefault(h => h.EnemyCamp() == camp);
@@ -121,8 +120,7 @@ public class ArenaRuleTests
 	static string CampBlood(int camp) =>
 		((GameObject)typeof(GameControy).GetField("CampBlood" + camp).GetValue(GameControy.instance)).transform.GetChild(0).GetComponent<UILabel>().text;
 
-	// a win adds Getmin..Getmax, a loss Lossmin..Lossmax (never below 0); the cup moves up past Upgradenum (again while
-	// the next is passed too, not past the top) and down below Fallnum
+	// mmr: +Getmin..Getmax on a win, +Lossmin..Lossmax (not below 0) on a loss; the cup up past Upgradenum, down below Fallnum
 	[Theory]
 	[InlineData(1, 90, true, 2)]
 	[InlineData(1, 240, true, 3)]
@@ -193,6 +191,17 @@ public class ArenaRuleTests
 		Leave();
 	}
 
+	// the hero's wall rocket (type 24) flies to the enemy base and costs it a blood
+	[Fact]
+	public void HeroRocketHitsTheEnemyBase()
+	{
+		Arena();
+		HeroScript.instance.AttackByProps(475, true);
+		Frames(9);
+		Assert.Equal("0/1", CampBlood(3));
+		Leave();
+	}
+
 	// the enemy base at blood 0 goes, with its AI heroes, and the arena task is done
 	[Fact]
 	public void EnemyBaseAtZeroWinsTheMatch()
@@ -206,7 +215,7 @@ public class ArenaRuleTests
 		Leave();
 	}
 
-	// an AI hero killed costs its own base a blood (and comes back at its birth cell)
+	// an AI hero killed costs its own base a blood
 	[Fact]
 	public void KilledAiHeroHurtsItsBase()
 	{

@@ -7,13 +7,13 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-// J6 props, J7 monsters, J8 death and revive, played through the host on a save whose level map opens a shaft
-// under the hero's start (18,7) into a cave on row 12 (5 m deep); the hero falls in after the start.
+// J6 props, J7 monsters, J8 death and revive through the host, on a save whose map opens a shaft under the
+// hero's start (18,7) into a cave on row 12: the hero falls 5 m in after the start.
 public class CombatTests
 {
 	const string Start = "click BeginLoadClick\n";
 
-	// the save: task 5 not yet taken, the hurt and no-O2 guides already seen; cells are x,y,value triples
+	// task 5 not yet taken, hurt and no-O2 guides seen; cells: x,y,value triples
 	public static string Save(Dictionary<string, object> keys, params int[] cells)
 	{
 		string[][] rows = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/LevelData/map1.txt"))
@@ -48,7 +48,7 @@ public class CombatTests
 		string shown = output.Substring(output.LastIndexOf("> show"));
 		Assert.Contains("ShowTips(Clone)/Label: 地面不能使用！", output);
 		Assert.Contains("ChapterLogShow/Label: 降妖除魔 成就达成", output);   // the bullet killed the walker: the 10th kill
-		Assert.Contains("UI2/heroM: 6 米", output);                   // the bomb blasted the floor, the hero fell in
+		Assert.Contains("UI2/heroM: 6 米", output);   // the bomb blasted the floor
 		Assert.Contains("UIEvent/props2Num: 1", shown);
 		Assert.DoesNotContain("props1Num", shown);
 		Assert.DoesNotContain("props3Num", shown);
@@ -73,8 +73,8 @@ public class CombatTests
 			17, 12, 100303, 20, 12, 101000, 21, 12, 100310, 22, 12, 101000);   // the boss held in its hole
 		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n", save);
 		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", output);   // the mine hurt the hero
-		Assert.Contains("UI2/heroM: 6 米", output);                       // and blew the floor away
-		Assert.Contains("ShowTips(Clone)/Label: 钻石", output);            // the boss's rewardProps
+		Assert.Contains("UI2/heroM: 6 米", output);   // and blew the floor away
+		Assert.Contains("ShowTips(Clone)/Label: 钻石", output);   // the boss's rewardProps
 		Assert.Contains("UI5/ResPanel/DiamondNum: 101", output);
 		Assert.DoesNotContain("Exception", output);
 	}
@@ -92,8 +92,9 @@ public class CombatTests
 	public void DeathShowsGameOverThenATopAndAHeartIsSpent()
 	{
 		string save = Save(new Dictionary<string, object>(), 16, 12, 100301, 20, 12, 100301);
-		string output = HostRun.Play(Start + "wait 32\n", save);
-		Assert.True(output.IndexOf("UI2/heroM: 5 米") < output.LastIndexOf("GuideScript/UIGuide/lbClose: 点击关闭"));   // the Lose guide
+		string output = HostRun.Play(Start + "wait 28\nclick levelModel\nwait 1\n", save);   // died at 25.5 s, panel at 27 s
+		int down = output.IndexOf("UI2/heroM: 5 米"), tap = output.IndexOf("> click levelModel");
+		Assert.True(down > 0 && down < tap && tap < output.IndexOf("GuideScript/UIGuide/lbClose: 点击关闭"));   // the Lose guide
 		Assert.Equal(4, Saved(save, "HeartNum").GetInt32());
 		Assert.Equal(0, Saved(save, "die").GetInt32());
 		Assert.DoesNotContain("Exception", output);

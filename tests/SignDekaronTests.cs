@@ -36,7 +36,7 @@ public class SignDekaronTests
 		Assert.Contains("TaskScript/UITask/TaskDec: [00FF00]挑战完成[-]", output);
 		Assert.Contains("RewardScript/UIReward/Titel: 挑战奖励", output);
 		Assert.Contains("SignScript/UIsign/Grid/PrefabItem(Clone)/sliderNum: 1/60", output);
-		Assert.Contains("SignScript/UIsign/UnLockCost: 50", output);
+		Assert.Contains("SignScript/UIsign/NeedUnLock/UnLockCost: 50", output);
 		Assert.Contains("ShowTips(Clone)/Label: 恭喜你,解锁成功！", output);
 		Assert.Contains("UI2/chapter: 第一章 花果山", output.Substring(output.LastIndexOf("> click Close")));
 		Assert.Contains("\"Daimond\": 5,", saved);
@@ -122,7 +122,7 @@ public class SignDekaronTests
 
 	// a passed challenge stays locked until paid for (or the sign level is reached); past LevelOpen nothing opens
 	[Theory]
-	[InlineData(",\"Daimond\":20,\"dekaron_lv_pre1\":1", "click BtnUnLock\n", "钻石不足！", "\"Daimond\": 20,", "dekaron_lock_pre1")]
+	[InlineData(",\"Daimond\":20,\"dekaron_lv_pre1\":1", "click BtnEnter\nclick BtnUnLock\n", "钻石不足！", "\"Daimond\": 20,", "dekaron_lock_pre1")]
 	[InlineData(",\"Daimond\":0,\"dekaron_lv_pre1\":2,\"sign_lv\":2", "click BtnEnter\n", "后续关卡,敬请期待！", "\"dekaron_lv_pre1\": 2,", "\"TaskId\": 503")]
 	public void LockedOrNotOpenStaysInVillage(string keys, string click, string tip, string kept, string absent)
 	{
