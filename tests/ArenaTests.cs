@@ -10,16 +10,14 @@ using Xunit;
 // J20 the arena and J21 its tutorial match, played through the host from the village chief (TaskId > 16)
 public class ArenaTests
 {
-	const string Village = "{\"Story\":1,\"TaskId\":17,\"TaskStatus\":1,\"TaskTarget\":402,\"TaskTargetCur\":0,\"TaskTargetMax\":3,\"Money\":500,\"Daimond\":50";
+	const string Village = "\"Story\":1,\"TaskId\":17,\"TaskStatus\":1,\"TaskTarget\":402,\"TaskTargetCur\":0,\"TaskTargetMax\":3,\"Money\":500,\"Daimond\":50";
 
 	// the chief's arena panel, Enter, the friendly reminder (free bag cells) answered with "fight anyway"
 	const string Enter = "click closeButton\nclick BeginLoadClick\nwait 2\nclick cunZhang\nclick Enter\nclick BtnEnter\nwait 3\n";
 
 	public static string Save(string extra)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, Village + extra + "}");
-		return save;
+		return HostRun.Save(Village + extra);
 	}
 
 	static int Saved(string save, string key) => int.Parse(Regex.Match(HostRun.Saved(save), "\"" + key + "\": (-?\\d+)").Groups[1].Value);
@@ -72,11 +70,6 @@ public class ArenaTests
 [Collection("game")]
 public class ArenaRuleTests
 {
-	static void Frames(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Engine.FrameTime) Engine.Frame();
-	}
-
 	// the village on a save of this test's own (the scene is loaded once for the process)
 	static void Village(string extra = "")
 	{
@@ -87,9 +80,9 @@ public class ArenaRuleTests
 		}
 		BattleMap.instance.gameType = GameType.MeanMode;
 		PlayerPrefs.FilePath = ArenaTests.Save(extra);
-		Frames(1);
+		HostRun.Frames(1);
 		GameControy.instance.ClickBeginLoad(null);
-		Frames(0.5f);
+		HostRun.Frames(0.5f);
 	}
 
 	// a cup 1 match, past its opening dialogue and the AI's 5 s start
@@ -97,9 +90,9 @@ public class ArenaRuleTests
 	{
 		Village(",\"jjc_guid\":1");
 		TaskScript.Instance.LevelToJJC(TaskScript.JJC_FIGHT);
-		Frames(2.5f);
+		HostRun.Frames(2.5f);
 		StoryScript.Instance.HidePanel();
-		Frames(3);
+		HostRun.Frames(3);
 	}
 
 	// back to the village, without the match's pending timers
@@ -107,7 +100,7 @@ public class ArenaRuleTests
 	{
 		TaskScript.Instance.StopAllCoroutines();
 		if (BattleMap.instance.gameType != GameType.MeanMode) TaskScript.Instance.JJCToLevel();
-		Frames(2.5f);
+		HostRun.Frames(2.5f);
 		JJCScript.Instance.StopAllCoroutines();
 		JJCScript.Instance.HidePanel();
 	}
@@ -185,7 +178,7 @@ public class ArenaRuleTests
 		HeroScript hero = HeroScript.instance;
 		Assert.True(hero.GetJJCProps(prop));
 		hero.transform.localPosition = Base(camp).transform.localPosition;
-		Frames(1.5f);
+		HostRun.Frames(1.5f);
 		Assert.Equal(!handed, hero.HasBagProps());
 		Assert.Equal(blood, CampBlood(camp));
 		Leave();
@@ -197,7 +190,7 @@ public class ArenaRuleTests
 	{
 		Arena();
 		HeroScript.instance.AttackByProps(475, true);
-		Frames(9);
+		HostRun.Frames(9);
 		Assert.Equal("0/1", CampBlood(3));
 		Leave();
 	}
@@ -208,7 +201,7 @@ public class ArenaRuleTests
 	{
 		Arena();
 		Base(3).status.DieFuchtion(1);
-		Frames(3);
+		HostRun.Frames(3);
 		Assert.Null(Base(3));
 		Assert.Empty(GameObject.FindGameObjectsWithTag("MonsterEnemy"));
 		Assert.Equal(TaskScript.FINISH, GameDataScript.TaskStatus);
@@ -230,11 +223,11 @@ public class ArenaRuleTests
 			for (int i = 0; i < 8 && bar.value > 0; i++)
 			{
 				ai.status.DieFuchtion(1);
-				Frames(0.6f);
+				HostRun.Frames(0.6f);
 			}
 			Assert.Equal(0f, bar.value);
 			Assert.Equal("1/1", CampBlood(3));
-			Frames(2.2f);
+			HostRun.Frames(2.2f);
 			Assert.Equal("0/1", CampBlood(3));
 			Assert.False(ai.status.isDie);
 		}
@@ -255,12 +248,12 @@ public class ArenaRuleTests
 		for (int i = 0; i < 3; i++)
 		{
 			own.status.DieFuchtion(1);
-			Frames(0.6f);
+			HostRun.Frames(0.6f);
 		}
-		Frames(2.5f);
+		HostRun.Frames(2.5f);
 		Assert.Null(Base(1));
 		Assert.Equal(GameSate.defeat, BattleMap.instance.gameState);
-		Frames(5);
+		HostRun.Frames(5);
 		Assert.Equal(GameType.MeanMode, BattleMap.instance.gameType);
 		Assert.Equal(0, PlayerPrefs.GetInt("jjc_mmr"));
 		Leave();

@@ -120,11 +120,6 @@ public class CombatTests
 [Collection("game")]
 public class CombatRuleTests
 {
-	static void Frames(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Engine.FrameTime) Engine.Frame();
-	}
-
 	// level 1 on this test's save, the hero 5 m down in the cave (the scene is loaded once for the process)
 	static HeroScript Cave()
 	{
@@ -136,9 +131,9 @@ public class CombatRuleTests
 		PlayerPrefs.FilePath = CombatTests.Save(new Dictionary<string, object> {
 			{ "PropsList", "202:2;205:2;206:1;260:1;261:1;262:2;" }, { "UseList", "1:202;2:205;3:262;" },
 			{ "FristGetProps", "4;5;202;205;206;260;261;262;265;" } }, 29, 12, 100310);   // a boss in its hole, out of the bullet's reach
-		Frames(1);
+		HostRun.Frames(1);
 		GameControy.instance.ClickBeginLoad(null);
-		Frames(6);
+		HostRun.Frames(6);
 		Assert.Equal(5, BattleMap.instance.heroCurrentM);
 		return HeroScript.instance;
 	}
@@ -196,7 +191,7 @@ public class CombatRuleTests
 		Component made = BattleMap.instance.GetComponentsInChildren<MonoBehaviour>().Single(c => c.GetType() == bomb);
 		Assert.Equal(BattleMap.SetPosition(18, 12), made.transform.localPosition);
 		UnityEngine.Object.Destroy(made.gameObject);
-		Frames(0.1f);
+		HostRun.Frames(0.1f);
 	}
 
 	// the bullet needs a monster within reach: without one it is given back
@@ -216,18 +211,18 @@ public class CombatRuleTests
 	public void QuickSlotCooldown()
 	{
 		Cave();
-		Frames(1.1f);
+		HostRun.Frames(1.1f);
 		UIEvent ui = UIEvent.instance;
 		ui.OnClickProps(ui.props2.gameObject, true);
-		Frames(0.1f);
+		HostRun.Frames(0.1f);
 		Assert.Equal("1", ui.props2Num.text);
 		Assert.True(ui.props2Cooldown.gameObject.activeSelf);
 		ui.OnClickProps(ui.props2.gameObject, true);
 		Assert.Equal(1, GameDataScript.PropsList[205]);
-		Frames(1.1f);
+		HostRun.Frames(1.1f);
 		Assert.False(ui.props2Cooldown.gameObject.activeSelf);
 		foreach (BombOne bomb in BattleMap.instance.GetComponentsInChildren<BombOne>()) UnityEngine.Object.Destroy(bomb.gameObject);
-		Frames(0.1f);
+		HostRun.Frames(0.1f);
 	}
 
 	// a hit takes DefendUpgrade.MaxHp (20 %) of the blood, only below the surface
@@ -257,11 +252,11 @@ public class CombatRuleTests
 		Assert.True(BattleMap.instance.bossBlood.gameObject.activeSelf);
 		Assert.Equal(1f, BattleMap.instance.bossBlood.blood.fillAmount);
 		boss.status.DieFuchtion(1);
-		Frames(0.1f);
+		HostRun.Frames(0.1f);
 		Assert.Equal(2f / 3f, BattleMap.instance.bossBlood.blood.fillAmount, 3);
 		int diamonds = GameDataScript.Daimond;
-		for (int i = 0; i < 2; i++) { boss.status.DieFuchtion(1); Frames(0.1f); }
-		Frames(2.1f);
+		for (int i = 0; i < 2; i++) { boss.status.DieFuchtion(1); HostRun.Frames(0.1f); }
+		HostRun.Frames(2.1f);
 		Assert.False(boss);
 		Transform cell = BattleMap.instance.mapItemArray[29, 12].transform;
 		Assert.Equal("404", BattleMap.instance.cacheGoodsObject.Single(g => g.activeSelf && g.transform.parent == cell).GetComponent<UISprite>().spriteName);

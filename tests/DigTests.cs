@@ -19,10 +19,8 @@ public class DigTests
 			.Where(r => r.Length > 0).Select(r => r.Split('\t')).ToArray();
 		foreach (var c in cells) rows[c.y][c.x] = c.v.ToString();
 		string map = string.Concat(rows.Select(r => string.Concat(r.Select(v => v + "\t")) + "\n"));
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1,\"TaskId\":5,\"TaskStatus\":0,\"Money\":500,\"levelID\":1,\"Version\":\"1.0\"" + lists
-			+ ",\"levelMap\":" + JsonSerializer.Serialize(map) + "}");
-		return save;
+		return HostRun.Save("\"Story\":1,\"TaskId\":5,\"TaskStatus\":0,\"Money\":500,\"levelID\":1,\"Version\":\"1.0\"" + lists
+			+ ",\"levelMap\":" + JsonSerializer.Serialize(map));
 	}
 
 	internal static Dictionary<string, string> Saved(string save) =>
@@ -99,11 +97,6 @@ public class DigTests
 [Collection("game")]
 public class DigRuleTests
 {
-	static void Frames(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Engine.FrameTime) Engine.Frame();
-	}
-
 	// the village of level 1 on a save of this test's own (the scene is loaded once for the process)
 	static void Village(string lists = "")
 	{
@@ -113,9 +106,9 @@ public class DigRuleTests
 			Scene.Load();
 		}
 		PlayerPrefs.FilePath = DigTests.SaveWith(lists);
-		Frames(1);
+		HostRun.Frames(1);
 		GameControy.instance.ClickBeginLoad(null);
-		Frames(0.1f);
+		HostRun.Frames(0.1f);
 	}
 
 	static List<string> Tips() =>
@@ -240,11 +233,11 @@ public class DigRuleTests
 	public void TheMapShowsOnlyTheCellsAroundTheCameraAndTheDepth()
 	{
 		Village();
-		Frames(3);
+		HostRun.Frames(3);
 		BattleMap map = BattleMap.instance;
 		for (int y = 8; y <= 22; y++) map.mapData[18, y] = 100000;
 		HeroScript.instance.transform.localPosition = BattleMap.SetPosition(18, 20);
-		Frames(0.2f);
+		HostRun.Frames(0.2f);
 		Assert.Equal("13 米", map.heroM.text);
 		for (int x = 0; x < 36; x++)
 			for (int y = 0; y < 60; y++)
@@ -255,11 +248,11 @@ public class DigRuleTests
 	public void OxygenAndBloodRecoverEverySecondAndTheBarsFollow()
 	{
 		Village();
-		Frames(3);
+		HostRun.Frames(3);
 		HeroScript hero = HeroScript.instance;
 		hero.oxygen = 50;
 		typeof(HeroScript).GetField("blood", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(hero, 50f);
-		Frames(1.5f);
+		HostRun.Frames(1.5f);
 		Assert.InRange(hero.oxygen, 51, 52);   // 1% a second at the first gourd and armour
 		Assert.Equal(hero.oxygen / 100, hero.GetBloodPercent());
 		Assert.Equal(hero.GetOxygenPercent(), BattleMap.instance.heroOxygen.fillAmount, 0.011f);

@@ -14,9 +14,7 @@ public class EndlessCaveTests
 
 	static string Save(string keys)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1,\"TaskId\":8,\"TaskStatus\":0,\"Money\":500,\"FristGetProps\":\"4;5;\"" + keys + "}");
-		return save;
+		return HostRun.Save("\"Story\":1,\"TaskId\":8,\"TaskStatus\":0,\"Money\":500,\"FristGetProps\":\"4;5;\"" + keys);
 	}
 
 	static int Number(string output, string label) => int.Parse(Regex.Match(output, Regex.Escape(label) + @"(\d+)").Groups[1].Value);

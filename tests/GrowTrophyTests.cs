@@ -11,9 +11,7 @@ public class GrowTrophyTests
 
 	static string Save(string keys)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1,\"TaskId\":5," + keys + "}");
-		return save;
+		return HostRun.Save("\"Story\":1,\"TaskId\":5," + keys);
 	}
 
 	[Fact]

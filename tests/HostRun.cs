@@ -26,6 +26,20 @@ public static class HostRun
 		return output + stderr.Result;
 	}
 
+	// a save file holding these PlayerPrefs (JSON members: "\"Story\":1,\"TaskId\":5")
+	public static string Save(string members)
+	{
+		string save = NewSave();
+		File.WriteAllText(save, "{" + members + "}");
+		return save;
+	}
+
+	// the scene loaded in this process runs that long
+	public static void Frames(float seconds)
+	{
+		for (float t = 0; t < seconds; t += UnityEngine.Engine.FrameTime) UnityEngine.Engine.Frame();
+	}
+
 	// what the game kept in the save file
 	public static string Saved(string save) => File.Exists(save) ? File.ReadAllText(save) : "";
 }

@@ -9,9 +9,7 @@ public class MallGiftTests
 
 	static string Save(string keys)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1,\"Money\":500,\"Daimond\":5," + keys + "}");
-		return save;
+		return HostRun.Save("\"Story\":1,\"Money\":500,\"Daimond\":5," + keys);
 	}
 
 	[Fact]

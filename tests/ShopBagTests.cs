@@ -10,9 +10,7 @@ public class ShopBagTests
 
 	static string Save(string keys)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1,\"TaskId\":5" + (keys == "" ? "" : "," + keys) + "}");
-		return save;
+		return HostRun.Save("\"Story\":1,\"TaskId\":5" + (keys == "" ? "" : "," + keys));
 	}
 
 	static string Between(string output, string from, string to) =>

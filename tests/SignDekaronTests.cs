@@ -13,9 +13,7 @@ public class SignDekaronTests
 
 	static string Save(string keys)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1,\"TaskId\":17,\"TaskStatus\":0,\"Money\":500" + keys + "}");
-		return save;
+		return HostRun.Save("\"Story\":1,\"TaskId\":17,\"TaskStatus\":0,\"Money\":500" + keys);
 	}
 
 	static string SignedAgo(double seconds) =>

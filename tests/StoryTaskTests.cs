@@ -10,9 +10,7 @@ public class StoryTaskTests
 
 	internal static string Save(string keys)
 	{
-		string save = HostRun.NewSave();
-		File.WriteAllText(save, "{\"Story\":1," + keys + "}");
-		return save;
+		return HostRun.Save("\"Story\":1," + keys);
 	}
 
 	static void Kept(string save, string key, int value) =>
@@ -99,11 +97,6 @@ public class StoryTaskTests
 [Collection("game")]
 public class TaskRuleTests
 {
-	static void Frames(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Engine.FrameTime) Engine.Frame();
-	}
-
 	// the village on a save of this test's own with the given task taken (the scene is loaded once for the process)
 	static void Village(string keys)
 	{
@@ -113,9 +106,9 @@ public class TaskRuleTests
 			Scene.Load();
 		}
 		PlayerPrefs.FilePath = StoryTaskTests.Save(keys);
-		Frames(1);
+		HostRun.Frames(1);
 		GameControy.instance.ClickBeginLoad(null);
-		Frames(0.5f);
+		HostRun.Frames(0.5f);
 		TaskScript.Instance.updateViewFlag = true;
 	}
 
@@ -180,7 +173,7 @@ public class TaskRuleTests
 		else
 			Assert.Equal((403, 2), (GameDataScript.TaskTarget, GameDataScript.TaskTargetMax));
 		StoryScript.Instance.UIStory.SetActive(false);
-		Frames(2.5f);
+		HostRun.Frames(2.5f);
 		TaskScript.Instance.Acceptfaill = false;
 	}
 }

@@ -5,10 +5,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	// Once stops (disables itself) at the end; Loop starts over; PingPong goes back and forth.
-	public Style style = Style.Once;
+	// plays once and disables itself at the end
 	public float duration = 1f;
 
 	float mFactor;      // 0 = at from, 1 = at to
@@ -29,18 +26,7 @@ public abstract class UITweener : MonoBehaviour
 		float step = duration > 0f ? Time.deltaTime / duration : 1f;
 		mFactor += step * mDirection;
 		bool finished = false;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-			else if (mFactor < 0f) mFactor += Mathf.Ceil(-mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 2f - mFactor; mDirection = -mDirection; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mDirection = -mDirection; }
-			mFactor = Mathf.Clamp01(mFactor);
-		}
-		else if ((mDirection > 0 && mFactor >= 1f) || (mDirection < 0 && mFactor <= 0f))
+		if ((mDirection > 0 && mFactor >= 1f) || (mDirection < 0 && mFactor <= 0f))
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			finished = true;

@@ -51,15 +51,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this) routine.Stop();
-		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			if (m_Coroutines == null) return;
-			foreach (var co in m_Coroutines.ToArray()) if (co.m_Routine == routine) co.Stop();
-		}
 		public void StopAllCoroutines()
 		{
 			if (m_Coroutines == null) return;
@@ -71,19 +62,17 @@ namespace UnityEngine
 		{
 			Engine.s_Invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, At = Engine.s_Time + time });
 		}
-		public void CancelInvoke() { Cancel(null); }
-		public void CancelInvoke(string methodName) { Cancel(methodName); }
-		void Cancel(string methodName)
+		void CancelInvokes()
 		{
 			if (Engine.s_Invokes.Count == 0) return;
-			Engine.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && (methodName == null || i.Method == methodName) && (i.Cancelled = true));
+			Engine.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && (i.Cancelled = true));
 		}
 
 		// Deactivation or destruction stops the coroutines and pending Invokes.
 		internal void StopEverything()
 		{
 			StopAllCoroutines();
-			CancelInvoke();
+			CancelInvokes();
 		}
 	}
 

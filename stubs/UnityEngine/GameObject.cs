@@ -75,17 +75,6 @@ namespace UnityEngine
 			foreach (var c in m_Components) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (var c in m_Components) if (c.GetType().Name == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>()
-		{
-			var list = new List<T>();
-			foreach (var c in m_Components) if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
 
 		// Depth first, this object first; inactive objects are skipped, as in Unity.
 		public T GetComponentInChildren<T>()
@@ -177,8 +166,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 

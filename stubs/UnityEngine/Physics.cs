@@ -8,10 +8,8 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
-		[SerializeField] bool m_IsTrigger;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
 		internal bool IsLive
 		{
@@ -33,19 +31,17 @@ namespace UnityEngine
 
 	public sealed class BoxCollider : Collider
 	{
-		[SerializeField] Vector3 m_Center;
 		[SerializeField] Vector3 m_Size = Vector3.one;
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
-		// transform.position + center*lossyScale, extent size*|lossyScale|.
+		// transform.position, extent size*|lossyScale|.
 		internal override void GetBox(out float minX, out float minY, out float maxX, out float maxY)
 		{
 			var t = transform;
 			var s = t.lossyScale;
 			var p = t.position;
-			float cx = p.x + m_Center.x * s.x, cy = p.y + m_Center.y * s.y;
+			float cx = p.x, cy = p.y;
 			float hx = Math.Abs(m_Size.x * s.x) / 2f, hy = Math.Abs(m_Size.y * s.y) / 2f;
 			minX = cx - hx; maxX = cx + hx;
 			minY = cy - hy; maxY = cy + hy;

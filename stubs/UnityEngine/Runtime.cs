@@ -38,10 +38,8 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		[SerializeField] bool m_Orthographic = true;
 		[SerializeField] float m_OrthographicSize = 1f;
 
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
 		// The enabled camera on an active object tagged "MainCamera", else the first active enabled camera.
@@ -92,8 +90,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.DebugLog(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Application

@@ -11,9 +11,8 @@ namespace UnityEngine
 {
 	// The file is one JSON object, key -> value, keys sorted:
 	//   int    -> a JSON integer          "Money": 100
-	//   float  -> a JSON number with a decimal point or exponent   "Volume": 0.5, "Speed": 2.0
 	//   string -> a JSON string           "Name": "abc"
-	// As in Unity the three kinds are kept apart: GetInt of a key holding a float or string gives the default.
+	// As in Unity the kinds are kept apart: GetInt of a key holding a string gives the default.
 	public static class PlayerPrefs
 	{
 		public static string FilePath = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
@@ -46,9 +45,7 @@ namespace UnityEngine
 				if (v.ValueKind == JsonValueKind.String) s_Values[p.Name] = v.GetString();
 				else if (v.ValueKind == JsonValueKind.Number)
 				{
-					string raw = v.GetRawText();
-					if (raw.IndexOfAny(new[] { '.', 'e', 'E' }) < 0 && v.TryGetInt32(out int i)) s_Values[p.Name] = i;
-					else s_Values[p.Name] = v.GetSingle();
+					if (v.TryGetInt32(out int i)) s_Values[p.Name] = i;
 				}
 			}
 		}
@@ -66,12 +63,6 @@ namespace UnityEngine
 					var v = s_Values[k];
 					w.WritePropertyName(k);
 					if (v is int i) w.WriteNumberValue(i);
-					else if (v is float f)
-					{
-						string s = f.ToString("R", CultureInfo.InvariantCulture);
-						if (s.IndexOfAny(new[] { '.', 'E', 'e' }) < 0) s += ".0";
-						if (float.IsFinite(f)) w.WriteRawValue(s); else w.WriteRawValue("0.0");
-					}
 					else w.WriteStringValue((string)v);
 				}
 				w.WriteEndObject();
@@ -89,16 +80,11 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
 		public static void DeleteAll() { Values.Clear(); Write(); }
-		public static void Save() { Write(); }
 	}
 
 	public sealed class TextAsset : Object
