@@ -25,7 +25,6 @@ public class MallGiftTests
 		Assert.Equal(4, Regex.Matches(output, "RechargeScript/UIRecharge/lbRechargeTitle: 商城").Count);
 		Assert.Contains("[Android] com.unity3d.player.UnityPlayer.currentActivity.Pay(\"1\")", output);
 		Assert.Contains("[Android] com.unity3d.player.UnityPlayer.currentActivity.Pay(\"7\")", output);
-		Assert.Contains("ShowTips(Clone)/Label: 支付服务暂未开通", output);
 		// closing the mall over the trophy list leaves the list up
 		string shown = output.Substring(output.IndexOf("> show"), output.IndexOf("> click UITrophy/close") - output.IndexOf("> show"));
 		Assert.Contains("TrophyScript/UITrophy/lbTitle: 成就", shown);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 商城（充值）面板。购买按钮只通过 Android 桥请求支付；这里没有计费服务，
+/// 商城（充值）面板。购买按钮只通过 Android 桥请求支付；这里没有计费服务（支付永远不会回来），
 /// 不会扣钱，也不会发放任何东西。
 /// </summary>
 public class RechargeScript : MonoBehaviour {
@@ -23,7 +23,6 @@ public class RechargeScript : MonoBehaviour {
 	private void InitLbText()
 	{
 		m_value.lbRechargeTitle.text = "商城";
-		m_value.BuyPriceTip.text = "支付服务暂未开通";
 	}
 
 	void OnEnable()
@@ -81,7 +80,6 @@ public class RechargeScript : MonoBehaviour {
 				jo.Call("Pay", product);
 			}
 		}
-		BattleMap.ShowTips("支付服务暂未开通");
 	}
 
 	public void ShowPanel()
