@@ -12,7 +12,6 @@ public static class Scene
 {
 	public static Transform Screen, World;
 	static readonly Dictionary<Type, Component> instances = new Dictionary<Type, Component>();
-	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
 	// the scene scripts, each on its own object under the screen panel (or where named)
 	static readonly Type[] uiScripts = {

@@ -73,11 +73,7 @@ public class ArenaRuleTests
 	// the village on a save of this test's own (the scene is loaded once for the process)
 	static void Village(string extra = "")
 	{
-		if (BattleMap.instance == null)
-		{
-			Engine.DebugLog = s => { };
-			Scene.Load();
-		}
+		HostRun.LoadScene();
 		BattleMap.instance.gameType = GameType.MeanMode;
 		PlayerPrefs.FilePath = ArenaTests.Save(extra);
 		HostRun.Frames(1);

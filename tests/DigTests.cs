@@ -100,11 +100,7 @@ public class DigRuleTests
 	// the village of level 1 on a save of this test's own (the scene is loaded once for the process)
 	static void Village(string lists = "")
 	{
-		if (BattleMap.instance == null)
-		{
-			Engine.DebugLog = s => { };
-			Scene.Load();
-		}
+		HostRun.LoadScene();
 		PlayerPrefs.FilePath = DigTests.SaveWith(lists);
 		HostRun.Frames(1);
 		GameControy.instance.ClickBeginLoad(null);

@@ -34,6 +34,14 @@ public static class HostRun
 		return save;
 	}
 
+	// the scene, loaded once in this process for the tests that call the game's code directly
+	public static void LoadScene()
+	{
+		if (BattleMap.instance != null) return;
+		UnityEngine.Engine.DebugLog = s => { };
+		Scene.Load();
+	}
+
 	// the scene loaded in this process runs that long
 	public static void Frames(float seconds)
 	{

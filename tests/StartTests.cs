@@ -5,10 +5,17 @@ public class StartTests
 	[Fact]
 	public void LaunchShowsTitleThenVillage()
 	{
-		string output = HostRun.Play("click closeButton\nclick BeginLoadClick\nwait 1\n");
+		string save = HostRun.Save("\"Story\":1,\"TaskId\":5,\"TaskStatus\":0,\"Money\":120,\"Daimond\":7");
+		string output = HostRun.Play("click closeButton\nclick BeginLoadClick\nwait 1\n", save);
+		string village = output.Substring(output.IndexOf("> click BeginLoadClick"));
 		Assert.Contains("UI7/Version: v1.0", output);
-		Assert.Contains("UI2/chapter: 第一章 花果山", output);
-		Assert.Contains("ResPanel/MoneyNum: 0", output);
+		Assert.DoesNotContain("UI7/", village);
+		Assert.Contains("UI2/chapter: 第一章 花果山", village);
+		Assert.Contains("ResPanel/MoneyNum: 120", village);
+		Assert.Contains("ResPanel/DiamondNum: 7", village);
+		Assert.Contains("TaskScript/UITask/TaskDec: [FFEB04]去找村长[-]", village);
+		Assert.Contains("NPCContainer/cunZhang/Name: [FFEB04]村长[-]", village);
+		Assert.Contains("NPCContainer/businessman/Name: 商人", village);
 		Assert.DoesNotContain("Exception", output);
 	}
 

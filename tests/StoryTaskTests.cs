@@ -100,11 +100,7 @@ public class TaskRuleTests
 	// the village on a save of this test's own with the given task taken (the scene is loaded once for the process)
 	static void Village(string keys)
 	{
-		if (BattleMap.instance == null)
-		{
-			Engine.DebugLog = s => { };
-			Scene.Load();
-		}
+		HostRun.LoadScene();
 		PlayerPrefs.FilePath = StoryTaskTests.Save(keys);
 		HostRun.Frames(1);
 		GameControy.instance.ClickBeginLoad(null);
