@@ -28,6 +28,7 @@ public class GrowTrophyTests
 		Assert.Contains("GrowScript/UIGrow/GrowName: 紫金葫芦", output);
 		Assert.Contains("GrowScript/UIGrow/lbMaxLv: 已达最高品阶", output);
 		Assert.Contains("RewardScript/UIReward/Titel: 进阶奖励", output);
+		Assert.Contains("UIReward/Grid/PrefabItem(Clone)/Name: 精钢钻头", output);
 		Assert.Contains("GrowScript/UIGrow/GrowName: 玄铁钻头", output);
 		Assert.Contains("UI5/ResPanel/DiamondNum: 50", output);
 		Assert.Contains("\"DugLv\": 2", saved);
