@@ -53,19 +53,11 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Cloner.Instantiate(original, null, null);
+			return Cloner.Instantiate(original);
 		}
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Instantiate(original, null, null);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, null, tr => { tr.position = position; tr.rotation = rotation; });
-		}
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, null);
+			return (T)Cloner.Instantiate(original);
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -88,7 +80,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldSet> s_Fields = new Dictionary<Type, FieldSet>();
 		static readonly Dictionary<Type, bool> s_Serializable = new Dictionary<Type, bool>();
 
-		public static Object Instantiate(Object original, Transform parent, Action<Transform> place)
+		public static Object Instantiate(Object original)
 		{
 			if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
 			if (!(original is GameObject) && !(original is Component)) return original.CloneAsset();
@@ -98,19 +90,12 @@ namespace UnityEngine
 			var root = CopyTree(src, null, map, pairs);
 			root.m_Name = src.m_Name + "(Clone)";
 			var st = src.transform;
-			if (st.m_Parent != null && parent == null)
+			if (st.m_Parent != null)
 			{
 				root.transform.m_LocalPosition = st.position;
 				root.transform.m_LocalRotation = st.rotation;
 			}
 			foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
-			if (parent != null)
-			{
-				root.transform.m_Parent = parent;
-				parent.m_Children.Add(root.transform);
-				if (parent.m_GameObject.m_IsAsset) Engine.MarkPrefab(root);
-			}
-			place?.Invoke(root.transform);
 			Engine.ActivateTree(root);
 			return original is GameObject ? root : map[original];
 		}
