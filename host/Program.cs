@@ -129,7 +129,7 @@ public static class Program
 	{
 		int hash = name.LastIndexOf('#'), nth = 1;
 		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash); else nth = 1;
-		GameObject found = Engine.All.Where(go => go.activeInHierarchy && (go.name == name || Path(go).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
+		GameObject found = Engine.All.Where(go => go.activeInHierarchy && (go.name == name || ("/" + Path(go)).EndsWith("/" + name))).Skip(nth - 1).FirstOrDefault();
 		if (found == null) throw new Exception("nothing active named " + name);
 		return found;
 	}

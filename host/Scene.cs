@@ -68,6 +68,7 @@ public static class Scene
 		{ "UIEvent.endLessFloor", "UI4" }, { "UIEvent.ResPanel", "UI5" }, { "UIEvent.MoneyNum", "UI5/ResPanel" }, { "UIEvent.DiamondNum", "UI5/ResPanel" }, { "UIEvent.MallBtn", "UI5" }, { "UIEvent.LbMallBtnName", "UI5/MallBtn" },
 		{ "UIEvent.TalkButton", "UI6" }, { "UIEvent.resurgeButton", "HeroHeart" },
 		{ "GameOver.backToGame", "GameOver/dekaron" }, { "GameOver.CancelbackToGame", "GameOver/dekaron" },
+		{ "GameOver.reach", "GameOver/endLess" }, { "GameOver.diamond", "GameOver/endLess" }, { "GameOver.god", "GameOver/endLess" },
 		{ "SignValueScript.EnterImg", "SignScript/UIsign/CanEnter" }, { "SignValueScript.BtnEnter", "SignScript/UIsign/CanEnter" },
 		{ "SignValueScript.UnLockLvNum", "SignScript/UIsign/NeedUnLock" }, { "SignValueScript.UnLockCost", "SignScript/UIsign/NeedUnLock" },
 		{ "SignValueScript.BtnUnLock", "SignScript/UIsign/NeedUnLock" },

@@ -78,12 +78,12 @@ public class CaveScript : MonoBehaviour
             return;
 
         AudioManager.instance.PlayClick();
-        HidePanel();
         if (BattleMap.instance.gameType == GameType.levelMode)
         {
             BattleMap.instance.SaveGame();
         }
         BattleMap.instance.FirstBeginEndlessGame();
+        HidePanel();
     }
 
     public void ShowPanel()
@@ -200,12 +200,12 @@ public class CaveScript : MonoBehaviour
 
         UseEnterTimes();
         currentCaveId = cave.ID;
-        HidePanel();
         if (BattleMap.instance.gameType == GameType.levelMode)
         {
             BattleMap.instance.SaveGame();
         }
         BattleMap.instance.FirstBeginCaveGame(cave.map);
+        HidePanel();
     }
 
     private string Today()

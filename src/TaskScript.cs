@@ -661,10 +661,12 @@ public class TaskScript : MonoBehaviour {
         StartCoroutine(DoTeachPropsUses());
         teachId = 1;
         inExecute = false;
+        canMove = true;
     }
 
     private IEnumerator DoTeachPropsUses() {
         yield return new WaitForSeconds(0.1f);
+        if (!IsJJCGuidMode()) yield break;
 
         if (BattleMap.instance.gameStop || inExecute) {
             StartCoroutine(DoTeachPropsUses());
@@ -683,6 +685,7 @@ public class TaskScript : MonoBehaviour {
 
     private IEnumerator executeTeach(int teachId) {
         yield return new WaitForSeconds(0.1f);
+        if (!IsJJCGuidMode()) yield break;
 
         if (BattleMap.instance.gameStop || !canMove) {
             StartCoroutine(executeTeach(teachId));

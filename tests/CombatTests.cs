@@ -79,6 +79,21 @@ public class CombatTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// the boss's fall freezes the game for a moment; afterwards the hero plays on and can still die
+	[Fact]
+	public void AfterTheBossTheHeroCanStillDie()
+	{
+		string save = Save(new Dictionary<string, object> { { "FristGetProps", "5;262;" }, { "PropsList", "262:3;" }, { "UseList", "1:262;" } },
+			17, 12, 100303, 20, 12, 101000, 21, 12, 100310, 22, 12, 101000);
+		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n" +
+			"message Hero ImmediateDie\nwait 5\n", save);
+		string after = output.Substring(output.IndexOf("> message Hero"));
+		Assert.Contains("ShowTips(Clone)/Label: 钻石", output.Substring(0, output.IndexOf("> message Hero")));
+		Assert.Contains("event fail_level 5", after);
+		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", after);   // the Lose guide, back at the top
+		Assert.DoesNotContain("Exception", output);
+	}
+
 	[Fact]
 	public void ShooterHitsTheHeroFromItsHole()
 	{

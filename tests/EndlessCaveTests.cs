@@ -29,10 +29,10 @@ public class EndlessCaveTests
 		Assert.Contains("新记录：51", output);
 		// the next segment loaded below row 115
 		Assert.True(Regex.Matches(output, "ChapterLogShow/Label: 无尽关卡").Count >= 2);
-		int reach = Number(output, "GameOver/reach: ");
+		int reach = Number(output, "GameOver/endLess/reach: ");
 		Assert.True(reach > 100, output);
-		int diamond = Number(output, "GameOver/diamond: ");
-		int gold = Number(output, "GameOver/god: ");
+		int diamond = Number(output, "GameOver/endLess/diamond: ");
+		int gold = Number(output, "GameOver/endLess/god: ");
 		Assert.InRange(diamond, 2, 4);	// EndlessProduce depth 100
 		Assert.InRange(gold, 200, 400);
 		string saved = HostRun.Saved(save);
@@ -49,8 +49,8 @@ public class EndlessCaveTests
 		string save = Save(",\"endLess\":5000");
 		string output = HostRun.Play(Start + "click BtnEndless\nwait 1\nhold down 3\nwait 85\n", save);
 		Assert.DoesNotContain("新记录", output);
-		Assert.InRange(Number(output, "GameOver/reach: "), 50, 99);
-		Assert.InRange(Number(output, "GameOver/diamond: "), 1, 2);	// EndlessProduce depth 50
+		Assert.InRange(Number(output, "GameOver/endLess/reach: "), 50, 99);
+		Assert.InRange(Number(output, "GameOver/endLess/diamond: "), 1, 2);	// EndlessProduce depth 50
 		Assert.Contains("\"endLess\": 5000", HostRun.Saved(save));
 		Assert.DoesNotContain("Exception", output);
 	}

@@ -154,6 +154,18 @@ public class ShopBagTests
 		}
 		Assert.DoesNotContain("Exception", output);
 	}
+
+	// the bought prop takes a free quick slot; the slot already set keeps its prop
+	[Fact]
+	public void QuickBuyKeepsTheSetQuickSlots()
+	{
+		string save = Save("\"TaskStatus\":2,\"Daimond\":20,\"PropsList\":\"202:2;\",\"UseList\":\"1:202;\",\"FristGetProps\":\"205;\"");
+		string output = HostRun.Play(Start + "hold down 4\nwait 13\nclick Item\n", save);
+		Assert.Contains("ShowTips(Clone)/Label: 购买成功!", output);
+		Assert.Contains("UIEvent/props2Num: 1", output);
+		Assert.Contains("\"UseList\": \"1:202;2:205;\"", HostRun.Saved(save));
+		Assert.DoesNotContain("Exception", output);
+	}
 }
 
 // the bag rules, in-process

@@ -78,6 +78,21 @@ public class StoryTaskTests
 		Kept(save, "Daimond", 10);
 	}
 
+	// the second silver task: its dialogue says the veins are refilled, and taking it reloads the level
+	[Fact]
+	public void J3_TakingTheSecondSilverTaskRefillsTheVeins()
+	{
+		string save = DigTests.SaveWith("", (13, 23, 102000), (24, 25, 102000), (9, 28, 102000));   // three of the five silver dug
+		File.WriteAllText(save, File.ReadAllText(save).Replace("\"TaskId\":5", "\"TaskId\":17"));
+		string output = HostRun.Play(Start + "wait 3\nclick cunZhang\nwait 2.5\nclick UIStory\nclick UIStory\nwait 0.5\n" + Quit, save);
+		Assert.Contains("TaskScript/UIStory/Dialogue: [FFFFFF]山神又把矿脉填满了，去挖三块银矿来吧。[-]", output);
+		Assert.Contains("TaskScript/UITask/TaskDec: [FFEB04]挖出银矿(0/3)[-]", output);
+		Assert.DoesNotContain("Exception", output);
+		var saved = DigTests.Saved(save);
+		Assert.Equal((102402, 102402, 102402), (DigTests.Cell(saved, 13, 23), DigTests.Cell(saved, 24, 25), DigTests.Cell(saved, 9, 28)));
+		Kept(save, "TaskStatus", 1);
+	}
+
 	[Fact]
 	public void J23_WalkGuideAfterTheFirstTaskIsClosedByATapAndTheGameGoesOn()
 	{

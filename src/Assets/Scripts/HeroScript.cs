@@ -1411,6 +1411,7 @@ public class HeroScript : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f); 
 			BattleMap.instance.gameStop = false;
 			BattleMap.instance.gamePlaying = true;
+			BattleMap.instance.gameState = GameSate.common;
 			
 	}
 	

@@ -113,7 +113,7 @@ public class QuickBuyScript : MonoBehaviour
 										
 					GameDataScript.BagPropsAdd(currentQuickBuyId, 1);
 					
-					if(!GameDataScript.UseList.ContainsKey(currentQuickBuyId))
+					if(!GameDataScript.UseList.ContainsValue(currentQuickBuyId))
 					{
 						
 						if(ConfigData.props[currentQuickBuyId].SubType == 1)
