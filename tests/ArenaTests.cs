@@ -32,7 +32,7 @@ public class ArenaTests
 		Assert.Contains("UI2/chapter: 竞技 新手教学", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]很好！[-]", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]看，敌方战神过来了！[-]", output);
-		Assert.Contains("UIEvent/props1Num: 3", output);
+		Assert.Contains("UI3/props1Num: 3", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]定住了！[-]", output);
 		Assert.Contains("UIStory/Dialogue: [FFFFFF]这是妖火葫芦，带到敌方基地就能烧掉它一点血。[-]", output);
 		Assert.Contains("CampBlood3/Label: 0/1", output);

@@ -49,7 +49,7 @@ public class CombatTests
 		Assert.Contains("ShowTips(Clone)/Label: 地面不能使用！", output);
 		Assert.Contains("ChapterLogShow/Label: 降妖除魔 成就达成", output);   // the bullet killed the walker: the 10th kill
 		Assert.Contains("UI2/heroM: 6 米", output);   // the bomb blasted the floor
-		Assert.Contains("UIEvent/props2Num: 1", shown);
+		Assert.Contains("UI3/props2Num: 1", shown);
 		Assert.DoesNotContain("props1Num", shown);
 		Assert.DoesNotContain("props3Num", shown);
 		Assert.DoesNotContain("Exception", output);
@@ -62,7 +62,7 @@ public class CombatTests
 		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\nhold left 1\n", save);
 		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", output);   // the hurt guide: the trap struck
 		Assert.Contains("ShowTips(Clone)/Label: 仙泉", output);
-		Assert.Contains("UIEvent/props1Num: 1", output);
+		Assert.Contains("UI3/props1Num: 1", output);
 		Assert.DoesNotContain("Exception", output);
 	}
 

@@ -49,7 +49,7 @@ public class DigTests
 		string output = HostRun.Play(Start + "hold down 7\n" + Quit, save);
 		foreach (string tip in new[] { "铜矿 ($10)", "仙气葫芦", "宝石袋", "钱袋" })
 			Assert.Contains("Camera/ShowTips(Clone)/Label: " + tip, output);
-		Assert.Contains("UIEvent/props1Num: 1", output);
+		Assert.Contains("UI3/props1Num: 1", output);
 		Assert.Contains("UI5/ResPanel/DiamondNum: 2", output);
 		Assert.Contains("UI5/ResPanel/MoneyNum: 534", output);
 		Assert.Contains("UI2/heroM: 39 米", output);   // the gate at (18,12) put the hero on its pair at (31,46)
@@ -71,7 +71,7 @@ public class DigTests
 		string second = HostRun.Play(Start + "wait 2\n" + Quit, save);
 		var after = Saved(save);
 		Assert.DoesNotContain("Exception", first + second);
-		Assert.Contains("UIEvent/props1Num: 1", second);
+		Assert.Contains("UI3/props1Num: 1", second);
 		Assert.Contains("UI2/heroM: 3 米", second);   // falls down the shaft dug in the first run
 		Assert.Equal((100000, 100000, 100000), (Cell(after, 18, 10), Cell(after, 17, 10), Cell(after, 16, 10)));
 		foreach (string key in new[] { "levelMap", "Money", "Daimond", "MineList", "PropsList", "UseList", "TaskId", "TaskStatus", "DugLv", "BagLv", "Story", "TrophyCurrentValue" })

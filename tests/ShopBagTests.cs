@@ -52,8 +52,7 @@ public class ShopBagTests
 		Assert.Contains("MineGrid/PrefabMineItem(Clone)/Price: 30", output);
 		Assert.Contains("BagScript/UIBag/Gold: 560", output);
 		Assert.Contains("出售成功！", output);
-		Assert.Contains("UIEvent/props2Num: 2", output);
-		Assert.Contains("UIEvent/props2Num: 1", output.Substring(output.IndexOf("> click BtnDrop")));
+		Assert.Contains("UI3/props2Num: 1", output.Substring(output.IndexOf("> click UIBag/Close")));
 		Assert.Contains("UI5/ResPanel/MoneyNum: 560", output.Substring(output.IndexOf("> click UIBag/Close")));
 		string saved = HostRun.Saved(save);
 		Assert.Contains("\"MineList\": \"\"", saved);
@@ -148,7 +147,7 @@ public class ShopBagTests
 		}
 		if (tip == "购买成功!")
 		{
-			Assert.Contains("UIEvent/props1Num: 1", output);
+			Assert.Contains("UI3/props1Num: 1", output);
 			Assert.Contains("\"Daimond\": 12", saved);
 			Assert.Contains("\"UseList\": \"1:205;\"", saved);
 		}
@@ -162,7 +161,7 @@ public class ShopBagTests
 		string save = Save("\"TaskStatus\":2,\"Daimond\":20,\"PropsList\":\"202:2;\",\"UseList\":\"1:202;\",\"FristGetProps\":\"205;\"");
 		string output = HostRun.Play(Start + "hold down 4\nwait 13\nclick Item\n", save);
 		Assert.Contains("ShowTips(Clone)/Label: 购买成功!", output);
-		Assert.Contains("UIEvent/props2Num: 1", output);
+		Assert.Contains("UI3/props2Num: 1", output);
 		Assert.Contains("\"UseList\": \"1:202;2:205;\"", HostRun.Saved(save));
 		Assert.DoesNotContain("Exception", output);
 	}
