@@ -76,6 +76,9 @@ public static class Scene
 		{ "SignValueScript.UnLockLvNum", "SignScript/UIsign/NeedUnLock" }, { "SignValueScript.UnLockCost", "SignScript/UIsign/NeedUnLock" },
 		{ "SignValueScript.BtnUnLock", "SignScript/UIsign/NeedUnLock" },
 		{ "UIEvent.LoadingTxt", "UIEvent/Loading" },
+		{ "GrowValueScript.Upgrad", "GrowScript/UIGrow/CanUpgrade" }, { "GrowValueScript.CostIcon", "GrowScript/UIGrow/CanUpgrade" },
+		{ "GrowValueScript.CostValue", "GrowScript/UIGrow/CanUpgrade" }, { "GrowValueScript.Recharge", "GrowScript/UIGrow/CanUpgrade" },
+		{ "GrowValueScript.lbMaxLv", "GrowScript/UIGrow/MaxUpgrade" },
 	};
 
 	// objects the editor saved inactive (shown later by their scripts)

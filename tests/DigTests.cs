@@ -225,6 +225,17 @@ public class DigRuleTests
 		GameDataScript.SetDugAdvLv(1);
 	}
 
+	// each drill's text names the soil level its tier digs
+	[Fact]
+	public void DrillTextsNameTheLevelTheirTierDigs()
+	{
+		if (ConfigData.props.Count == 0) ConfigData.GenerateConfig();
+		Advanced drill = ConfigData.advanced[1];
+		int[] items = { drill.Item1, drill.Item2, drill.Item3, drill.Item4, drill.Item5, drill.Item6 };
+		for (int lv = 1; lv <= 6; lv++)
+			Assert.Equal("能挖" + ConfigData.advancedtype[100 + lv].para1 + "级土石", ConfigData.props[items[lv - 1]].Description);
+	}
+
 	[Fact]
 	public void TheMapShowsOnlyTheCellsAroundTheCameraAndTheDepth()
 	{

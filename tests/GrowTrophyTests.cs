@@ -19,14 +19,15 @@ public class GrowTrophyTests
 	{
 		string save = Save("\"Money\":500,\"Daimond\":100,\"OxygenAdvLv\":6");
 		string output = HostRun.Play(Start + "click Upgrade\nclick Upgrad\nclick Grid1/PrefabGrowItem(Clone)#2\n" +
-			"click TagAdvanced\nclick Grid2/PrefabGrowItem(Clone)#2\nclick Grid2/PrefabGrowItem(Clone)#1\nclick Upgrad\n" +
+			"click TagAdvanced\nclick Grid2/PrefabGrowItem(Clone)#2\nclick Upgrad\nclick Grid2/PrefabGrowItem(Clone)#1\nclick Upgrad\n" +
 			"click UIReward/Close\nclick Close\n", save);
 		string saved = HostRun.Saved(save);
-		Assert.Contains("GrowScript/UIGrow/CostValue: 100", output);
+		Assert.Contains("GrowScript/UIGrow/CanUpgrade/CostValue: 100", output);
 		Assert.Contains("ShowTips(Clone)/Label: 钻头 等级提升!", output);
 		Assert.Contains("GrowScript/UIGrow/Gold: 400", output);
 		Assert.Contains("GrowScript/UIGrow/GrowName: 紫金葫芦", output);
-		Assert.Contains("GrowScript/UIGrow/lbMaxLv: 已达最高品阶", output);
+		Assert.Contains("GrowScript/UIGrow/MaxUpgrade/lbMaxLv: 已达最高品阶", output);
+		Assert.Contains("host: nothing active named Upgrad", output);   // at the top tier the button is hidden
 		Assert.Contains("RewardScript/UIReward/Titel: 进阶奖励", output);
 		Assert.Contains("UIReward/Grid/PrefabItem(Clone)/Name: 精钢钻头", output);
 		Assert.Contains("GrowScript/UIGrow/GrowName: 玄铁钻头", output);

@@ -23,6 +23,8 @@ public class MallGiftTests
 		string saved = HostRun.Saved(save);
 		Assert.Contains("UI5/MallBtn/LbMallBtnName: 商城", output);
 		Assert.Equal(4, Regex.Matches(output, "RechargeScript/UIRecharge/lbRechargeTitle: 商城").Count);
+		Assert.Contains("RechargeScript/UIRecharge/lbProduct1Dec: 内含少量钻石", output);
+		Assert.Contains("RechargeScript/UIRecharge/Product7Off: 0.4折", output);
 		Assert.Contains("[Android] com.unity3d.player.UnityPlayer.currentActivity.Pay(\"1\")", output);
 		Assert.Contains("[Android] com.unity3d.player.UnityPlayer.currentActivity.Pay(\"7\")", output);
 		// closing the mall over the trophy list leaves the list up

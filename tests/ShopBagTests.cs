@@ -93,6 +93,19 @@ public class ShopBagTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// a prop found in the mine is sold in the shop from then on: digging left from the start finds 金箍弹 and the 仙泉
+	[Fact]
+	public void PropsFoundInTheMineAreSoldInTheShop()
+	{
+		string save = Save("\"Money\":2000");
+		string output = HostRun.Play(Start + "wait 2\nhold down 3\nhold left down 8\nclick businessman\nclick PrefabShopItem(Clone)#5\nclick BtnOk\n", save);
+		Assert.Contains("ShowTips(Clone)/Label: 金箍弹", output);
+		Assert.Contains("ShowTips(Clone)/Label: 仙泉", output);
+		Assert.Contains("PopMsgScript/UIPop/Name: 金箍弹", output);
+		Assert.Contains("\"PropsList\": \"262:2;202:1;\"", HostRun.Saved(save));
+		Assert.DoesNotContain("Exception", output);
+	}
+
 	// the first store item is the first met prop of the Store table, else 225 (paid with diamonds)
 	[Theory]
 	[InlineData("\"Money\":0,\"FristGetProps\":\"205;\"", "金币不足！", "\"Money\": 0")]

@@ -23,6 +23,25 @@ public class RechargeScript : MonoBehaviour {
 	private void InitLbText()
 	{
 		m_value.lbRechargeTitle.text = "商城";
+		m_value.lbProduct1Dec.text = LangScript.LB_PD1_DEC;
+		m_value.lbProduct2Dec.text = LangScript.LB_PD2_DEC;
+		m_value.lbProduct2Off.text = LangScript.LB_PD2_OFF;
+		m_value.lbProduct3Dec.text = LangScript.LB_PD3_DEC;
+		m_value.lbProduct3Off.text = LangScript.LB_PD3_OFF;
+		m_value.lbProduct4Dec.text = LangScript.LB_PD_VIP_DEC;
+		m_value.lbProduct4Day.text = LangScript.LB_PD_VIP_DAY;
+		m_value.lbProduct4Off.text = LangScript.LB_PD4_OFF;
+		m_value.lbProduct5Dec.text = LangScript.LB_PD_VIP_DEC;
+		m_value.lbProduct5Day.text = LangScript.LB_PD_VIP_DAY;
+		m_value.lbProduct5Off.text = LangScript.LB_PD5_OFF;
+		m_value.lbProduct6Dec.text = LangScript.LB_PD_VIP_DEC;
+		m_value.lbProduct6Day.text = LangScript.LB_PD_VIP_DAY;
+		m_value.lbProduct6Off.text = LangScript.LB_PD6_OFF;
+		m_value.Product7Off.text = LangScript.LB_PD7_OFF;
+		m_value.lbProduct7Limt.text = LangScript.LB_PD7_LIMIT;
+		m_value.lbProduct7Vip.text = LangScript.LB_PD7_VIP;
+		m_value.lbProduct7D.text = LangScript.LB_PD7_D;
+		m_value.lbProduct7M.text = LangScript.LB_PD7_M;
 	}
 
 	void OnEnable()
