@@ -96,16 +96,8 @@ public class CaveScript : MonoBehaviour
 
     public void HidePanel()
     {
-        HidePanel(true);
-    }
-
-    public void HidePanel(bool b)
-    {
         UICave.SetActive(false);
-        if (b)
-        {
-            GameControy.instance.ShowMainPanel();
-        }
+        GameControy.instance.ShowMainPanel();
     }
 
     private void UpdateView()
@@ -284,26 +276,10 @@ public class CaveScript : MonoBehaviour
     /// </summary>
     public void GenerateCaveMap()
     {
-        int caveId = currentCaveId;
-        if (!ConfigData.preciousmode.ContainsKey(caveId))
-        {
-            caveId = 0;
-            foreach (Preciousmode p in ConfigData.preciousmode.Values)
-            {
-                if (p.map == BattleMap.instance.levelID)
-                {
-                    caveId = p.ID;
-                    break;
-                }
-            }
-            if (caveId == 0)
-                return;
-        }
-
         int[,] map = BattleMap.instance.mapData;
         foreach (Randmap rm in ConfigData.randmap.Values)
         {
-            if (rm.type != caveId)
+            if (rm.type != currentCaveId)
                 continue;
 
             int[] pools = new int[] { rm.para1, rm.para2, rm.para3, rm.para4, rm.para5, rm.para6, rm.para7, rm.para8, rm.para9,

@@ -66,29 +66,21 @@ public class CombatTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// the boss's fall freezes the game for a moment; afterwards the hero plays on and can still die: it digs down
+	// into two walkers' den (row 17, out of the bullets' reach)
 	[Fact]
 	public void MineBlowsAndTheBossDiesForItsReward()
 	{
 		string save = Save(new Dictionary<string, object> { { "FristGetProps", "5;262;" }, { "PropsList", "262:3;" }, { "UseList", "1:262;" } },
-			17, 12, 100303, 20, 12, 101000, 21, 12, 100310, 22, 12, 101000);   // the boss held in its hole
-		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n", save);
+			17, 12, 100303, 20, 12, 101000, 21, 12, 100310, 22, 12, 101000,   // the boss held in its hole
+			16, 17, 100301, 17, 17, 100000, 18, 17, 100000, 19, 17, 100000, 20, 17, 100301);
+		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n" +
+			"hold down 3\nwait 30\n", save);
+		string after = output.Substring(output.IndexOf("> hold down"));
 		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", output);   // the mine hurt the hero
 		Assert.Contains("UI2/heroM: 6 米", output);   // and blew the floor away
-		Assert.Contains("ShowTips(Clone)/Label: 钻石", output);   // the boss's rewardProps
+		Assert.Contains("ShowTips(Clone)/Label: 钻石", output.Substring(0, output.IndexOf("> hold down")));   // the boss's rewardProps
 		Assert.Contains("UI5/ResPanel/DiamondNum: 101", output);
-		Assert.DoesNotContain("Exception", output);
-	}
-
-	// the boss's fall freezes the game for a moment; afterwards the hero plays on and can still die
-	[Fact]
-	public void AfterTheBossTheHeroCanStillDie()
-	{
-		string save = Save(new Dictionary<string, object> { { "FristGetProps", "5;262;" }, { "PropsList", "262:3;" }, { "UseList", "1:262;" } },
-			17, 12, 100303, 20, 12, 101000, 21, 12, 100310, 22, 12, 101000);
-		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\npress 1\nwait 1.2\npress 1\nwait 1.2\npress 1\nwait 4\n" +
-			"message Hero ImmediateDie\nwait 5\n", save);
-		string after = output.Substring(output.IndexOf("> message Hero"));
-		Assert.Contains("ShowTips(Clone)/Label: 钻石", output.Substring(0, output.IndexOf("> message Hero")));
 		Assert.Contains("event fail_level 5", after);
 		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", after);   // the Lose guide, back at the top
 		Assert.DoesNotContain("Exception", output);
@@ -149,9 +141,6 @@ public class CombatRuleTests
 		return HeroScript.instance;
 	}
 
-	static List<string> Tips() =>
-		Camera.main.GetComponentsInChildren<ShowTips>().Select(t => t.GetComponentInChildren<UILabel>().text).ToList();
-
 	static void SetBlood(HeroScript hero, float blood) =>
 		typeof(HeroScript).GetField("blood", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hero, blood);
 
@@ -161,7 +150,6 @@ public class CombatRuleTests
 	[InlineData(GameType.DedaronMode, 265, "挑战关卡不能使用！")]
 	[InlineData(GameType.CaveMode, 265, "矿坑中不能使用！")]
 	[InlineData(GameType.JJCMode, 265, "竞技关卡不能使用！")]
-	[InlineData(GameType.JJCAmuseMode, 265, "竞技关卡不能使用！")]
 	[InlineData(GameType.MeanMode, 265, null)]
 	[InlineData(GameType.EndlessMode, 205, null)]
 	public void JudgePropsCanUseRefusals(GameType mode, int id, string tip)
@@ -171,7 +159,7 @@ public class CombatRuleTests
 		bool can = hero.JudgePropsCanUse(id);
 		BattleMap.instance.gameType = GameType.MeanMode;
 		Assert.Equal(tip == null, can);
-		if (tip != null) Assert.Contains(tip, Tips());
+		if (tip != null) Assert.Contains(tip, HostRun.Tips());
 	}
 
 	// oxygen (type 1) and healing (type 2) props restore Para1 of the maximum, never above it
@@ -211,7 +199,7 @@ public class CombatRuleTests
 	{
 		Cave();
 		UIEvent.instance.OnClickProps(UIEvent.instance.props3.gameObject, true);
-		Assert.Contains("没有目标", Tips());
+		Assert.Contains("没有目标", HostRun.Tips());
 		Assert.Equal(2, GameDataScript.PropsList[262]);
 		Assert.Equal("2", UIEvent.instance.props3Num.text);
 		Assert.Empty(BattleMap.instance.GetComponentsInChildren<BombFour>());

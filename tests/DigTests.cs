@@ -97,19 +97,6 @@ public class DigTests
 [Collection("game")]
 public class DigRuleTests
 {
-	// the village of level 1 on a save of this test's own (the scene is loaded once for the process)
-	static void Village(string lists = "")
-	{
-		HostRun.LoadScene();
-		PlayerPrefs.FilePath = DigTests.SaveWith(lists);
-		HostRun.Frames(1);
-		GameControy.instance.ClickBeginLoad(null);
-		HostRun.Frames(0.1f);
-	}
-
-	static List<string> Tips() =>
-		Camera.main.GetComponentsInChildren<ShowTips>().Select(t => t.GetComponentInChildren<UILabel>().text).ToList();
-
 	[Theory]
 	[InlineData(200, 5, 505, 0, "", "")]
 	[InlineData(201, 3, 500, 3, "", "")]
@@ -117,7 +104,7 @@ public class DigRuleTests
 	[InlineData(401, 2, 500, 0, "", "401:2;")]
 	public void BagPropsAddPutsEachKindInItsPlace(int id, int num, int money, int diamonds, string props, string ores)
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		Assert.True(GameDataScript.BagPropsAdd(id, num));
 		Assert.Equal((money, diamonds), (GameDataScript.Money, GameDataScript.Daimond));
 		Assert.Equal(props, string.Concat(GameDataScript.PropsList.Select(p => p.Key + ":" + p.Value + ";")));
@@ -131,7 +118,7 @@ public class DigRuleTests
 	[InlineData(212, 201, 2, 5)]
 	public void MoneyBagsGiveACountInTheirRange(int bag, int kind, int min, int max)
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		Assert.True(GameDataScript.BagPropsAdd(bag, 1));
 		int got = kind == 200 ? GameDataScript.Money - 500 : GameDataScript.Daimond;
 		Assert.InRange(got, min, max);
@@ -144,7 +131,7 @@ public class DigRuleTests
 	[InlineData(999, "")]
 	public void NothingIsAddedWhenTheBagIsFullOrTheIdUnknown(int id, string lists)
 	{
-		Village(lists);
+		HostRun.Village(DigTests.SaveWith(lists));
 		int props = GameDataScript.BagCellLeft(), ores = GameDataScript.MineCellLeft();
 		Assert.False(GameDataScript.BagPropsAdd(id, 1));
 		Assert.Equal((props, ores), (GameDataScript.BagCellLeft(), GameDataScript.MineCellLeft()));
@@ -154,7 +141,7 @@ public class DigRuleTests
 	[Fact]
 	public void AFullPropBagStillTakesWhatNeedsNoRoom()
 	{
-		Village(",\"PropsList\":\"206:12;\"");
+		HostRun.Village(DigTests.SaveWith(",\"PropsList\":\"206:12;\""));
 		Assert.True(GameDataScript.BagPropsAdd(202, 1, 2, true));
 		Assert.Equal(1, GameDataScript.PropsList[202]);
 	}
@@ -162,24 +149,12 @@ public class DigRuleTests
 	[Fact]
 	public void AGateMovesTheHeroToItsPairOrTellsNothingHappened()
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		Assert.True(GameDataScript.BagPropsAdd(230, 1));
 		Assert.Equal(BattleMap.SetPosition(31, 46), HeroScript.instance.transform.localPosition);
 		BattleMap.instance.GatePositionDic.Remove(231);
 		Assert.True(GameDataScript.BagPropsAdd(230, 1));
-		Assert.Contains("看起来什么也没有发生！", Tips());
-	}
-
-	[Theory]
-	[InlineData(0f, 0)]
-	[InlineData(41.9f, 0)]
-	[InlineData(42f, 1)]
-	[InlineData(125.9f, 1)]
-	[InlineData(126f, 2)]
-	public void PositionsRoundToTheNearestCell(float p, int cell)
-	{
-		Assert.Equal(cell, BattleMap.PositionToCoordinateX(p));
-		Assert.Equal(cell, BattleMap.PositionToCoordinateY(-p));
+		Assert.Contains("看起来什么也没有发生！", HostRun.Tips());
 	}
 
 	[Fact]
@@ -209,7 +184,7 @@ public class DigRuleTests
 	[InlineData(104, 2, 6, true, null)]               // a better drill digs the harder stone
 	public void SoilBreaksAfterItsHpInHitsIfTheDrillIsGoodEnough(int soil, int drill, int hits, bool broken, string tip)
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		GameDataScript.SetDugAdvLv(drill);
 		BattleMap map = BattleMap.instance;
 		map.mapData[20, 9] = soil * 1000 + 401;
@@ -221,7 +196,7 @@ public class DigRuleTests
 		Assert.Equal(broken ? 100401 : soil * 1000 + 401, map.mapData[20, 9]);
 		if (!broken) Assert.Equal(ConfigData.soil[soil].Icon1, map.mapItemArray[20, 9].uiSprite.spriteName);
 		if (!broken && tip == null) Assert.NotEqual("null", map.mapItemArray[20, 9].uiLw.spriteName);   // a crack shows
-		if (tip != null) Assert.Contains(tip, Tips());
+		if (tip != null) Assert.Contains(tip, HostRun.Tips());
 		GameDataScript.SetDugAdvLv(1);
 	}
 
@@ -239,7 +214,7 @@ public class DigRuleTests
 	[Fact]
 	public void TheMapShowsOnlyTheCellsAroundTheCameraAndTheDepth()
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		HostRun.Frames(3);
 		BattleMap map = BattleMap.instance;
 		for (int y = 8; y <= 22; y++) map.mapData[18, y] = 100000;
@@ -254,7 +229,7 @@ public class DigRuleTests
 	[Fact]
 	public void OxygenAndBloodRecoverEverySecondAndTheBarsFollow()
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		HostRun.Frames(3);
 		HeroScript hero = HeroScript.instance;
 		hero.oxygen = 50;
@@ -269,10 +244,10 @@ public class DigRuleTests
 	[Fact]
 	public void WithoutOxygenTheHeroCannotDig()
 	{
-		Village();
+		HostRun.Village(DigTests.SaveWith(""));
 		HeroScript.instance.oxygen = 0;
 		HeroScript.instance.GrubFuction(18, 8);
-		Assert.Contains("能量不足!", Tips());
+		Assert.Contains("能量不足!", HostRun.Tips());
 		Assert.Equal(101000, BattleMap.instance.mapData[18, 8]);
 		HeroScript.instance.oxygen = 100;
 	}

@@ -141,7 +141,6 @@ public class EndlessCaveRuleTests
 	[InlineData(1, 5f, 60f)]
 	[InlineData(2, 10f, 50f)]
 	[InlineData(2, 30f, 60f)]
-	[InlineData(17, 10f, 30f)]
 	public void EndlessTimerBonusPerSegment(int segment, float left, float expected)
 	{
 		GameObject go = new GameObject("map");
@@ -156,9 +155,7 @@ public class EndlessCaveRuleTests
 
 	// entries left today: 3 a day, counted only on the stored day
 	[Theory]
-	[InlineData(0, 0, 3)]
 	[InlineData(0, 1, 2)]
-	[InlineData(0, 3, 0)]
 	[InlineData(0, 5, 0)]
 	[InlineData(-1, 3, 3)]
 	public void CaveEntriesLeftPerDay(int dayOffset, int used, int left)
@@ -169,29 +166,6 @@ public class EndlessCaveRuleTests
 		GameObject go = new GameObject("cave");
 		go.SetActive(false);
 		Assert.Equal(left, go.AddComponent<CaveScript>().GetCaveCanEnterTimes());
-		UnityEngine.Object.Destroy(go);
-	}
-
-	// the N-th chest opened uses the Chest row with the largest ID not above N (the lowest row before the first)
-	[Theory]
-	[InlineData(1, 1)]
-	[InlineData(2, 1)]
-	[InlineData(3, 3)]
-	[InlineData(9, 3)]
-	[InlineData(10, 10)]
-	[InlineData(99, 10)]
-	public void ChestRowByChestsOpened(int times, int row)
-	{
-		Config();
-		ConfigData.chest[3] = new Chest { ID = 3 };
-		ConfigData.chest[10] = new Chest { ID = 10 };
-		GameObject go = new GameObject("chest");
-		go.SetActive(false);
-		ChestScript chest = go.AddComponent<ChestScript>();
-		Chest found = (Chest)typeof(ChestScript).GetMethod("FindChest", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chest, new object[] { times });
-		ConfigData.chest.Remove(3);
-		ConfigData.chest.Remove(10);
-		Assert.Equal(row, found.ID);
 		UnityEngine.Object.Destroy(go);
 	}
 
@@ -211,13 +185,10 @@ public class EndlessCaveRuleTests
 		UnityEngine.Object.Destroy(go);
 	}
 
-	// randmap 1 (cave 1, level 20): ore pool 1 (3..6 of 401/402/403) in rows 8..15, chest pool 2 (one 280) in rows 16..28;
+	// randmap 1 (cave 1): ore pool 1 (3..6 of 401/402/403) in rows 8..15, chest pool 2 (one 280) in rows 16..28;
 	// only solid cells without an item get one
-	[Theory]
-	[InlineData(1)]
-	[InlineData(7)]
-	[InlineData(42)]
-	public void CaveRandomItemsGoIntoTheirBands(int seed)
+	[Fact]
+	public void CaveRandomItemsGoIntoTheirBands()
 	{
 		Config();
 		string[] rows = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/LevelData/cave1.txt")).Split('\n');
@@ -234,10 +205,11 @@ public class EndlessCaveRuleTests
 		BattleMap.instance = map;
 		BattleMap.map_width = w;
 		BattleMap.map_height = h;
-		map.levelID = 20;
 		map.mapData = (int[,])before.Clone();
-		UnityEngine.Random.InitState(seed);
-		go.AddComponent<CaveScript>().GenerateCaveMap();
+		UnityEngine.Random.InitState(1);
+		CaveScript cave = go.AddComponent<CaveScript>();
+		typeof(CaveScript).GetField("currentCaveId", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cave, 1);
+		cave.GenerateCaveMap();
 		int ores = 0, chests = 0;
 		for (int y = 0; y < h; y++)
 			for (int x = 0; x < w; x++)

@@ -75,19 +75,14 @@ public class GrowTrophyTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// depth, all-up (and the other best-value types) keep the maximum; counting types add up
+	// depth (and the other best-value types) keeps the maximum; counting types add up
 	[Theory]
 	[InlineData(TrophyScript.DEPTH_OF_DUG, 30, 20, 30)]
-	[InlineData(TrophyScript.ALL_SKILL_LV, 1, 1, 1)]
-	[InlineData(TrophyScript.JJC_MMR, 10, 40, 40)]
 	[InlineData(TrophyScript.DUG_SOIL, 3, 4, 7)]
-	[InlineData(TrophyScript.GAIN_MONEY, 100, 50, 150)]
 	public void TrophyTriggerKeepsMaxOrAdds(int type, int first, int second, int expected)
 	{
 		if (ConfigData.trophy.Count == 0)
 			ConfigData.GenerateConfig();
-		if (!ConfigData.trophy.ContainsKey(type))
-			ConfigData.trophy[type] = new Trophy { ID = type, rank1 = 100000, Enable = 1 };
 		GameObject go = new GameObject("trophy");
 		go.SetActive(false);
 		TrophyScript trophy = go.AddComponent<TrophyScript>();

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 // Runs the built host as a player would: a command script on standard input, a save file and a seed.
 public static class HostRun
@@ -41,6 +43,22 @@ public static class HostRun
 		UnityEngine.Engine.DebugLog = s => { };
 		Scene.Load();
 	}
+
+	// the village on that save, the task view refreshed (the scene is loaded once for the process)
+	public static void Village(string save)
+	{
+		LoadScene();
+		BattleMap.instance.gameType = GameType.MeanMode;
+		UnityEngine.PlayerPrefs.FilePath = save;
+		Frames(1);
+		GameControy.instance.ClickBeginLoad(null);
+		Frames(0.5f);
+		TaskScript.Instance.updateViewFlag = true;
+	}
+
+	// the tips on the screen
+	public static List<string> Tips() =>
+		UnityEngine.Camera.main.GetComponentsInChildren<ShowTips>().Select(t => t.GetComponentInChildren<UILabel>().text).ToList();
 
 	// the scene loaded in this process runs that long
 	public static void Frames(float seconds)

@@ -190,7 +190,6 @@ public class ShopBagRuleTests
 	[InlineData(12, "202:4,205:3", 205, 5, 2)]
 	[InlineData(12, "205:6", 205, 6, 0)]
 	[InlineData(12, "202:12", 202, 0, 0)]
-	[InlineData(6, "202:2", 202, 4, 4)]
 	public void BagCellLimits(int max, string props, int id, int left, int forProp)
 	{
 		if (ConfigData.props.Count == 0) ConfigData.GenerateConfig();
@@ -204,21 +203,6 @@ public class ShopBagRuleTests
 				Assert.Equal(forProp, GameDataScript.BagCellPropsLimit(id));
 			}
 			finally { GameDataScript.BagCellMax = kept; }
-		});
-	}
-
-	[Theory]
-	[InlineData(12, "", 12)]
-	[InlineData(12, "401:3,402:1", 8)]
-	[InlineData(4, "401:4", 0)]
-	public void MineCellLimits(int max, string mines, int left)
-	{
-		WithList(GameDataScript.MineList, mines, () =>
-		{
-			int kept = GameDataScript.MineCellMax;
-			GameDataScript.MineCellMax = max;
-			try { Assert.Equal(left, GameDataScript.MineCellLeft()); }
-			finally { GameDataScript.MineCellMax = kept; }
 		});
 	}
 

@@ -65,13 +65,15 @@ public class SignDekaronTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// dying in a challenge (the hero's HP dropped to nothing) leaves it unpassed and goes back to the village
+	// dying in a challenge (falls from the sky down a shaft dug beside the copper) leaves it unpassed and goes back
+	// to the village
 	[Fact]
 	public void DeathInChallengeReturnsUnpassed()
 	{
 		string save = Save(",\"Daimond\":0");
-		string output = HostRun.Play(Start + Enter + "hold down 0.5\nmessage Hero ImmediateDie\nwait 8\n", save);
-		string after = output.Substring(output.LastIndexOf("> message Hero"));
+		string output = HostRun.Play(Start + Enter + "hold left 2\nhold down 16\nhold up 5\nwait 4\nclick WordClose\n" +
+			"hold up 5\nwait 4\nhold up 5\nwait 4\nhold up 5\nwait 4\nhold up 5\nwait 8\n", save);
+		string after = output.Substring(output.IndexOf("> click WordClose"));
 		Assert.Contains("event fail_level 501", after);
 		Assert.Contains("SignScript/UIsign/Grid/PrefabItem(Clone)/sliderNum: 0/60", after);
 		Assert.Contains("TaskScript/UITask/TaskDec: [FFEB04]去找村长[-]", after);

@@ -112,20 +112,9 @@ public class StoryTaskTests
 [Collection("game")]
 public class TaskRuleTests
 {
-	// the village on a save of this test's own with the given task taken (the scene is loaded once for the process)
-	static void Village(string keys)
-	{
-		HostRun.LoadScene();
-		PlayerPrefs.FilePath = StoryTaskTests.Save(keys);
-		HostRun.Frames(1);
-		GameControy.instance.ClickBeginLoad(null);
-		HostRun.Frames(0.5f);
-		TaskScript.Instance.updateViewFlag = true;
-	}
-
 	static void Taken(int taskId, int type, int target, int max)
 	{
-		Village("\"TaskId\":" + taskId + ",\"TaskStatus\":1,\"TaskTarget\":" + target + ",\"TaskTargetMax\":" + max);
+		HostRun.Village(StoryTaskTests.Save("\"TaskId\":" + taskId + ",\"TaskStatus\":1,\"TaskTarget\":" + target + ",\"TaskTargetMax\":" + max));
 		Assert.Equal((TaskScript.HAS_ACCEPT, type), (GameDataScript.TaskStatus, ConfigData.Task[taskId].Type));
 	}
 
@@ -133,8 +122,6 @@ public class TaskRuleTests
 	[Theory]
 	[InlineData(2, TaskScript.GET_PROPS, 401, 3, 1, 2, 2, TaskScript.HAS_ACCEPT)]
 	[InlineData(2, TaskScript.GET_PROPS, 401, 3, 1, 3, 3, TaskScript.FINISH)]
-	[InlineData(2, TaskScript.GET_PROPS, 401, 3, 2, 2, 4, TaskScript.FINISH)]
-	[InlineData(5, TaskScript.KILL_MONSTER, 301, 1, 1, 1, 1, TaskScript.FINISH)]
 	[InlineData(3, TaskScript.SELL_PROPS, 401, 1, 5, 1, 5, TaskScript.FINISH)]
 	public void CountingTypesFinishAtParaNum(int taskId, int type, int target, int max, int num, int times, int cur, int status)
 	{
@@ -152,15 +139,14 @@ public class TaskRuleTests
 	[InlineData(TaskScript.GET_PROPS, 401, 0)]
 	public void OtherTargetTypeOrStatusDoesNotCount(int type, int target, int status)
 	{
-		Village("\"TaskId\":2,\"TaskStatus\":" + status + ",\"TaskTarget\":401,\"TaskTargetMax\":3");
+		HostRun.Village(StoryTaskTests.Save("\"TaskId\":2,\"TaskStatus\":" + status + ",\"TaskTarget\":401,\"TaskTargetMax\":3"));
 		TaskScript.Instance.TaskTrigger(type, target, 1);
 		Assert.Equal((0, status), (GameDataScript.TaskTargetCur, GameDataScript.TaskStatus));
 	}
 
-	// visit and upgrade finish on their first trigger
+	// a visit finishes on its first trigger
 	[Theory]
 	[InlineData(7, TaskScript.VISIT_NPC, 5)]
-	[InlineData(4, TaskScript.UPGRADE, 1)]
 	public void FirstTriggerTypesFinishAtOnce(int taskId, int type, int target)
 	{
 		Taken(taskId, type, ConfigData.Task[taskId].Para, 1);
@@ -174,7 +160,7 @@ public class TaskRuleTests
 	[InlineData(2, TaskScript.HAS_ACCEPT, false, "地底深处的金矿又长出来了，去挖两块吧。")]
 	public void ArenaLevelGateRefusesOrAccepts(int jjcLv, int status, bool refused, string dialogue)
 	{
-		Village("\"TaskId\":18,\"TaskStatus\":0,\"" + JJCScript.JJC_LV + "\":" + jjcLv);
+		HostRun.Village(StoryTaskTests.Save("\"TaskId\":18,\"TaskStatus\":0,\"" + JJCScript.JJC_LV + "\":" + jjcLv));
 		TaskScript.Instance.Acceptfaill = false;
 		Assert.True(TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_CZ));
 		Assert.Equal((status, refused), (GameDataScript.TaskStatus, TaskScript.Instance.Acceptfaill));

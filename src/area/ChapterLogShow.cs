@@ -83,22 +83,16 @@ public class ChapterLogShow : MonoBehaviour
 	private void Show(string text, string sprite)
 	{
 		gameObject.SetActive(true);
-		if (Label != null)
+		Label.text = text;
+		Label.gameObject.SetActive(true);
+		if (sprite != null)
 		{
-			Label.text = text;
-			Label.gameObject.SetActive(true);
+			Icon.spriteName = sprite;
+			Icon.gameObject.SetActive(true);
 		}
-		if (Icon != null)
+		else if (Icon.gameObject != gameObject)
 		{
-			if (sprite != null)
-			{
-				Icon.spriteName = sprite;
-				Icon.gameObject.SetActive(true);
-			}
-			else if (Icon.gameObject != gameObject)
-			{
-				Icon.gameObject.SetActive(false);
-			}
+			Icon.gameObject.SetActive(false);
 		}
 		showLeft = ShowTime;
 	}
@@ -106,11 +100,11 @@ public class ChapterLogShow : MonoBehaviour
 	private void Hide()
 	{
 		showLeft = 0;
-		if (Label != null && Label.gameObject != gameObject)
+		if (Label.gameObject != gameObject)
 		{
 			Label.gameObject.SetActive(false);
 		}
-		if (Icon != null && Icon.gameObject != gameObject)
+		if (Icon.gameObject != gameObject)
 		{
 			Icon.gameObject.SetActive(false);
 		}

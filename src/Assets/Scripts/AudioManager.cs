@@ -30,29 +30,14 @@ public class AudioManager : MonoBehaviour
 	public AudioClip Dug2;
 	public AudioClip Fly;
 
-	private bool isOpen = true;
-
 	void Awake()
 	{
 		instance = this;
-		if (musicSource == null)
-		{
-			musicSource = gameObject.AddComponent<AudioSource>();
-		}
-		if (moveSource == null)
-		{
-			moveSource = gameObject.AddComponent<AudioSource>();
-		}
-		if (soundSource == null)
-		{
-			soundSource = gameObject.AddComponent<AudioSource>();
-		}
 		musicSource.loop = true;
 		moveSource.loop = true;
 		soundSource.loop = false;
 
-		isOpen = PlayerPrefs.GetInt(AUDIO_OPEN, 1) == 1;
-		SetMute(!isOpen);
+		SetMute(PlayerPrefs.GetInt(AUDIO_OPEN, 1) != 1);
 	}
 
 	/// <summary>
@@ -60,7 +45,6 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public void AudioOpen()
 	{
-		isOpen = true;
 		PlayerPrefs.SetInt(AUDIO_OPEN, 1);
 		SetMute(false);
 	}
@@ -70,7 +54,6 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public void AudioClose()
 	{
-		isOpen = false;
 		PlayerPrefs.SetInt(AUDIO_OPEN, 0);
 		SetMute(true);
 	}

@@ -52,10 +52,6 @@ public class RewardScript : MonoBehaviour {
 
 		foreach (KeyValuePair<int, int> k in rewards)
 		{
-			if (!ConfigData.props.ContainsKey(k.Key))
-			{
-				continue;
-			}
 			Props prop = ConfigData.props[k.Key];
 			GameObject go = NGUITools.AddChild(m_value.Grid.gameObject, m_value.PrefabItem);
 			RewardItemScript item = go.GetComponent<RewardItemScript>();

@@ -67,15 +67,7 @@ public class HomeTownAIScript : BaseAIScript {
 	{
 		if (finger == null)
 		{
-			Transform child = transform.Find("Finger");
-			if (child != null)
-			{
-				finger = child.gameObject;
-			}
-		}
-		if (finger == null)
-		{
-			if (!show || BattleMap.instance == null || BattleMap.instance.TargetPrefab == null)
+			if (!show || BattleMap.instance.TargetPrefab == null)
 			{
 				return;
 			}

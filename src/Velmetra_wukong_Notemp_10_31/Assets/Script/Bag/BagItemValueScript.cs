@@ -9,10 +9,7 @@ public class BagItemValueScript : MonoBehaviour {
 
     void Awake()
     {
-        if (Selected != null)
-        {
-            Selected.gameObject.SetActive(false);
-        }
+        Selected.gameObject.SetActive(false);
     }
 
     void OnClick()
@@ -25,11 +22,7 @@ public class BagItemValueScript : MonoBehaviour {
             // 取消之前的选中
             foreach (Transform child in bag.m_value.Grid.transform)
             {
-                BagItemValueScript item = child.GetComponent<BagItemValueScript>();
-                if (item != null && item.Selected != null)
-                {
-                    item.Selected.gameObject.SetActive(false);
-                }
+                child.GetComponent<BagItemValueScript>().Selected.gameObject.SetActive(false);
             }
             if (bag.SelectItemSprite != null)
             {
