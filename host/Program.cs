@@ -62,10 +62,10 @@ public static class Program
 				float seconds = Seconds(words[words.Length - 1]);
 				for (float t = 0; t < seconds; t += Engine.FrameTime)
 				{
-					Input.SetTouches(held.Select((h, i) =>
+					Input.SetTouches(held.Select(h =>
 					{
 						Vector3 screen = Camera.main.WorldToScreenPoint(h.transform.position);
-						return new Touch { fingerId = i, position = new Vector2(screen.x, screen.y), phase = TouchPhase.Stationary };
+						return new Touch { position = new Vector2(screen.x, screen.y) };
 					}).ToArray());
 					Frame();
 				}

@@ -124,14 +124,6 @@ public class UIEventListener : MonoBehaviour
 
 public static class NGUITools
 {
-	// A new empty object under parent.
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Attach(parent, go);
-		return go;
-	}
-
 	// A copy of prefab under parent, at the parent's origin, unrotated, unscaled, on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{

@@ -5,8 +5,6 @@ using UnityEngine;
 // Base of everything drawn: widgets and panels.
 public abstract class UIRect : MonoBehaviour
 {
-	public abstract float alpha { get; set; }
-
 	// The nearest UIRect on an ancestor (not on this object), null at the top.
 	public UIRect parent
 	{
@@ -30,7 +28,7 @@ public class UIWidget : UIRect
 	public Color color { get { return mColor; } set { mColor = value; } }
 
 	// The widget's own alpha is its color's alpha.
-	public override float alpha
+	public float alpha
 	{
 		get { return mColor.a; }
 		set { Color c = mColor; c.a = value; mColor = c; }
@@ -66,14 +64,9 @@ public class UITexture : UIWidget
 	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 }
 
-// A panel: its alpha applies to the widgets under it.
+// A panel: it groups the widgets under it.
 public class UIPanel : UIRect
 {
-	[SerializeField] protected float mAlpha = 1f;
-	[SerializeField] protected int mDepth;
-
-	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
 }
 
 // The top of the UI: scales its transform so that manualHeight virtual pixels span 2 world units.

@@ -8,12 +8,7 @@ namespace UnityEngine
 	{
 		readonly string m_Name;
 
-		internal AndroidJavaObject(string name, bool quiet) { m_Name = name; }
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			m_Name = className;
-			Engine.Log("[Android] new " + className + "(" + Join(args) + ")");
-		}
+		internal AndroidJavaObject(string name) { m_Name = name; }
 
 		internal static string Join(object[] args)
 		{
@@ -31,7 +26,7 @@ namespace UnityEngine
 		public T GetStatic<T>(string fieldName)
 		{
 			Engine.Log("[Android] " + m_Name + "." + fieldName);
-			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_Name + "." + fieldName, true);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_Name + "." + fieldName);
 			return default(T);
 		}
 
@@ -40,7 +35,7 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, true)
+		public AndroidJavaClass(string className) : base(className)
 		{
 			Engine.Log("[Android] class " + className);
 		}

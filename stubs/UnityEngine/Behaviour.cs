@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Behaviour (enabled), MonoBehaviour (coroutines, Invoke),
+// Stand-in for the Unity engine (UnityEngine): Behaviour (enabled), MonoBehaviour (coroutines),
 // and the yield instructions (WaitForSeconds in game time, Coroutine).
 using System;
 using System.Collections;
@@ -58,21 +58,10 @@ namespace UnityEngine
 			m_Coroutines.Clear();
 		}
 
-		public void Invoke(string methodName, float time)
-		{
-			Engine.s_Invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, At = Engine.s_Time + time });
-		}
-		void CancelInvokes()
-		{
-			if (Engine.s_Invokes.Count == 0) return;
-			Engine.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && (i.Cancelled = true));
-		}
-
-		// Deactivation or destruction stops the coroutines and pending Invokes.
+		// Deactivation or destruction stops the coroutines.
 		internal void StopEverything()
 		{
 			StopAllCoroutines();
-			CancelInvokes();
 		}
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop that Unity runs, here driven by the host —
-// scene registry, Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy by name, coroutines and
-// Invokes, trigger checks between colliders, end-of-frame destroys, prefabs.
+// scene registry, Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy by name, coroutines,
+// trigger checks between colliders, end-of-frame destroys, prefabs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,17 +28,8 @@ namespace UnityEngine
 		internal static readonly List<Collider> s_Colliders = new List<Collider>();
 		internal static readonly List<Camera> s_Cameras = new List<Camera>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
 		static bool s_NeedsCompact;
-
-		internal sealed class Invocation
-		{
-			public MonoBehaviour Owner;
-			public string Method;
-			public double At;
-			public bool Cancelled;
-		}
 
 		public static void EndLoad()
 		{
@@ -97,15 +88,6 @@ namespace UnityEngine
 			{
 				var co = s_Coroutines[i];
 				if (co.Ready && !co.m_Owner.m_Destroyed) co.Step();
-			}
-			foreach (var inv in s_Invokes.ToArray())
-			{
-				if (inv.Cancelled || s_Time < inv.At - 1e-6) continue;
-				inv.Cancelled = true;
-				s_Invokes.Remove(inv);
-				var m = Messages.Find(inv.Owner.GetType(), inv.Method);
-				if (m == null) Log("Trying to Invoke method: " + inv.Owner.GetType().Name + "." + inv.Method + " couldn't be called.");
-				else if (!inv.Owner.m_Destroyed) Messages.Invoke(inv.Owner, m, null);
 			}
 
 			for (int i = 0; i < n; i++)
@@ -272,7 +254,7 @@ namespace UnityEngine
 	internal sealed class TypeMessages
 	{
 		public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy;
-		public MethodInfo TriggerEnter, TriggerStay, TriggerExit;
+		public MethodInfo TriggerEnter, TriggerStay;
 		public bool HasLoop, HasTrigger;
 	}
 
@@ -289,10 +271,10 @@ namespace UnityEngine
 				Awake = Find(t, "Awake", 0), OnEnable = Find(t, "OnEnable", 0), Start = Find(t, "Start", 0),
 				Update = Find(t, "Update", 0), LateUpdate = Find(t, "LateUpdate", 0),
 				OnDisable = Find(t, "OnDisable", 0), OnDestroy = Find(t, "OnDestroy", 0),
-				TriggerEnter = Find(t, "OnTriggerEnter", 1), TriggerStay = Find(t, "OnTriggerStay", 1), TriggerExit = Find(t, "OnTriggerExit", 1),
+				TriggerEnter = Find(t, "OnTriggerEnter", 1), TriggerStay = Find(t, "OnTriggerStay", 1),
 			};
 			tm.HasLoop = tm.Start != null || tm.Update != null || tm.LateUpdate != null;
-			tm.HasTrigger = tm.TriggerEnter != null || tm.TriggerStay != null || tm.TriggerExit != null;
+			tm.HasTrigger = tm.TriggerEnter != null || tm.TriggerStay != null;
 			s_Types[t] = tm;
 			return tm;
 		}

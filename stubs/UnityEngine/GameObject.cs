@@ -13,7 +13,6 @@ namespace UnityEngine
 		[NonSerialized] string m_Tag = "Untagged";
 		[NonSerialized] Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			m_Name = name;
@@ -100,7 +99,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -119,25 +117,6 @@ namespace UnityEngine
 		}
 
 		// Scene lookups: active objects only, as Unity.
-		public static GameObject Find(string name)
-		{
-			if (string.IsNullOrEmpty(name)) return null;
-			bool rooted = name[0] == '/';
-			var parts = name.Trim('/').Split('/');
-			foreach (var go in Engine.All)
-			{
-				if (go.m_Name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
-				var t = go.m_Transform;
-				int i = parts.Length - 2;
-				for (; i >= 0; i--)
-				{
-					t = t.m_Parent;
-					if (t == null || t.m_GameObject.m_Name != parts[i]) break;
-				}
-				if (i < 0 && (!rooted || t.m_Parent == null)) return go;
-			}
-			return null;
-		}
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (var go in Engine.All) if (go.m_Tag == tag && go.activeInHierarchy) return go;
@@ -165,13 +144,7 @@ namespace UnityEngine
 		internal virtual bool EnabledForMessages { get { return true; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-
-		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 	}
 }

@@ -62,11 +62,9 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		readonly string m_Name;
 		readonly float m_Time;
-		internal AnimatorStateInfo(string name, float normalizedTime) { m_Name = name; m_Time = normalizedTime; }
+		internal AnimatorStateInfo(float normalizedTime) { m_Time = normalizedTime; }
 
-		public bool IsName(string name) { return m_Name != null && m_Name == name; }
 		// Loops played since the state began: game time * speed, one loop a second.
 		public float normalizedTime { get { return m_Time; } }
 	}
@@ -96,7 +94,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(m_State, (float)Progress);
+			return new AnimatorStateInfo((float)Progress);
 		}
 
 		// Deactivating the object resets the animator to its default state, as Unity does.

@@ -39,7 +39,6 @@ namespace UnityEngine
 			return Same(this, (Object)other);
 		}
 		public override int GetHashCode() { return m_Id; }
-		public override string ToString() { return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		// Assets (materials, textures...) are copied member by member; types holding collections override this.
 		internal virtual Object CloneAsset()

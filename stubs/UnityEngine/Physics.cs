@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): colliders as world boxes (x/y), the per-frame trigger
-// checks (OnTriggerEnter/Stay/Exit to both sides), Physics.CapsuleCastAll as an overlap query, LayerMask.
+// checks (OnTriggerEnter/Stay to both sides), Physics.CapsuleCastAll as an overlap query, LayerMask.
 using System;
 using System.Collections.Generic;
 
@@ -51,7 +51,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -84,7 +83,7 @@ namespace UnityEngine
 	}
 
 	// Each frame: live colliders on objects with a trigger message are tested against the live colliders
-	// near them (a uniform grid on x/y); Enter on the first frame of overlap, Stay while it lasts, Exit after.
+	// near them (a uniform grid on x/y); Enter on the first frame of overlap, Stay while it lasts.
 	internal static class Triggers
 	{
 		struct Box { public Collider C; public float X0, Y0, X1, Y1; }
@@ -176,12 +175,7 @@ namespace UnityEngine
 			foreach (var kv in s_Contacts)
 				if (kv.Value.Frame != frame) (gone ??= new List<long>()).Add(kv.Key);
 			if (gone != null)
-				foreach (var k in gone)
-				{
-					var c = s_Contacts[k];
-					s_Contacts.Remove(k);
-					if (c.A.IsLive && c.B.IsLive) Send(c, 2);
-				}
+				foreach (var k in gone) s_Contacts.Remove(k);
 		}
 
 		static int Floor(float v) { return (int)Math.Floor(Math.Clamp(v, -1e9f, 1e9f)); }
@@ -200,7 +194,7 @@ namespace UnityEngine
 			current.Add(c);
 		}
 
-		// kind: 0 Enter, 1 Stay, 2 Exit. Each side's components that have the message get the other collider.
+		// kind: 0 Enter, 1 Stay. Each side's components that have the message get the other collider.
 		static void Send(Contact c, int kind)
 		{
 			Deliver(c.A, c.B, kind);
@@ -213,7 +207,7 @@ namespace UnityEngine
 			foreach (var comp in to.m_GameObject.m_Components.ToArray())
 			{
 				var tm = Messages.Of(comp.GetType());
-				var m = kind == 0 ? tm.TriggerEnter : kind == 1 ? tm.TriggerStay : tm.TriggerExit;
+				var m = kind == 0 ? tm.TriggerEnter : tm.TriggerStay;
 				if (m != null && !comp.m_Destroyed) Messages.Invoke(comp, m, other);
 			}
 		}

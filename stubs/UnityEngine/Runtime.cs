@@ -7,16 +7,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float time { get { return (float)Engine.s_Time; } }
 	}
-
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -39,8 +34,6 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		[SerializeField] float m_OrthographicSize = 1f;
-
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
 		// The enabled camera on an active object tagged "MainCamera", else the first active enabled camera.
 		public static Camera main

@@ -92,7 +92,6 @@ namespace UnityEngine
 		readonly string m_Text;
 		internal TextAsset(string name, string text) { m_Name = name; m_Text = text; }
 		public string text { get { return m_Text; } }
-		public override string ToString() { return m_Text; }
 	}
 
 	public static class Resources

@@ -67,7 +67,6 @@ namespace UnityEngine
 			if (wasActive != nowActive && !go.m_Destroyed) Engine.HierarchyActiveChanged(go, nowActive);
 		}
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position += relativeTo == Space.World ? translation : rotation * translation;
@@ -80,7 +79,6 @@ namespace UnityEngine
 			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}
-		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 
 		// Name or "a/b" path among the children (inactive ones included, as Unity).
 		public Transform Find(string name)
