@@ -130,13 +130,10 @@ public class CombatRuleTests
 	// level 1 on this test's save, the hero 5 m down in the cave (the scene is loaded once for the process)
 	static HeroScript Cave()
 	{
-		HostRun.LoadScene();
-		PlayerPrefs.FilePath = CombatTests.Save(new Dictionary<string, object> {
+		HostRun.Village(CombatTests.Save(new Dictionary<string, object> {
 			{ "PropsList", "202:2;205:2;206:1;260:1;261:1;262:2;" }, { "UseList", "1:202;2:205;3:262;" },
-			{ "FristGetProps", "4;5;202;205;206;260;261;262;265;" } }, 29, 12, 100310);   // a boss in its hole, out of the bullet's reach
-		HostRun.Frames(1);
-		GameControy.instance.ClickBeginLoad(null);
-		HostRun.Frames(6);
+			{ "FristGetProps", "4;5;202;205;206;260;261;262;265;" } }, 29, 12, 100310));   // a boss in its hole, out of the bullet's reach
+		HostRun.Frames(5.5f);
 		Assert.Equal(5, BattleMap.instance.heroCurrentM);
 		return HeroScript.instance;
 	}

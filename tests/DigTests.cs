@@ -204,11 +204,11 @@ public class DigRuleTests
 	[Fact]
 	public void DrillTextsNameTheLevelTheirTierDigs()
 	{
-		if (ConfigData.props.Count == 0) ConfigData.GenerateConfig();
-		Advanced drill = ConfigData.advanced[1];
-		int[] items = { drill.Item1, drill.Item2, drill.Item3, drill.Item4, drill.Item5, drill.Item6 };
+		HostRun.LoadScene();
+		GrowScript grow = GrowScript.Instance;
 		for (int lv = 1; lv <= 6; lv++)
-			Assert.Equal("能挖" + ConfigData.advancedtype[100 + lv].para1 + "级土石", ConfigData.props[items[lv - 1]].Description);
+			Assert.Equal("能挖" + grow.GetAdvancedTypePara(1, lv)[0] + "级土石",
+				ConfigData.props[grow.GetAdvancedItemByCfgAndLv(ConfigData.advanced[1], lv)].Description);
 	}
 
 	[Fact]
