@@ -20,7 +20,6 @@ public static class Program
 			if (args[i] == "--save") PlayerPrefs.FilePath = args[++i];
 			else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[++i]));
 		}
-		System.Globalization.CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.DebugLog = s => { };
 		Scene.Load();
 		Run(1f);

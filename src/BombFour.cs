@@ -49,7 +49,7 @@ public class BombFour : MonoBehaviour
         hits = Physics.CapsuleCastAll(transform.position, transform.position, props.DeathRange, Vector3.forward, 0, ~(1 << LayerMask.NameToLayer("UI")));
         for (int i = 0; i < hits.Length; i++)
         {
-            if (hits[i].collider.tag == father.tag)
+            if ((null != father) && hits[i].collider.tag == father.tag)
             {
                 continue;
             }
@@ -57,6 +57,7 @@ public class BombFour : MonoBehaviour
             {
                 HeroScript.instance.status.DieFuchtion(hurt);
                 Destroy(this.gameObject);
+                return;
             }
             if (hits[i].collider.tag.Contains("Monster"))
             {
@@ -77,6 +78,7 @@ public class BombFour : MonoBehaviour
                     hits[i].collider.GetComponent<HeroScript>().status.DieFuchtion(1);
                 }
                 Destroy(this.gameObject);
+                return;
             }
         }
         if (bombBeginTime > desTime)

@@ -129,7 +129,7 @@ public class BombThree : MonoBehaviour
         {
             Vector3 dir = targetTransform.localPosition - this.transform.localPosition;
             this.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.y)));
-            this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, targetTransform.localPosition, 10);
+            this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, targetTransform.localPosition, 300 * Time.deltaTime);
             if (Vector3.Distance(this.transform.localPosition,targetTransform.localPosition) <= 20)
             {
                 beginBomb = false;
@@ -140,7 +140,7 @@ public class BombThree : MonoBehaviour
         {
             Vector3 dir = targetPosition - this.transform.localPosition;
             this.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.y)));
-            this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, targetPosition, 10);
+            this.transform.localPosition = Vector3.MoveTowards(this.transform.localPosition, targetPosition, 300 * Time.deltaTime);
             if (Vector3.Distance(this.transform.localPosition, targetPosition) <= 20)
             {
                 beginBomb = false;

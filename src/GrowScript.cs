@@ -241,6 +241,7 @@ public class GrowScript : MonoBehaviour
 		AudioManager.instance.PlayClick();
 		if(isUpgrade){
 			isUpgrade=false;
+			if(currentId==FLY||currentId==SHOES) currentId=DUG;	//飞行器和靴子没有品阶
 			InitAdvancedGrid();
 		}
 	}

@@ -173,6 +173,7 @@ public class TaskScript : MonoBehaviour {
             }
 
             //有任务刷新
+            if (ConfigData.Task.ContainsKey(GameDataScript.TaskId)) TaskCfg = ConfigData.Task[GameDataScript.TaskId];
             ShowTaskTips(TaskCfg);
 
         } else {
@@ -549,7 +550,7 @@ public class TaskScript : MonoBehaviour {
         if (IsLevelMode() || IsDekaronMode() || IsJJCMode() || IsJJCGuidMode() || IsJJCAmuseMode()) {
             if (GameDataScript.TaskStatus == HAS_ACCEPT && OpType == TaskType) {
                 if (OpType == GET_PROPS || OpType == KILL_MONSTER || OpType == SAVE_NPC || OpType == SELL_PROPS
-                    || OpType == JJC_TASK) {
+                    || OpType == VISIT_NPC || OpType == JJC_TASK) {
                     if (GameDataScript.TaskTarget == Target) {
                         GameDataScript.SetTaskTargetCur(GameDataScript.TaskTargetCur + Num);
 

@@ -55,11 +55,15 @@ public class CombatTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	[Fact]
-	public void MapFunctionPropGivesItsItemAndTheTrapHurts()
+	// also on a phone whose locale writes decimals with a comma: the tables' 0.2 (armour) must not read as 2
+	[Theory]
+	[InlineData(null)]
+	[InlineData("de_DE.UTF-8")]
+	public void MapFunctionPropGivesItsItemAndTheTrapHurts(string lang)
 	{
 		string save = Save(new Dictionary<string, object> { { "FristGetProps", "5;202;" } }, 18, 12, 100264, 16, 12, 100263);
-		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\nhold left 1\n", save);
+		string output = HostRun.Play(Start + "wait 6\nclick WordClose\nwait 2\nhold left 1\n", save, 1, lang);
+		Assert.DoesNotContain("fail_level", output);
 		Assert.Contains("GuideScript/UIGuide/lbClose: 点击关闭", output);   // the hurt guide: the trap struck
 		Assert.Contains("ShowTips(Clone)/Label: 仙泉", output);
 		Assert.Contains("UI3/props1Num: 1", output);
@@ -258,6 +262,19 @@ public class CombatRuleTests
 		Assert.Equal("404", BattleMap.instance.cacheGoodsObject.Single(g => g.activeSelf && g.transform.parent == cell).GetComponent<UISprite>().spriteName);
 		Assert.Equal(diamonds + 1, GameDataScript.Daimond);
 		Assert.Equal(GameSate.victory, BattleMap.instance.gameState);
+	}
+
+	// something else touching the spring (here a cell's box) leaves its gourd to the hero who touches it next
+	[Fact]
+	public void FunctionPropWaitsForTheHero()
+	{
+		HostRun.Village(CombatTests.Save(new Dictionary<string, object>(), 16, 12, 100263));
+		HostRun.Frames(9);   // the hero is down in the cave, the spring has filled
+		GameObject spring = BattleMap.instance.GetComponentsInChildren<FunctionProps>()
+			.Single(f => f.transform.parent == BattleMap.instance.mapItemArray[16, 12].transform).gameObject;
+		spring.SendMessage("OnTriggerEnter", BattleMap.instance.mapItemArray[15, 12].GetComponent<Collider>());
+		spring.SendMessage("OnTriggerEnter", HeroScript.instance.GetComponent<Collider>());
+		Assert.Equal(1, GameDataScript.PropsList[202]);
 	}
 
 	// out of oxygen, the quick-use panel offers the owned gourd; a tap uses it

@@ -239,6 +239,9 @@ public class DigRuleTests
 		Assert.Equal(hero.oxygen / 100, hero.GetBloodPercent());
 		Assert.Equal(hero.GetOxygenPercent(), BattleMap.instance.heroOxygen.fillAmount, 0.011f);
 		Assert.Equal(hero.GetBloodPercent(), BattleMap.instance.heroBlood.fillAmount, 0.011f);
+		HostRun.Village(DigTests.SaveWith(",\"OxygenAdvLv\":2"));   // the second gourd holds 10% more, and keeps it
+		HostRun.Frames(1.5f);
+		Assert.Equal((110f, 1f), (hero.oxygen, hero.GetOxygenPercent()));
 	}
 
 	[Fact]

@@ -20,7 +20,8 @@ public class GrowTrophyTests
 		string save = Save("\"Money\":500,\"Daimond\":100,\"OxygenAdvLv\":6");
 		string output = HostRun.Play(Start + "click Upgrade\nclick Upgrad\nclick Grid1/PrefabGrowItem(Clone)#2\n" +
 			"click TagAdvanced\nclick Grid2/PrefabGrowItem(Clone)#2\nclick Upgrad\nclick Grid2/PrefabGrowItem(Clone)#1\nclick Upgrad\n" +
-			"click UIReward/Close\nclick Close\n", save);
+			"click UIReward/Close\nclick Close\n" +
+			"click Upgrade\nclick TagUpgrade\nclick Grid1/PrefabGrowItem(Clone)#5\nclick TagAdvanced\nclick Upgrad\n", save);   // the flyer has no tiers
 		string saved = HostRun.Saved(save);
 		Assert.Contains("GrowScript/UIGrow/CanUpgrade/CostValue: 100", output);
 		Assert.Contains("ShowTips(Clone)/Label: 钻头 等级提升!", output);
@@ -35,7 +36,9 @@ public class GrowTrophyTests
 		Assert.Contains("\"DugLv\": 2", saved);
 		Assert.Contains("\"DugAdvLv\": 2", saved);
 		Assert.Contains("\"Daimond\": 50", saved);
+		Assert.Contains("\"Money\": 400", saved);
 		Assert.DoesNotContain("Exception", output);
+		Assert.DoesNotContain("host: The given key", output);
 	}
 
 	[Fact]

@@ -9,7 +9,8 @@ public static class HostRun
 {
 	public static string NewSave() => Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N") + ".json");
 
-	public static string Play(string script, string save = null, int seed = 1)
+	// lang: the phone's locale (LC_ALL), else this machine's
+	public static string Play(string script, string save = null, int seed = 1, string lang = null)
 	{
 		save ??= NewSave();
 		var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "host.dll")}\" --save \"{save}\" --seed {seed}")
@@ -19,6 +20,7 @@ public static class HostRun
 			RedirectStandardError = true,
 			WorkingDirectory = AppContext.BaseDirectory,
 		};
+		if (lang != null) start.Environment["LC_ALL"] = lang;
 		using Process host = Process.Start(start);
 		var stderr = host.StandardError.ReadToEndAsync();
 		host.StandardInput.Write(script.Replace("\r", ""));

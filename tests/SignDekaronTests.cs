@@ -81,14 +81,16 @@ public class SignDekaronTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// the sign button (and the Transfer NPC's red dot, once the panel is closed) comes back only 6 hours after the last sign
+	// the sign button (and the Transfer NPC's red dot, once the panel is closed) comes back only 6 hours after the last sign,
+	// also when the phone's locale (its calendar) has changed since
 	[Theory]
-	[InlineData(6 * 3600 - 30, false)]
-	[InlineData(6 * 3600 + 5, true)]
-	public void SignWaitsSixHours(double agoSeconds, bool canSign)
+	[InlineData(6 * 3600 - 30, false, null)]
+	[InlineData(6 * 3600 + 5, true, null)]
+	[InlineData(6 * 3600 - 30, false, "th_TH.UTF-8")]
+	public void SignWaitsSixHours(double agoSeconds, bool canSign, string lang)
 	{
 		string save = Save(",\"Daimond\":0" + SignedAgo(agoSeconds));
-		string output = HostRun.Play(Start + "click Close\nclick Transfer/Hint\nclick Transfer\nclick BtnSign\n", save);
+		string output = HostRun.Play(Start + "click Close\nclick Transfer/Hint\nclick Transfer\nclick BtnSign\n", save, 1, lang);
 		Assert.Equal(!canSign, output.Contains("host: nothing active named Transfer/Hint"));
 		if (canSign)
 		{

@@ -144,12 +144,14 @@ public class TaskRuleTests
 		Assert.Equal((0, status), (GameDataScript.TaskTargetCur, GameDataScript.TaskStatus));
 	}
 
-	// a visit finishes on its first trigger
+	// a visit finishes on its first trigger, at its own NPC only
 	[Theory]
 	[InlineData(7, TaskScript.VISIT_NPC, 5)]
 	public void FirstTriggerTypesFinishAtOnce(int taskId, int type, int target)
 	{
-		Taken(taskId, type, ConfigData.Task[taskId].Para, 1);
+		Taken(taskId, type, target, 1);
+		TaskScript.Instance.TaskTrigger(type, TaskScript.NPC_CZ, 1);
+		Assert.Equal(TaskScript.HAS_ACCEPT, GameDataScript.TaskStatus);
 		TaskScript.Instance.TaskTrigger(type, target, 1);
 		Assert.Equal(TaskScript.FINISH, GameDataScript.TaskStatus);
 	}

@@ -568,7 +568,7 @@ public class BattleMap : MonoBehaviour
 					{
 						TextAsset textAsset = (TextAsset)Resources.Load("LevelData/" + level.name);
 						text = textAsset.text;
-						GameDataScript.SetVersion(PlayerPrefs.GetString("Version", Application.version));
+						GameDataScript.SetVersion(Application.version);
 					}
 				}
 				else
@@ -754,10 +754,11 @@ public class BattleMap : MonoBehaviour
 			{
 				if (mapItemArray[i, j] != null)
 				{
-					UnityEngine.Object.Destroy(mapItemArray[i, j]);
+					UnityEngine.Object.Destroy(mapItemArray[i, j].gameObject);
 				}
 			}
 		}
+		cacheMapObject.Clear();
 		gamePlaying = false;
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ConfigData {
@@ -89,16 +90,16 @@ public class ConfigData {
                 _value.Description = data[idx ++];
                 _value.Icon = int.Parse(data[idx ++]);
                 _value.Hp = int.Parse(data[idx ++]);
-                _value.MoveSpeed = float.Parse(data[idx ++]);
+                _value.MoveSpeed = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.AI = int.Parse(data[idx ++]);
                 _value.prefab = data[idx ++];
                 _value.props = int.Parse(data[idx ++]);
                 _value.rewardProps = int.Parse(data[idx ++]);
                 _value.type = int.Parse(data[idx ++]);
-                _value.Activatetime = float.Parse(data[idx ++]);
-                _value.ActivateRange = float.Parse(data[idx ++]);
-                _value.DeathRange = float.Parse(data[idx ++]);
-                _value.Scal = float.Parse(data[idx ++]);
+                _value.Activatetime = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.ActivateRange = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.DeathRange = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.Scal = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Camp = int.Parse(data[idx ++]);
                 _value.Shoot = int.Parse(data[idx ++]);
                 _value.ShootTimeMin = int.Parse(data[idx ++]);
@@ -126,7 +127,7 @@ public class ConfigData {
                 _value.Icon5 = data[idx ++].Trim();
                 _value.Icon6 = data[idx ++].Trim();
                 _value.Icon7 = data[idx ++].Trim();
-                _value.Slow = float.Parse(data[idx ++]);
+                _value.Slow = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Lv = int.Parse(data[idx ++]);
                 _value.Hp = int.Parse(data[idx ++]);
                 _value.Type = int.Parse(data[idx ++]);
@@ -162,7 +163,7 @@ public class ConfigData {
                 _value = new DugUpgrade();
                 int idx = 0;
                 _value.Lv = int.Parse(data[idx ++]);
-                _value.Speed = float.Parse(data[idx ++]);
+                _value.Speed = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Hard = int.Parse(data[idx ++]);
                 _value.UpgradeType = int.Parse(data[idx ++]);
                 _value.UpgradeCost = int.Parse(data[idx ++]);
@@ -181,8 +182,8 @@ public class ConfigData {
                 _value = new FlyUpgrade();
                 int idx = 0;
                 _value.Lv = int.Parse(data[idx ++]);
-                _value.TopSpeed = float.Parse(data[idx ++]);
-                _value.Acceleration = float.Parse(data[idx ++]);
+                _value.TopSpeed = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.Acceleration = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.UpgradeType = int.Parse(data[idx ++]);
                 _value.UpgradeCost = int.Parse(data[idx ++]);
                 flyUpgrade.Add(_value.Lv, _value);
@@ -199,7 +200,7 @@ public class ConfigData {
                 _value = new DefendUpgrade();
                 int idx = 0;
                 _value.Lv = int.Parse(data[idx ++]);
-                _value.MaxHp = float.Parse(data[idx ++]);
+                _value.MaxHp = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.UpgradeType = int.Parse(data[idx ++]);
                 _value.UpgradeCost = int.Parse(data[idx ++]);
                 defendUpgrade.Add(_value.Lv, _value);
@@ -241,16 +242,16 @@ public class ConfigData {
                 _value.Value = int.Parse(data[idx ++]);
                 _value.Type = int.Parse(data[idx ++]);
                 _value.SubType = int.Parse(data[idx ++]);
-                _value.Para1 = float.Parse(data[idx ++]);
-                _value.Para2 = float.Parse(data[idx ++]);
-                _value.Para3 = float.Parse(data[idx ++]);
+                _value.Para1 = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.Para2 = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.Para3 = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Para4 = data[idx ++].Trim();
                 _value.Para5 = data[idx ++].Trim();
                 _value.Para6 = data[idx ++].Trim();
                 _value.Show = data[idx ++].Trim();
                 _value.QuickBuyNum = int.Parse(data[idx ++]);
                 _value.Value1 = int.Parse(data[idx ++]);
-                _value.DeathRange = float.Parse(data[idx ++]);
+                _value.DeathRange = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Limitnum = int.Parse(data[idx ++]);
                 _value.Limitdescribe = data[idx ++].Trim();
                 props.Add(_value.ID, _value);
@@ -267,8 +268,8 @@ public class ConfigData {
                 _value = new ShoeUpgrade();
                 int idx = 0;
                 _value.Lv = int.Parse(data[idx ++]);
-                _value.MoveSpeed = float.Parse(data[idx ++]);
-                _value.FallHurt = float.Parse(data[idx ++]);
+                _value.MoveSpeed = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.FallHurt = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.UpgradeType = int.Parse(data[idx ++]);
                 _value.UpgradeCost = int.Parse(data[idx ++]);
                 shoeUpgrade.Add(_value.Lv, _value);
@@ -490,7 +491,7 @@ public class ConfigData {
                 _value = new QuickBuy();
                 int idx = 0;
                 _value.ID = int.Parse(data[idx ++]);
-                _value.Para = float.Parse(data[idx ++]);
+                _value.Para = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Weight = int.Parse(data[idx ++]);
                 _value.Item1 = int.Parse(data[idx ++]);
                 _value.Item2 = int.Parse(data[idx ++]);
@@ -614,8 +615,8 @@ public class ConfigData {
                 _value.Costnum = int.Parse(data[idx ++]);
                 _value.Aireactionmin = int.Parse(data[idx ++]);
                 _value.Aireactionmax = int.Parse(data[idx ++]);
-                _value.Aispeedmin = float.Parse(data[idx ++]);
-                _value.Aispeedmax = float.Parse(data[idx ++]);
+                _value.Aispeedmin = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.Aispeedmax = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Aihpmin = int.Parse(data[idx ++]);
                 _value.Aihpmax = int.Parse(data[idx ++]);
                 _value.Playerbasehp = int.Parse(data[idx ++]);
@@ -637,9 +638,9 @@ public class ConfigData {
                 _value.Difficult = data[idx ++].Trim();
                 _value.Dificon = data[idx ++].Trim();
                 _value.Unlockprop = int.Parse(data[idx ++]);
-                _value.Attackchance = float.Parse(data[idx ++]);
+                _value.Attackchance = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.Show = int.Parse(data[idx ++]);
-                _value.Amuseinterval = float.Parse(data[idx ++]);
+                _value.Amuseinterval = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 cup.Add(_value.ID, _value);
             }
         }
@@ -677,8 +678,8 @@ public class ConfigData {
                 _value.Para1 = int.Parse(data[idx ++]);
                 _value.Para2 = int.Parse(data[idx ++]);
                 _value.Canmove = int.Parse(data[idx ++]);
-                _value.Pause1 = float.Parse(data[idx ++]);
-                _value.Pause2 = float.Parse(data[idx ++]);
+                _value.Pause1 = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
+                _value.Pause2 = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 _value.DialogueB1 = int.Parse(data[idx ++]);
                 _value.DialogueB2 = int.Parse(data[idx ++]);
                 _value.DialogueE1 = int.Parse(data[idx ++]);
@@ -702,7 +703,7 @@ public class ConfigData {
                 _value.BossHp = int.Parse(data[idx ++]);
                 _value.Taskmin = int.Parse(data[idx ++]);
                 _value.Taskmax = int.Parse(data[idx ++]);
-                _value.Weight = float.Parse(data[idx ++]);
+                _value.Weight = float.Parse(data[idx ++], CultureInfo.InvariantCulture);
                 reward.Add(_value.ID, _value);
             }
         }

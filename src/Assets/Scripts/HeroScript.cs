@@ -177,7 +177,7 @@ public class HeroScript : MonoBehaviour {
 	public void UpdateOxygen(int currentFloor) {
 		
 		if(currentFloor <= 0 && BattleMap.instance.gameType == GameType.CaveMode) {
-			oxygen = oxygenUpgrade.MaxO2;
+			oxygen = oxygenMax;
 			UIEvent.instance.ShowResPanel(false);
 		} else {
 			UIEvent.instance.ShowResPanel(true);
@@ -187,7 +187,7 @@ public class HeroScript : MonoBehaviour {
 			oxygenRecoverCd-=Time.deltaTime;
 		} else {
 			
-			oxygen = Mathf.Min(oxygenUpgrade.MaxO2, oxygen + oxygenRecoverValue);
+			oxygen = Mathf.Min(oxygenMax, oxygen + oxygenRecoverValue);
 			blood = Mathf.Min(bloodMax, blood + bloodRecoverValue);
 			oxygenRecoverCd = 1.0f;
 		}
@@ -215,7 +215,7 @@ public class HeroScript : MonoBehaviour {
 	}
 	
 	public float GetOxygenPercent() {
-		return oxygen / oxygenUpgrade.MaxO2;
+		return oxygen / oxygenMax;
 	}
 	
 	public float GetBloodPercent() {
@@ -291,7 +291,7 @@ public class HeroScript : MonoBehaviour {
 	public Animator pullPrefab;
 	
 	public void Init() {
-		oxygen = oxygenUpgrade.MaxO2;
+		oxygen = oxygenMax;
 		if(blood <= 0) {
 			blood = bloodMax;
 		}
@@ -1134,8 +1134,8 @@ public class HeroScript : MonoBehaviour {
 		if(props.Type == 1)	{	//氧气回复
 		
 			oxygen = oxygen + oxygenUpgrade.MaxO2 * props.Para1;
-			if(oxygen > oxygenUpgrade.MaxO2) {
-				oxygen = oxygenUpgrade.MaxO2;
+			if(oxygen > oxygenMax) {
+				oxygen = oxygenMax;
 			}
 			
 		} else if(props.Type == 2) {		//生命回复

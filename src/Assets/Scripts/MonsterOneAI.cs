@@ -44,6 +44,11 @@ public class MonsterOneAI : MonoBehaviour
 		gameObject.transform.GetChild(0).localScale = new Vector3(monster.Scal, monster.Scal, 1);
 	}
 
+	void OnDestroy()
+	{
+		Destroy(spriteRenderer.material);
+	}
+
 	// Use this for initialization
 	void Start () 
 	{

@@ -123,14 +123,12 @@ public class PauseScript : MonoBehaviour
     }
     public void ShowPanel()
     {
-        AudioManager.instance.PlayClick();
         GameControy.instance.HideMainPanel();
         UIPause.gameObject.SetActive(true);
         BattleMap.instance.gameStop = true;
     }
     public void HidePanel()
     {
-        AudioManager.instance.PlayClick();
         UIPause.gameObject.SetActive(false);
         GameControy.instance.ShowMainPanel();
         BattleMap.instance.gameStop = false;

@@ -141,6 +141,7 @@ public class TrophyScript : MonoBehaviour
 
 	private void SetTrophyLvfinish(int TrophyId, int TrophyLv)
 	{
+		GameDataScript.SetTrophyCurrentLvFinish(TrophyId,0);
 		if(TrophyLv < 6 && CheckTrophyLvFinish(TrophyId,TrophyLv))
 		{
 			GameDataScript.SetTrophyCurrentLvFinish(TrophyId,1);

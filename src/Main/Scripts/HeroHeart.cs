@@ -77,18 +77,13 @@ public class HeroHeart : MonoBehaviour
         if (heartNum < heart.Length)
         {
             DateTime dt = DateTime.Now;
-            int gapYear = dt.Year - year;
-            int gapMonth = dt.Month - month;
-            int gapDay = dt.Day - day;
-            int gapHour = dt.Hour - hour;
-            int gapMinute = dt.Minute - minute;
-            int gapSecond = dt.Second - second;
+            DateTime last = new DateTime(year, month, day, hour, minute, second);
 
-            int gapTime = gapDay * 24 * 3600 + gapHour * 3600 + gapMinute * 60 + gapSecond;
+            int gapTime = (int)(dt - last).TotalSeconds;
 
             int addHeartNum = 0;
             // 资源刚加满
-            if (gapYear > 0 || gapMonth > 0 || gapTime >= (heart.Length - heartNum) * recoverTime)
+            if (gapTime >= (heart.Length - heartNum) * recoverTime)
             {
                 addHeartNum = heart.Length;
             }
@@ -102,6 +97,8 @@ public class HeroHeart : MonoBehaviour
                 
                 heartNum += addHeartNum;
                 heartNum = heartNum > heart.Length?heart.Length:heartNum;
+                // 未补满时保留已回复的进度
+                if (heartNum < heart.Length) dt = last.AddSeconds(addHeartNum * recoverTime);
 
                 PlayerPrefs.SetInt("HeartNum", heartNum);
                 PlayerPrefs.SetInt("HeartYear", dt.Year);

@@ -212,6 +212,7 @@ public class MapItemBox : MonoBehaviour {
             {
                 tempItemBox.uiSprite.spriteName = "1001";
                 tempItemBox.uiLw.spriteName = "null";                
+                tempItemBox.dugSoilHp = 0;
             }
             GoodItem hideGoods = BattleMap.instance.mapItemArray[x_array, y_array].transform.GetComponentInChildren<GoodItem>();
             if (hideGoods != null)

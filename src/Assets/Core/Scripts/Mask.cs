@@ -10,13 +10,13 @@ public class Mask : MonoBehaviour {
 	
 	bool tiling_add;
 	
-	float len = -1440f * Screen.width / Screen.height;
+	float len;
 	float hei = -1440f;
 	
 	
 	// Use this for initialization
 	void Start () {
-	
+		len = -1440f * Screen.width / Screen.height;
 	}
 	
 	// Update is called once per frame

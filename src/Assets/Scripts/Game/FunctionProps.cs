@@ -26,7 +26,7 @@ public class FunctionProps : MonoBehaviour
     }
     void OnTriggerEnter(Collider collider)
 	{
-        if(tempCD >= props.Para1)
+        if(tempCD >= props.Para1 && collider.gameObject.tag.Equals ("Hero"))
         {
             tempCD = 0;
         }else{

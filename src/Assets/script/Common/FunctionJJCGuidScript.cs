@@ -157,7 +157,7 @@ public class FunctionJJCGuidScript : MonoBehaviour
 				StartCoroutine(DelayShowDropIcon(flush, dropPropsId));
 			}else
 			{
-				Debug.Log("DropPropsId not existed in props table DropPropsId= "+DropPropsId);
+				Debug.Log("DropPropsId not existed in props table DropPropsId= "+dropPropsId);
 				DropPropsId = 0;
 				sprite.enabled = false;
 				if(FingerGo != null)

@@ -128,8 +128,10 @@ public class BaseAIScript : MonoBehaviour {
 		this.monster = monster;
 		currentUpDownSpeed = 100;
 		LeftRightSpeed = 100;
-		spriteRenderer = gameObject.GetComponentInChildren<SpriteRenderer>();
-		spriteRenderer.material = Instantiate(spriteRenderer.material) as Material;
+		if (spriteRenderer == null) {
+			spriteRenderer = gameObject.GetComponentInChildren<SpriteRenderer>();
+			spriteRenderer.material = Instantiate(spriteRenderer.material) as Material;
+		}
 		
 		BoxCollider collider = gameObject.GetComponent<BoxCollider>();
 		collider.size = new Vector3(monster.ActivateRange, monster.ActivateRange, 0);
@@ -215,6 +217,7 @@ public class BaseAIScript : MonoBehaviour {
 			}
 		}
 		
+		StopAllCoroutines();
 		TimerSynBlood();
 		
 		StartCoroutine(SetAiStarted());
@@ -244,7 +247,7 @@ public class BaseAIScript : MonoBehaviour {
 	private GameObject FindLastBaseEnemyGo(){
 		float rate = Random.Range(0,1.0f);
 		bool attackToPlayer = false;
-		if(JJCScript.Instance.JJCAiAttackPlayerRate() <= rate){
+		if(JJCScript.Instance.JJCAiAttackPlayerRate() > rate){
 			attackToPlayer = true;
 		}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -36,12 +37,12 @@ public class ShopScript : MonoBehaviour
     #region Vip
     public string GetVipBeginDate()
     {
-        return PlayerPrefs.GetString(VIP_BEGIN_DATE, DateTime.Now.ToString());
+        return PlayerPrefs.GetString(VIP_BEGIN_DATE, DateTime.Now.ToString(CultureInfo.InvariantCulture));
     }
 
     public void SetVipBeginDate()
     {
-        PlayerPrefs.SetString(VIP_BEGIN_DATE, DateTime.Now.ToString());
+        PlayerPrefs.SetString(VIP_BEGIN_DATE, DateTime.Now.ToString(CultureInfo.InvariantCulture));
     }
 
     public int GetVipDeadLine()
@@ -304,7 +305,7 @@ public class ShopScript : MonoBehaviour
         {
             DateTime now = DateTime.Now;
             String lastBegin = GetVipBeginDate();
-            diff = (now - DateTime.Parse(lastBegin)).TotalSeconds;
+            diff = (now - DateTime.Parse(lastBegin, CultureInfo.InvariantCulture)).TotalSeconds;
             int VipDeadLine = GetVipDeadLine();
             if (diff >= VipDeadLine)
             {

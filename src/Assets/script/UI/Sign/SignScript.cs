@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class SignScript : MonoBehaviour
 {
@@ -58,7 +59,7 @@ public class SignScript : MonoBehaviour
 	}
 
     public string GetTimerSecond() {
-        return PlayerPrefs.GetString(LAST_TIMER_SECOND, new DateTime().ToString());
+        return PlayerPrefs.GetString(LAST_TIMER_SECOND, new DateTime().ToString(CultureInfo.InvariantCulture));
     }
 
     public void SetTimerSecond(string v) {
@@ -216,7 +217,7 @@ public class SignScript : MonoBehaviour
     void ResetSignTimer() {
         m_value.BtnSign.gameObject.SetActive(false);
         
-        SetTimerSecond(DateTime.Now.ToString());
+        SetTimerSecond(DateTime.Now.ToString(CultureInfo.InvariantCulture));
         OpenSignTimer();
     }
 
@@ -311,7 +312,7 @@ public class SignScript : MonoBehaviour
 	bool CheckIsCanSign() {
 		DateTime now = DateTime.Now;
         string lastBegin = GetTimerSecond();
-		diff = (now - DateTime.Parse(lastBegin)).TotalSeconds;
+		diff = (now - DateTime.Parse(lastBegin, CultureInfo.InvariantCulture)).TotalSeconds;
 		return diff >= TimerSpanSecond ;
 	}
 
