@@ -26,14 +26,13 @@ public class FunctionProps : MonoBehaviour
     }
     void OnTriggerEnter(Collider collider)
 	{
-        if(tempCD >= props.Para1 && collider.gameObject.tag.Equals ("Hero"))
+        if(tempCD < props.Para1)
         {
-            tempCD = 0;
-        }else{
             return;
         }
 		if (collider.gameObject.tag.Equals ("Hero")) 
 		{
+            tempCD = 0;
             if(GameDataScript.BagPropsAdd(props.Value, 1))
             {
                 AudioManager.instance.PlayPickUpVoise();
