@@ -298,7 +298,7 @@ public static class Scene
 					if (positions.TryGetValue(key, out Vector3 p)) go.transform.localPosition = p;
 					if (panels.TryGetValue(key, out Type panel)) Fill(go.AddComponent(panel));
 					if (hidden.Contains(key)) go.SetActive(false);
-					value = ft == typeof(GameObject) ? go : (object)Widget(go, ft);
+					value = ft == typeof(GameObject) ? go : Widget(go, ft);
 				}
 				f.SetValue(c, value);
 			}

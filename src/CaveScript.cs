@@ -111,7 +111,7 @@ public class CaveScript : MonoBehaviour
         int times = GetCaveCanEnterTimes();
         foreach (Preciousmode data in ConfigData.preciousmode.Values)
         {
-            GameObject go = (GameObject)Instantiate(m_value.PrefabItem);
+            GameObject go = Instantiate(m_value.PrefabItem);
             CaveItemValueScript script = go.GetComponent<CaveItemValueScript>();
             script.ID = data.ID;
             script.CaveName.text = data.Name;

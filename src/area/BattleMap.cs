@@ -719,7 +719,7 @@ public class BattleMap : MonoBehaviour
 		}
 		else
 		{
-			float root = Mathf.Pow((float)(levelID - 1), 0.25f);
+			float root = Mathf.Pow(levelID - 1, 0.25f);
 			float bonus = 40f / root;
 			endLessTimerCurrent = Mathf.Min(endLessTimerMax, bonus + endLessTimerCurrent);
 		}
@@ -1068,7 +1068,7 @@ public class BattleMap : MonoBehaviour
 					}
 					else
 					{
-						GameObject terrainObject = UnityEngine.Object.Instantiate(terrainPrefab) as GameObject;
+						GameObject terrainObject = UnityEngine.Object.Instantiate(terrainPrefab);
 						mapItemArray[i, j] = terrainObject.GetComponent<MapItemBox>();
 						cacheMapObject.Add(mapItemArray[i, j]);
 					}
@@ -1105,7 +1105,7 @@ public class BattleMap : MonoBehaviour
 						}
 						else
 						{
-							goodsObject = (UnityEngine.Object.Instantiate(MapGoodsPrefab) as GameObject);
+							goodsObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
 							cacheGoodsObject.Add(goodsObject);
 						}
 						if (props.Type == 13 || (hasTargetXY && i == targetX && j == targetY))
@@ -1190,7 +1190,7 @@ public class BattleMap : MonoBehaviour
 						{
 							monsterPrefab.Add(monster.ID, (GameObject)Resources.Load("Effector/Prefab/" + monster.prefab));
 						}
-						GameObject monsterObject = UnityEngine.Object.Instantiate(monsterPrefab[monster.ID]) as GameObject;
+						GameObject monsterObject = UnityEngine.Object.Instantiate(monsterPrefab[monster.ID]);
 						monsterObject.transform.parent = base.gameObject.transform;
 						monsterObject.transform.localPosition = SetPosition(i, j);
 						monsterObject.transform.localScale = Vector3.one;
@@ -1255,7 +1255,7 @@ public class BattleMap : MonoBehaviour
 		props = ConfigData.props[props_or_monster_id];
 		if (props.ID != -1)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(MapGoodsPrefab) as GameObject;
+			GameObject gameObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
 			cacheGoodsObject.Add(gameObject);
 			if (props.Type == 13)
 			{
@@ -1276,7 +1276,7 @@ public class BattleMap : MonoBehaviour
 		props = ConfigData.props[propsId];
 		if (props.ID != -1 && (propsId == 200 || propsId == 201))
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(MapGoodsPrefab) as GameObject;
+			GameObject gameObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
 			gameObject.transform.GetComponent<UISprite>().spriteName = props.Icon.ToString();
 			gameObject.transform.parent = heroScript.transform.parent;
 			gameObject.transform.localScale = Vector3.one * 0.8f;
@@ -1293,13 +1293,13 @@ public class BattleMap : MonoBehaviour
 
 	private void AddTargetItem(Transform father)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(TargetPrefab) as GameObject;
+		GameObject gameObject = UnityEngine.Object.Instantiate(TargetPrefab);
 		gameObject.transform.parent = father;
 		gameObject.transform.localPosition = new Vector3(0f, 50f, 0f);
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.tag = "Finger";
 		SpriteRenderer component = gameObject.gameObject.GetComponent<SpriteRenderer>();
-		component.material = (UnityEngine.Object.Instantiate(component.material) as Material);
+		component.material = UnityEngine.Object.Instantiate(component.material);
 		cacheTargetObject.Add(gameObject);
 	}
 
@@ -1584,8 +1584,8 @@ public class BattleMap : MonoBehaviour
 
 	public static Vector3 SetPosition(int x, int y)
 	{
-		float posX = BattleMap.box_width * (float)x;
-		float posY = BattleMap.box_height * (float)y * -1f;
+		float posX = BattleMap.box_width * x;
+		float posY = BattleMap.box_height * y * -1f;
 		Vector3 result = new Vector3(posX, posY, 0f);
 		return result;
 	}
@@ -1593,9 +1593,9 @@ public class BattleMap : MonoBehaviour
 	public static int PositionToCoordinateX(float x)
 	{
 		int index = (int)(x / BattleMap.box_width);
-		float remainder = x - (float)index * BattleMap.box_width;
+		float remainder = x - index * BattleMap.box_width;
 		int offset;
-		if ((double)remainder >= (double)BattleMap.box_width * 0.5)
+		if (remainder >= BattleMap.box_width * 0.5)
 		{
 			offset = 1;
 		}
@@ -1609,9 +1609,9 @@ public class BattleMap : MonoBehaviour
 	public static int PositionToCoordinateY(float y)
 	{
 		int index = (int)(y * -1f / BattleMap.box_height);
-		float remainder = y * -1f - (float)index * BattleMap.box_height;
+		float remainder = y * -1f - index * BattleMap.box_height;
 		int offset;
-		if ((double)remainder >= (double)BattleMap.box_height * 0.5)
+		if (remainder >= BattleMap.box_height * 0.5)
 		{
 			offset = 1;
 		}
@@ -1641,7 +1641,7 @@ public class BattleMap : MonoBehaviour
 		YY result;
 		result = new YY();
 		result.y1 = BattleMap.PositionToCoordinateY(y);
-		float rowY = (float)result.y1 * BattleMap.box_height * -1f;
+		float rowY = result.y1 * BattleMap.box_height * -1f;
 		if (y - rowY < -1f * BattleMap.heightBoxColliderLimit)
 		{
 			result.y2 = result.y1 + 1;
@@ -1676,7 +1676,7 @@ public class BattleMap : MonoBehaviour
 		XX result;
 		result = new XX();
 		result.x1 = BattleMap.PositionToCoordinateX(x);
-		float columnX = BattleMap.box_width * (float)result.x1;
+		float columnX = BattleMap.box_width * result.x1;
 		if (x - columnX < -1f * BattleMap.widthBoxColliderLimit)
 		{
 			result.x2 = result.x1 - 1;

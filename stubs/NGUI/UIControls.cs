@@ -127,7 +127,7 @@ public static class NGUITools
 	// A copy of prefab under parent, at the parent's origin, unrotated, unscaled, on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		Attach(parent, go);
 		return go;
 	}

@@ -113,7 +113,7 @@ namespace UnityEngine
 			string name = Path.GetFileNameWithoutExtension(file);
 			Object asset = file.EndsWith(".txt", StringComparison.OrdinalIgnoreCase)
 				? new TextAsset(name, File.ReadAllText(file, Encoding.UTF8))
-				: (Object)new Texture2D(name);
+				: new Texture2D(name);
 			s_Loaded[path] = asset;
 			return asset;
 		}

@@ -214,7 +214,7 @@ public class JJCScript : MonoBehaviour
             foreach (Cup c in ConfigData.cup.Values)
             {
                 if (c.Show == 0) continue;
-                obj = (GameObject)GameObject.Instantiate(m_value.PrefabItem);
+                obj = GameObject.Instantiate(m_value.PrefabItem);
                 JJCItemValueScript value = obj.GetComponent<JJCItemValueScript>();
                 value.MyLv = c.ID;
                 value.LeftTag.spriteName = c.Icon;

@@ -1151,9 +1151,9 @@ public class HeroScript : MonoBehaviour {
 			int y = BattleMap.PositionToCoordinateY(transform.localPosition.y);
 			GameObject tempObj;
 			if(props.SubType == 1) {
-				tempObj = GameObject.Instantiate(BattleMap.instance.Bomb1Prefab) as GameObject;	
+				tempObj = GameObject.Instantiate(BattleMap.instance.Bomb1Prefab);	
 			} else {
-				tempObj = GameObject.Instantiate(BattleMap.instance.FBomb1Prefab) as GameObject;
+				tempObj = GameObject.Instantiate(BattleMap.instance.FBomb1Prefab);
 			}
 			tempObj.transform.parent = this.gameObject.transform.parent;
 			tempObj.transform.localPosition = BattleMap.SetPosition(x, y);
@@ -1166,9 +1166,9 @@ public class HeroScript : MonoBehaviour {
 			int y = BattleMap.PositionToCoordinateY(transform.localPosition.y);	
 			GameObject tempObj;
 			if(props.SubType == 1) {
-				tempObj = GameObject.Instantiate(BattleMap.instance.Bomb2Prefab) as GameObject;
+				tempObj = GameObject.Instantiate(BattleMap.instance.Bomb2Prefab);
 			} else {
-				tempObj = GameObject.Instantiate(BattleMap.instance.FBomb2Prefab) as GameObject;
+				tempObj = GameObject.Instantiate(BattleMap.instance.FBomb2Prefab);
 			}
 			tempObj.transform.parent = this.gameObject.transform.parent;
 			tempObj.transform.localPosition = BattleMap.SetPosition(x, y);
@@ -1201,9 +1201,9 @@ public class HeroScript : MonoBehaviour {
 			int y = BattleMap.PositionToCoordinateY(transform.localPosition.y);	
 			GameObject tempObj;
 			if(props.SubType == 1) {
-				tempObj = GameObject.Instantiate(BattleMap.instance.Bomb3Prefab) as GameObject;
+				tempObj = GameObject.Instantiate(BattleMap.instance.Bomb3Prefab);
 			} else {
-				tempObj = GameObject.Instantiate(BattleMap.instance.FBomb3Prefab) as GameObject;
+				tempObj = GameObject.Instantiate(BattleMap.instance.FBomb3Prefab);
 			}
 			tempObj.transform.parent = this.gameObject.transform.parent;
 			tempObj.transform.localPosition = BattleMap.SetPosition(x, y);
@@ -1249,7 +1249,7 @@ public class HeroScript : MonoBehaviour {
 			foreach(GameObject item in homeTownList) {
 				if(item.GetComponent<HomeTownAIScript>().EnemyCamp() != 1) {
 					GameObject tempObj;
-					tempObj = GameObject.Instantiate(BattleMap.instance.Bomb3Prefab) as GameObject;
+					tempObj = GameObject.Instantiate(BattleMap.instance.Bomb3Prefab);
 					tempObj.transform.parent = this.gameObject.transform.parent;
 					tempObj.transform.localPosition = BattleMap.SetPosition(x, y);
 					tempObj.transform.localScale = Vector3.one;
@@ -1288,7 +1288,7 @@ public class HeroScript : MonoBehaviour {
 			int y = BattleMap.PositionToCoordinateY(transform.localPosition.y);
 			
 			GameObject tempObj;
-			tempObj = GameObject.Instantiate(BattleMap.instance.BulletPrefab) as GameObject;
+			tempObj = GameObject.Instantiate(BattleMap.instance.BulletPrefab);
 			tempObj.transform.parent = this.gameObject.transform.parent;
 			tempObj.transform.localPosition = BattleMap.SetPosition(x, y);
 			tempObj.transform.localScale = Vector3.one;

@@ -35,7 +35,7 @@ public class MonsterOneAI : MonoBehaviour
 		blood = monster.Hp;
 		LeftRightSpeed = LeftRightSpeed * monster.MoveSpeed;
 		spriteRenderer = gameObject.GetComponentInChildren<SpriteRenderer>();
-		spriteRenderer.material = Instantiate(spriteRenderer.material) as Material;
+		spriteRenderer.material = Instantiate(spriteRenderer.material);
         gameObject.tag = "MonsterOne";
 		HasPlayerIn = false;
 		TimerForBoom = false;
@@ -171,7 +171,7 @@ public class MonsterOneAI : MonoBehaviour
 			{
 				BattleMap.instance.bossBlood.gameObject.SetActive (true);
 			}
-			BattleMap.instance.bossBlood.blood.fillAmount = (float)blood/(float)monster.Hp;
+			BattleMap.instance.bossBlood.blood.fillAmount = (float)blood/monster.Hp;
 		}
 
 		if (monster.AI == 3)

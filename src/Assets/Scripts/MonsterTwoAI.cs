@@ -27,7 +27,7 @@ public class MonsterTwoAI : MonoBehaviour
 				int width = BattleMap.PositionToCoordinateX(transform.localPosition.x);
 				int height = BattleMap.PositionToCoordinateY(transform.localPosition.y);
 
-				GameObject obj = GameObject.Instantiate(BattleMap.instance.ShootPrefab) as GameObject;
+				GameObject obj = GameObject.Instantiate(BattleMap.instance.ShootPrefab);
 				obj.transform.parent = gameObject.transform.parent;
 				obj.transform.localPosition = BattleMap.SetPosition(width, height);
 				obj.transform.localScale = Vector3.one;

@@ -296,7 +296,7 @@ public class TrophyScript : MonoBehaviour
 		{
 			if(pair.Value == 1)
 			{
-				GameObject item = Instantiate(m_value.PrefabItem) as GameObject;
+				GameObject item = Instantiate(m_value.PrefabItem);
 				TrophyItemValueScript gs = item.GetComponent<TrophyItemValueScript>();
 				int TrpID = pair.Key;
 				ShowTrophyItem(TrpID, gs);
@@ -320,7 +320,7 @@ public class TrophyScript : MonoBehaviour
 			if(tro.Enable != 1){
 				continue;
 			}
-			GameObject item = Instantiate(m_value.PrefabItem) as GameObject;
+			GameObject item = Instantiate(m_value.PrefabItem);
 			TrophyItemValueScript gs = item.GetComponent<TrophyItemValueScript>();
 			int TrpID = tro.ID;
 			ShowTrophyItem(TrpID, gs);

@@ -173,7 +173,7 @@ public class HeroHeart : MonoBehaviour
             }
             else
             {
-                float gapFloatTime = (float)gapTime / (float)recoverTime;
+                float gapFloatTime = (float)gapTime / recoverTime;
                 heart[heartNum].fillAmount = gapFloatTime;
                 if (heartNum <= 0 && HeroScript.instance.isDie)
                 {

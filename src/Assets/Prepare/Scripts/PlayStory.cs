@@ -207,31 +207,31 @@ public class PlayStory : MonoBehaviour {
 			eBa1.transform.position=hero.transform.position+new Vector3(2f,-0.025f,0);
 
 			SpriteRenderer render = eBa1.gameObject.GetComponentInChildren<SpriteRenderer>();
-			render.material = Instantiate(render.material) as Material;
+			render.material = Instantiate(render.material);
 		}
 
 		if(eBa2==null)
 		{
-			eBa2=((GameObject)Instantiate(eBa1.gameObject)).GetComponent<Animator>();
+			eBa2=Instantiate(eBa1.gameObject).GetComponent<Animator>();
 			eBa2.transform.parent=this.transform;
 			eBa2.transform.localScale=new Vector3(-0.7f,0.7f,0);
 			eBa2.transform.position=hero.transform.position+new Vector3(2.2f,-0.025f,0);
 
 
 			SpriteRenderer render = eBa2.gameObject.GetComponentInChildren<SpriteRenderer>();
-			render.material = Instantiate(render.material) as Material;
+			render.material = Instantiate(render.material);
 		}
 
 		if(eBa3==null)
 		{
-			eBa3=((GameObject)Instantiate(eBa1.gameObject)).GetComponent<Animator>();
+			eBa3=Instantiate(eBa1.gameObject).GetComponent<Animator>();
 			eBa3.transform.parent=this.transform;
 			eBa3.transform.localScale=new Vector3(-0.7f,0.7f,0);
 			eBa3.transform.position=hero.transform.position+new Vector3(2.3f,-0.025f,0);
 
 
 			SpriteRenderer render = eBa3.gameObject.GetComponentInChildren<SpriteRenderer>();
-			render.material = Instantiate(render.material) as Material;
+			render.material = Instantiate(render.material);
 		}
 
 
@@ -246,7 +246,7 @@ public class PlayStory : MonoBehaviour {
 
 			cunzhang.transform.localScale=new Vector3(1,1,0);
 			SpriteRenderer render = cunzhang.gameObject.GetComponent<SpriteRenderer>();
-			render.material = Instantiate(render.material) as Material;
+			render.material = Instantiate(render.material);
 		}
 
 	}

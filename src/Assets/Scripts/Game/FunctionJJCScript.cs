@@ -55,7 +55,7 @@ public class FunctionJJCScript : MonoBehaviour
                 {
                     sprite.spriteName = ConfigData.props[PropsId].Icon.ToString();
                     //生成特效            
-                    GameObject go_instance = Instantiate(FlushPre) as GameObject;
+                    GameObject go_instance = Instantiate(FlushPre);
                     go_instance.transform.parent = gameObject.transform.parent;
                     go_instance.transform.localPosition = transform.localPosition;
                     go_instance.tag = "JJCFlushEffect";

@@ -117,13 +117,13 @@ public class WeaponsItemScript : MonoBehaviour
     {
         if (EffectorGo == null)
         {
-            EffectorGo = Instantiate(Prefab) as GameObject;
+            EffectorGo = Instantiate(Prefab);
             EffectorGo.transform.parent = gameObject.transform;
             EffectorGo.transform.localPosition = Vector3.zero;
             EffectorGo.transform.localScale = Vector3.one;
             EffectorGo.transform.localRotation = Quaternion.Euler(new Vector3(1f, 1f, props.Para2));
             SpriteRenderer render = EffectorGo.gameObject.GetComponentInChildren<SpriteRenderer>();
-            render.material = Instantiate(render.material) as Material;
+            render.material = Instantiate(render.material);
         }
         EffectorGo.gameObject.SetActive(true);
         EffectorGo.transform.GetComponent<Animator>().speed = props.Para3;

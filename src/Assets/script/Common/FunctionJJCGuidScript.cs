@@ -142,7 +142,7 @@ public class FunctionJJCGuidScript : MonoBehaviour
 			{
 				sprite.spriteName = ConfigData.props[dropPropsId].Icon.ToString();
 				
-				GameObject flush = (GameObject)UnityEngine.Object.Instantiate(FlushPre);
+				GameObject flush = UnityEngine.Object.Instantiate(FlushPre);
 				flush.transform.parent = gameObject.transform.parent;
 				flush.transform.localPosition = transform.localPosition;
 				flush.tag = "JJCFlushEffect";
@@ -178,7 +178,7 @@ public class FunctionJJCGuidScript : MonoBehaviour
 		{
 			if(FingerGo == null)
 			{
-				FingerGo = (GameObject)UnityEngine.Object.Instantiate(FingerPre);
+				FingerGo = UnityEngine.Object.Instantiate(FingerPre);
 				FingerGo.transform.parent = gameObject.transform.parent;
 				FingerGo.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + 80f, transform.localPosition.z);
 				FingerGo.transform.localScale = Vector3.one;

@@ -130,7 +130,7 @@ public class BaseAIScript : MonoBehaviour {
 		LeftRightSpeed = 100;
 		if (spriteRenderer == null) {
 			spriteRenderer = gameObject.GetComponentInChildren<SpriteRenderer>();
-			spriteRenderer.material = Instantiate(spriteRenderer.material) as Material;
+			spriteRenderer.material = Instantiate(spriteRenderer.material);
 		}
 		
 		BoxCollider collider = gameObject.GetComponent<BoxCollider>();
@@ -919,7 +919,7 @@ public class BaseAIScript : MonoBehaviour {
 	private void SynBlood()
 	{
 		if(monster.AI == 5){
-			float value = (float)blood/(float)bloodMax;
+			float value = (float)blood/bloodMax;
 			switch(monster.Camp){
 			case 1:
 				SynCampBlood(GameControy.instance.CampBlood1,value);
@@ -956,7 +956,7 @@ public class BaseAIScript : MonoBehaviour {
 		}else if(monster.AI == 4){
 			EnemyBloodScript ebs = MyBloodGo.GetComponent<EnemyBloodScript>();
 			if(ebs != null){
-				ebs.enemySlider.value = (float)Mathf.Max(0,blood)/(float)bloodMax;
+				ebs.enemySlider.value = (float)Mathf.Max(0,blood)/bloodMax;
 				if(!isSetColor){
 					ebs.enemySlider.transform.GetChild(1).GetComponent<UISprite>().color = gameObject.GetComponentInChildren<SpriteRenderer>().color;
 					isSetColor = true;
@@ -1038,9 +1038,9 @@ public class BaseAIScript : MonoBehaviour {
 			int ay = BattleMap.PositionToCoordinateY(transform.localPosition.y);
 			GameObject go;
 			if(prop.SubType == 1){
-				go = (GameObject) GameObject.Instantiate(BattleMap.instance.Bomb1Prefab);
+				go = GameObject.Instantiate(BattleMap.instance.Bomb1Prefab);
 			}else{
-				go = (GameObject) GameObject.Instantiate(BattleMap.instance.FBomb1Prefab);
+				go = GameObject.Instantiate(BattleMap.instance.FBomb1Prefab);
 			}
 			go.transform.parent = gameObject.transform.parent;
 			go.transform.localPosition = BattleMap.SetPosition(ax, ay);
@@ -1051,9 +1051,9 @@ public class BaseAIScript : MonoBehaviour {
 			int ay = BattleMap.PositionToCoordinateY(transform.localPosition.y);	
 			GameObject go;
 			if(prop.SubType == 1){
-				go = (GameObject) GameObject.Instantiate(BattleMap.instance.Bomb2Prefab);
+				go = GameObject.Instantiate(BattleMap.instance.Bomb2Prefab);
 			}else{
-				go = (GameObject) GameObject.Instantiate(BattleMap.instance.FBomb2Prefab);
+				go = GameObject.Instantiate(BattleMap.instance.FBomb2Prefab);
 			}
 			go.transform.parent = gameObject.transform.parent;
 			go.transform.localPosition = BattleMap.SetPosition(ax, ay);
@@ -1085,9 +1085,9 @@ public class BaseAIScript : MonoBehaviour {
 			int ay = BattleMap.PositionToCoordinateY(transform.localPosition.y);	
 			GameObject go;
 			if(prop.SubType == 1){
-				go = (GameObject) GameObject.Instantiate(BattleMap.instance.Bomb3Prefab);
+				go = GameObject.Instantiate(BattleMap.instance.Bomb3Prefab);
 			}else{
-				go = (GameObject) GameObject.Instantiate(BattleMap.instance.FBomb3Prefab);
+				go = GameObject.Instantiate(BattleMap.instance.FBomb3Prefab);
 			}
 			go.transform.parent = gameObject.transform.parent;
 			go.transform.localPosition = BattleMap.SetPosition(ax, ay);
@@ -1146,7 +1146,7 @@ public class BaseAIScript : MonoBehaviour {
 			GameObject[] gos = GameObject.FindGameObjectsWithTag("HomeTown");
 			foreach(GameObject go in gos){
 				if(go.GetComponent<HomeTownAIScript>().EnemyCamp() != monster.Camp){
-					GameObject tempgo = (GameObject) GameObject.Instantiate(BattleMap.instance.RocketPrefab);
+					GameObject tempgo = GameObject.Instantiate(BattleMap.instance.RocketPrefab);
 					tempgo.transform.parent = gameObject.transform.parent;
 					tempgo.transform.localPosition = BattleMap.SetPosition(ax*1, ay);
 					tempgo.transform.localScale = Vector3.one;
@@ -1156,7 +1156,7 @@ public class BaseAIScript : MonoBehaviour {
 		}else if(prop.Type == 25){//导弹（自定义攻击）
 			int ax = BattleMap.PositionToCoordinateX(transform.localPosition.x);
 			int ay = BattleMap.PositionToCoordinateY(transform.localPosition.y);
-			GameObject tempgo = (GameObject) GameObject.Instantiate(BattleMap.instance.RocketPrefab);
+			GameObject tempgo = GameObject.Instantiate(BattleMap.instance.RocketPrefab);
 			tempgo.transform.parent = gameObject.transform.parent;
 			tempgo.transform.localPosition = BattleMap.SetPosition(ax*1, ay);
 			tempgo.transform.localScale = Vector3.one;

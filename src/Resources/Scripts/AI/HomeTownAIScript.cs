@@ -71,7 +71,7 @@ public class HomeTownAIScript : BaseAIScript {
 			{
 				return;
 			}
-			finger = Instantiate(BattleMap.instance.TargetPrefab) as GameObject;
+			finger = Instantiate(BattleMap.instance.TargetPrefab);
 			finger.tag = "Untagged";
 			finger.transform.parent = transform;
 			finger.transform.localPosition = new Vector3(0f, 50f, 0f);

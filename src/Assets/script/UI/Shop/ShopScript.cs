@@ -138,7 +138,7 @@ public class ShopScript : MonoBehaviour
             List<int> idList = new List<int> { 225, 226, 227 };
             foreach(int i in idList)
 			{
-				GameObject go = (GameObject)Instantiate(m_value.PrefabShopItem);
+				GameObject go = Instantiate(m_value.PrefabShopItem);
 				ShopItemValueScript s = go.GetComponent<ShopItemValueScript>();
 				s.ID = i;
 				Props p = null;
@@ -170,7 +170,7 @@ public class ShopScript : MonoBehaviour
 		{
             if (GameDataScript.FristGetProps.Contains(s.ID) || s.ID >= 225 && s.ID <= 227 && !IsUp)
 			{
-				GameObject go = (GameObject)Instantiate(m_value.PrefabShopItem);
+				GameObject go = Instantiate(m_value.PrefabShopItem);
 				ShopItemValueScript value = go.GetComponent<ShopItemValueScript>();
 				value.ID = s.ID;
 				Props p = null;

@@ -352,7 +352,7 @@ public class SignScript : MonoBehaviour
 					SignItemValueScript script = m_value.Grid.transform.GetChild(i).gameObject.GetComponent<SignItemValueScript>();
 					script.Title.text       = data.Name;
 					int level = GetDekaronLv(data.ID);
-					script.slider.value     = (float)level / (float)LvMax ;
+					script.slider.value     = (float)level / LvMax ;
 					script.sliderNum.text   = level.ToString() +"/"+ LvMax.ToString();
 					if(level == 0) {
                         script.LockBg.gameObject.SetActive(false);
@@ -380,7 +380,7 @@ public class SignScript : MonoBehaviour
 		
 		foreach(Dekaron data in ConfigData.dekaron.Values)
 		{
-			GameObject go = (GameObject)Instantiate(m_value.PrefabItem);
+			GameObject go = Instantiate(m_value.PrefabItem);
 			SignItemValueScript script = go.GetComponent<SignItemValueScript>();
 			script.ID = data.ID;
 			if(script.ID == currentId) {
@@ -390,7 +390,7 @@ public class SignScript : MonoBehaviour
 			}
 			script.Title.text       = data.Name;
 			int level = GetDekaronLv(data.ID);
-			script.slider.value     = (float)level / (float)LvMax ;
+			script.slider.value     = (float)level / LvMax ;
 			script.sliderNum.text   = level.ToString() +"/"+ LvMax.ToString();
 			if(level == 0) {
 				script.LockBg.gameObject.SetActive(false);
@@ -416,7 +416,7 @@ public class SignScript : MonoBehaviour
 		int signLv = GetSignLv();
         SignLv curSignLv = ConfigData.signLv[signLv];
 		m_value.PlayerLv.text = signLv.ToString();
-		float sliderValue = (float)GetSignTimes()/(float)curSignLv.Time;
+		float sliderValue = (float)GetSignTimes()/curSignLv.Time;
 		m_value.LvSlider.value = sliderValue;
 		m_value.LvSliderNum.text = ((int)(sliderValue*100)).ToString() + "%";
         m_value.SignRewords.text = curSignLv.Num.ToString();

@@ -380,7 +380,7 @@ public class BagScript : MonoBehaviour {
         {
             if (v > 0)
             {
-                GameObject goItem = (GameObject)Instantiate(m_value.PrefabBagItem);
+                GameObject goItem = Instantiate(m_value.PrefabBagItem);
                 BagItemValueScript itemValue = goItem.GetComponent<BagItemValueScript>();
 
                 itemValue.ID = k;
@@ -397,7 +397,7 @@ public class BagScript : MonoBehaviour {
         }
         else
         {
-            GameObject goItem = (GameObject)Instantiate(m_value.PrefabBagItem);
+            GameObject goItem = Instantiate(m_value.PrefabBagItem);
             BagItemValueScript itemValue = goItem.GetComponent<BagItemValueScript>();
 
             itemValue.ID = 0;
@@ -418,7 +418,7 @@ public class BagScript : MonoBehaviour {
 
             MineTotalPrice += price;
 
-            GameObject goItem = (GameObject)Instantiate(m_value.PrefabMineItem);
+            GameObject goItem = Instantiate(m_value.PrefabMineItem);
             MineItemValueScript itemValue = goItem.GetComponent<MineItemValueScript>();
 
             itemValue.Num.text = v.ToString();
