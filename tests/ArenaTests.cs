@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J20 the arena and J21 its tutorial match, played through the host from the village chief (TaskId > 16)
+// the arena and its tutorial match, played through the host from the village chief (TaskId > 16)
 public class ArenaTests
 {
 	const string Village = "\"Story\":1,\"TaskId\":17,\"TaskStatus\":1,\"TaskTarget\":402,\"TaskTargetCur\":0,\"TaskTargetMax\":3,\"Money\":500,\"Daimond\":50";

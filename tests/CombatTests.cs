@@ -7,7 +7,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-// J6 props, J7 monsters, J8 death and revive through the host, on a save whose map opens a shaft under the
+// props, monsters, death and revive through the host, on a save whose map opens a shaft under the
 // hero's start (18,7) into a cave on row 12: the hero falls 5 m in after the start.
 public class CombatTests
 {

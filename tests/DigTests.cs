@@ -6,7 +6,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-// J4 dig the mine, J5 pick up goods, J10 save and continue: played through the host; then the rules they rest on.
+// dig the mine, pick up goods, save and continue: played through the host; then the rules they rest on.
 public class DigTests
 {
 	const string Start = "click closeButton\nclick BeginLoadClick\nwait 3\n";
@@ -29,7 +29,7 @@ public class DigTests
 	internal static int Cell(Dictionary<string, string> saved, int x, int y) => int.Parse(saved["levelMap"].Split('\n')[y].Split('\t')[x]);
 
 	[Fact]
-	public void J4_HoldDownAndSidewaysDigsTheSoilAndShowsTheDepth()
+	public void HoldDownAndSidewaysDigsTheSoilAndShowsTheDepth()
 	{
 		string save = SaveWith("", (18, 11, 104000));
 		string output = HostRun.Play(Start + "hold down 4\nhold up 0.5\nwait 2\nhold right down 2\n" + Quit, save);
@@ -43,7 +43,7 @@ public class DigTests
 	}
 
 	[Fact]
-	public void J5_TouchingGoodsPutsThemInTheBagsAndOnTheLabels()
+	public void TouchingGoodsPutsThemInTheBagsAndOnTheLabels()
 	{
 		string save = SaveWith("", (18, 8, 101401), (18, 9, 101202), (18, 10, 101212), (18, 11, 101210), (18, 12, 101230), (4, 21, 100000));
 		string output = HostRun.Play(Start + "hold down 7\n" + Quit, save);
@@ -63,7 +63,7 @@ public class DigTests
 	}
 
 	[Fact]
-	public void J10_QuitAndRelaunchKeepsTheDugCellsAndTheCounts()
+	public void QuitAndRelaunchKeepsTheDugCellsAndTheCounts()
 	{
 		string save = SaveWith("", (18, 8, 101401), (18, 9, 101202));
 		string first = HostRun.Play(Start + "hold down 3\nhold left down 2\n" + Quit, save);

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J17 endless mode, J18 caves, J19 chests: played through the host
+// endless mode, caves, chests: played through the host
 public class EndlessCaveTests
 {
 	// TaskId 8: the EndLess NPC (OpenTask 6) is unlocked and no task is handed in there; guides 4/5 already seen

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J14 blacksmith upgrades and advanced tiers, J15 trophies; then the rules they rest on.
+// blacksmith upgrades and advanced tiers, trophies; then the rules they rest on.
 [Collection("game")]
 public class GrowTrophyTests
 {

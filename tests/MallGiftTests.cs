@@ -2,7 +2,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J25 mall/recharge (no billing service: nothing is paid or credited), J26 WeChat share gift; then the rules they rest on.
+// mall/recharge (no billing service: nothing is paid or credited), WeChat share gift; then the rules they rest on.
 public class MallGiftTests
 {
 	const string Start = "click closeButton\nclick BeginLoadClick\nwait 1\n";

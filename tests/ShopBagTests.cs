@@ -3,7 +3,7 @@ using System.Globalization;
 using System.IO;
 using Xunit;
 
-// J9 pause menu, J11 bag, J12 shop, J13 quick buy; then the rules they rest on.
+// pause menu, bag, shop, quick buy; then the rules they rest on.
 public class ShopBagTests
 {
 	const string Start = "click closeButton\nclick BeginLoadClick\n";

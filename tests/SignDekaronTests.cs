@@ -3,7 +3,7 @@ using System.Globalization;
 using System.IO;
 using Xunit;
 
-// J16 sign-in every 6 h and challenge (dekaron) levels, J22 quitting a challenge/cave from its confirm panel;
+// sign-in every 6 h and challenge (dekaron) levels, quitting a challenge/cave from its confirm panel;
 // then the rules they rest on: the 6-hour boundary, the sign level-up, unlocking, the not-open-yet branch.
 public class SignDekaronTests
 {

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J2 opening story, J3 NPC tasks and dialogue, J23 guide pages: played through the host; then the task rules they rest on.
+// opening story, NPC tasks and dialogue, guide pages: played through the host; then the task rules they rest on.
 public class StoryTaskTests
 {
 	const string Start = "click closeButton\nclick BeginLoadClick\n";
@@ -17,7 +17,7 @@ public class StoryTaskTests
 		Assert.Matches("\"" + key + "\": " + value + "\\b", HostRun.Saved(save));
 
 	[Fact]
-	public void J2_NewSavePlaysTheOpeningStoryOnce()
+	public void NewSavePlaysTheOpeningStoryOnce()
 	{
 		string save = HostRun.NewSave();
 		string clicks = "click UIStory\nclick UIStory\nclick UIStory\nclick UIStory\nclick UIStory\nclick UIStory\n";
@@ -41,7 +41,7 @@ public class StoryTaskTests
 	}
 
 	[Fact]
-	public void J3_PickUpTaskCountsFinishesAndIsHandedInForItsReward()
+	public void PickUpTaskCountsFinishesAndIsHandedInForItsReward()
 	{
 		string save = Save("\"TaskId\":2,\"TaskStatus\":1,\"TaskTarget\":401,\"TaskTargetCur\":2,\"TaskTargetMax\":3");
 		string output = HostRun.Play(Start + "wait 1\nhold down 13\nwait 8\nclick WordClose\nclick cunZhang\nclick UIStory\nclick UIStory\nwait 2.5\n" + Quit, save);
@@ -61,7 +61,7 @@ public class StoryTaskTests
 	}
 
 	[Fact]
-	public void J3_TalkingToTheChiefAcceptsAndVisitingTheNpcHandsIn()
+	public void TalkingToTheChiefAcceptsAndVisitingTheNpcHandsIn()
 	{
 		string save = Save("\"TaskId\":7,\"TaskStatus\":0");
 		string output = HostRun.Play(Start + "wait 3.5\nhold left 0.6\nclick TalkButton\nclick UIStory\nclick UIStory\nclick UIStory\nwait 0.3\n"
@@ -80,7 +80,7 @@ public class StoryTaskTests
 
 	// the second silver task: its dialogue says the veins are refilled, and taking it reloads the level
 	[Fact]
-	public void J3_TakingTheSecondSilverTaskRefillsTheVeins()
+	public void TakingTheSecondSilverTaskRefillsTheVeins()
 	{
 		string save = DigTests.SaveWith("", (13, 23, 102000), (24, 25, 102000), (9, 28, 102000));   // three of the five silver dug
 		File.WriteAllText(save, File.ReadAllText(save).Replace("\"TaskId\":5", "\"TaskId\":17"));
@@ -94,7 +94,7 @@ public class StoryTaskTests
 	}
 
 	[Fact]
-	public void J23_WalkGuideAfterTheFirstTaskIsClosedByATapAndTheGameGoesOn()
+	public void WalkGuideAfterTheFirstTaskIsClosedByATapAndTheGameGoesOn()
 	{
 		string save = Save("\"TaskId\":2,\"TaskStatus\":0");
 		string output = HostRun.Play(Start + "wait 3\nclick cunZhang\nclick UIStory\nclick UIStory\nclick UIStory\nwait 0.2\nshow\nclick WordClose\nhold down 1.5\nshow\n", save);
