@@ -149,7 +149,7 @@ public class GrowScript : MonoBehaviour
 				BattleMap.ShowTips("X 等级提升!".Replace("X",ConfigData.grow[currentId].Name));
 				AudioManager.instance.PlayUpgrade();
 				
-				TaskScript.Instance.TaskTrigger(6,1,1);
+				TaskScript.Instance.TaskTrigger(TaskScript.UPGRADE,1,1);
 				//提升等级时进行成就判断
 				int temp=Mathf.Min(GameDataScript.OxygenLv,Mathf.Min(GameDataScript.DefendLv,Mathf.Min(GameDataScript.DugLv,Mathf.Min(GameDataScript.BagLv,Mathf.Min(GameDataScript.FlyLv,GameDataScript.ShoesLv)))));
 				TrophyScript.Instance.TrophyTrigger((int)TROPHY_TYPE.TROPHY_ROLE_ALLUP,temp);
@@ -434,13 +434,13 @@ public class GrowScript : MonoBehaviour
 	
 	private int GetAdvancedlvById(int id){
 		switch (id) {
-            case 1:
+            case DUG_ADVANCED:
                 return GameDataScript.DugAdvLv;
-            case 2:
+            case OXYGEN_ADVANCED:
                 return GameDataScript.OxygenAdvLv;
-            case 3:
+            case DEFEND_ADVANCED:
 			    return GameDataScript.DefendAdvLv;
-            case 4:
+            case BAG_ADVANCED:
                 return GameDataScript.BagAdvLv;
             default:
                 return GameDataScript.BagAdvLv;
@@ -605,16 +605,16 @@ public class GrowScript : MonoBehaviour
 		}
 		else{
 			switch(currentId){
-			case 1:
+			case DUG_ADVANCED:
                 model.transform.GetComponent<Animator>().Play("DugR");
                 break;
-            case 2:
+            case OXYGEN_ADVANCED:
                 model.transform.GetComponent<Animator>().Play("Victory");
                 break;
-            case 3:
+            case DEFEND_ADVANCED:
                 model.transform.GetComponent<Animator>().Play("Idle");
                 break;
-            case 4:
+            case BAG_ADVANCED:
                 model.transform.GetComponent<Animator>().Play("Idle");
                 break;
             default:

@@ -247,7 +247,7 @@ public class TaskScript : MonoBehaviour {
                     BattleMap.instance.NextLevel(TaskCfg.LevelID);
 
                     if (IsLevelMode()) {
-                        TrophyScript.Instance.TrophyTrigger(NPC_TZJR,1);
+                        TrophyScript.Instance.TrophyTrigger(TrophyScript.CHAPTER_FINISH,1);
                     } else if (IsJJCMode() || IsJJCAmuseMode()) {
                         TimerForFlushProps();
                         TimerForMapStory();
@@ -1113,45 +1113,45 @@ public class TaskScript : MonoBehaviour {
         }
 
         //成长提示
-        if (ConfigData.grow[2].UnlockTask == Opentask) {
+        if (ConfigData.grow[GrowScript.OXYGEN].UnlockTask == Opentask) {
             BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
             BattleMap.instance.chapterLogShow.SetLabelShow("X 解锁".Replace("X",
-                ConfigData.grow[2].Name));
+                ConfigData.grow[GrowScript.OXYGEN].Name));
             GameDataScript.GjHint = true;
         }
 
-        if (ConfigData.grow[3].UnlockTask== Opentask) {
+        if (ConfigData.grow[GrowScript.DEFEND].UnlockTask== Opentask) {
             BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
             BattleMap.instance.chapterLogShow.SetLabelShow("X 解锁".Replace("X",
-                ConfigData.grow[3].Name));
+                ConfigData.grow[GrowScript.DEFEND].Name));
             GameDataScript.GjHint = true;
         }
 
-        if (ConfigData.grow[1].UnlockTask == Opentask) {
+        if (ConfigData.grow[GrowScript.DUG].UnlockTask == Opentask) {
             BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
             BattleMap.instance.chapterLogShow.SetLabelShow("X 解锁".Replace("X",
-                ConfigData.grow[1].Name));
+                ConfigData.grow[GrowScript.DUG].Name));
             GameDataScript.GjHint = true;
         }
 
-        if (ConfigData.grow[4].UnlockTask == Opentask) {
+        if (ConfigData.grow[GrowScript.BAG].UnlockTask == Opentask) {
             BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
             BattleMap.instance.chapterLogShow.SetLabelShow("X 解锁".Replace("X",
-                ConfigData.grow[4].Name));
+                ConfigData.grow[GrowScript.BAG].Name));
             GameDataScript.GjHint = true;
         }
 
-        if (ConfigData.grow[5].UnlockTask == Opentask) {
+        if (ConfigData.grow[GrowScript.FLY].UnlockTask == Opentask) {
             BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
             BattleMap.instance.chapterLogShow.SetLabelShow("X 解锁".Replace("X",
-                ConfigData.grow[5].Name));
+                ConfigData.grow[GrowScript.FLY].Name));
             GameDataScript.GjHint = true;
         }
 
-        if (ConfigData.grow[6].UnlockTask == Opentask) {
+        if (ConfigData.grow[GrowScript.SHOES].UnlockTask == Opentask) {
             BattleMap.instance.chapterLogShow.gameObject.SetActive(true);
             BattleMap.instance.chapterLogShow.SetLabelShow("X 解锁".Replace("X",
-                ConfigData.grow[6].Name));
+                ConfigData.grow[GrowScript.SHOES].Name));
             GameDataScript.GjHint = true;
         }
 

@@ -207,8 +207,8 @@ public class DigRuleTests
 		HostRun.LoadScene();
 		GrowScript grow = GrowScript.Instance;
 		for (int lv = 1; lv <= 6; lv++)
-			Assert.Equal("能挖" + grow.GetAdvancedTypePara(1, lv)[0] + "级土石",
-				ConfigData.props[grow.GetAdvancedItemByCfgAndLv(ConfigData.advanced[1], lv)].Description);
+			Assert.Equal("能挖" + grow.GetAdvancedTypePara(GrowScript.DUG_ADVANCED, lv)[0] + "级土石",
+				ConfigData.props[grow.GetAdvancedItemByCfgAndLv(ConfigData.advanced[GrowScript.DUG_ADVANCED], lv)].Description);
 	}
 
 	[Fact]

@@ -134,9 +134,9 @@ public class TaskRuleTests
 
 	// another thing of the same type, the right thing under another type, or a task not yet taken: nothing counts
 	[Theory]
-	[InlineData(TaskScript.GET_PROPS, 402, 1)]
-	[InlineData(TaskScript.KILL_MONSTER, 401, 1)]
-	[InlineData(TaskScript.GET_PROPS, 401, 0)]
+	[InlineData(TaskScript.GET_PROPS, 402, TaskScript.HAS_ACCEPT)]
+	[InlineData(TaskScript.KILL_MONSTER, 401, TaskScript.HAS_ACCEPT)]
+	[InlineData(TaskScript.GET_PROPS, 401, TaskScript.NOT_ACCEPT)]
 	public void OtherTargetTypeOrStatusDoesNotCount(int type, int target, int status)
 	{
 		HostRun.Village(StoryTaskTests.Save("\"TaskId\":2,\"TaskStatus\":" + status + ",\"TaskTarget\":401,\"TaskTargetMax\":3"));
@@ -146,7 +146,7 @@ public class TaskRuleTests
 
 	// a visit finishes on its first trigger, at its own NPC only
 	[Theory]
-	[InlineData(7, TaskScript.VISIT_NPC, 5)]
+	[InlineData(7, TaskScript.VISIT_NPC, TaskScript.NPC_MXJ)]
 	public void FirstTriggerTypesFinishAtOnce(int taskId, int type, int target)
 	{
 		Taken(taskId, type, target, 1);

@@ -62,9 +62,9 @@ public class BattleMap : MonoBehaviour
 
 	public Vector3 BgInitPos = default(Vector3);
 
-	private int show_x_dis = 8;
+	private int show_x_dis = SysConfigScript.UI_ROOT_SHOW_X_DIS;
 
-	private int show_y_dis = 5;
+	private int show_y_dis = SysConfigScript.UI_ROOT_SHOW_Y_DIS;
 
 	public static BattleMap instance;
 
@@ -390,7 +390,7 @@ public class BattleMap : MonoBehaviour
 		GameDataScript.SetBagAdvLv(PlayerPrefs.GetInt("BagAdvLv", 1));
 		GameDataScript.SetBagLv(PlayerPrefs.GetInt("BagLv", 1));
 		GameDataScript.SetTaskId(PlayerPrefs.GetInt("TaskId", 1));
-		GameDataScript.SetTaskStatus(PlayerPrefs.GetInt("TaskStatus", 0));
+		GameDataScript.SetTaskStatus(PlayerPrefs.GetInt("TaskStatus", TaskScript.NOT_ACCEPT));
 		GameDataScript.SetTaskTarget(PlayerPrefs.GetInt("TaskTarget", -1));
 		GameDataScript.SetTaskTargetCur(PlayerPrefs.GetInt("TaskTargetCur", 0));
 		GameDataScript.SetTaskTargetMax(PlayerPrefs.GetInt("TaskTargetMax", 0));
@@ -560,7 +560,7 @@ public class BattleMap : MonoBehaviour
 			levelID = PlayerPrefs.GetInt("levelID");
 			if (ConfigData.level.ContainsKey(levelID))
 			{
-				if (levelID == ConfigData.Task[GameDataScript.TaskId].LevelID || GameDataScript.TaskStatus == 0)
+				if (levelID == ConfigData.Task[GameDataScript.TaskId].LevelID || GameDataScript.TaskStatus == TaskScript.NOT_ACCEPT)
 				{
 					level = ConfigData.level[levelID];
 					text = PlayerPrefs.GetString("levelMap");
@@ -1145,7 +1145,7 @@ public class BattleMap : MonoBehaviour
 						{
 							UnityEngine.Object.Destroy(goodsObject.GetComponent<GoodItem>());
 						}
-						if (props.Type == 14)
+						if (props.Type == (int)PropType.FunctionProp)
 						{
 							if (props.SubType == 1)
 							{
@@ -1499,7 +1499,7 @@ public class BattleMap : MonoBehaviour
 			}
 			if (heroScript.endLessM > heroScript.endLessOldHistory)
 			{
-				TrophyScript.Instance.TrophyTrigger(5, heroScript.endLessM);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.DEPTH_OF_DUG, heroScript.endLessM);
 			}
 		}
 		int x_begin = (x_old >= x_new) ? (x_new - show_x_dis) : (x_old - show_x_dis);

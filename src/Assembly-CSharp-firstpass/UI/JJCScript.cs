@@ -108,7 +108,7 @@ public class JJCScript : MonoBehaviour
     {
         AudioManager.instance.PlayClick();
         HidePanel();
-        TaskScript.Instance.LevelToJJC(2);
+        TaskScript.Instance.LevelToJJC(TaskScript.JJC_GUID);
     }
     public void OnClickEnter(GameObject go)
     {
@@ -186,7 +186,7 @@ public class JJCScript : MonoBehaviour
     private void  UpdateView()
     {
         //Finger
-        m_value.Finger.gameObject.SetActive(GameDataScript.TaskStatus == 0);
+        m_value.Finger.gameObject.SetActive(GameDataScript.TaskStatus == TaskScript.NOT_ACCEPT);
 
         FlushJJCData();
         FlushLeftData();
@@ -440,8 +440,8 @@ public class JJCScript : MonoBehaviour
 
         if (BattleMap.instance.gameType == GameType.JJCMode && IsWin)
         {
-            TrophyScript.Instance.TrophyTrigger(15, 1);
-            TrophyScript.Instance.TrophyTrigger(16, GetJJCmmr());
+            TrophyScript.Instance.TrophyTrigger(TrophyScript.JJC_WIN, 1);
+            TrophyScript.Instance.TrophyTrigger(TrophyScript.JJC_MMR, GetJJCmmr());
 
             //获得一个解锁道具
             Cup newcup = ConfigData.cup[GetJJCLv()];

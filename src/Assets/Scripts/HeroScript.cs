@@ -197,7 +197,7 @@ public class HeroScript : MonoBehaviour {
 			if(!queyang.activeSelf) {
 				queyang.SetActive(true);
 				UIEvent.instance.ShowUseTipsPanel();
-				GameDataScript.AddIfFirstGetProps(5);
+				GameDataScript.AddIfFirstGetProps(GuideScript.NOO2_GUIDE);
 			}
 		} else {
 			if(queyang.activeSelf) {
@@ -232,7 +232,7 @@ public class HeroScript : MonoBehaviour {
 	}
 	
 	public void ResetOxygenAdvLevel(int OxygenAdvLv) {
-		int[] para = GrowScript.Instance.GetAdvancedTypePara(2, OxygenAdvLv);
+		int[] para = GrowScript.Instance.GetAdvancedTypePara(GrowScript.OXYGEN_ADVANCED, OxygenAdvLv);
 		oxygenMax += (int)(oxygenMax*(para[1]/100f));
 		oxygenRecoverValue = oxygenMax*para[0]/100;
 		oxygen = oxygenMax;
@@ -246,7 +246,7 @@ public class HeroScript : MonoBehaviour {
 	private float ShieldEffectorCD = 0;
 	
 	public void ResetDefendAdvUpgrade(int DefendAdvLv) {
-		int[] para = GrowScript.Instance.GetAdvancedTypePara(3, GameDataScript.DefendAdvLv);
+		int[] para = GrowScript.Instance.GetAdvancedTypePara(GrowScript.DEFEND_ADVANCED, GameDataScript.DefendAdvLv);
 		bloodRecoverValue = bloodMax*para[1]/100;
 		ShieldEffectorCD = para[0];
 		if(ShieldEffectorCD > 0) {
@@ -336,7 +336,7 @@ public class HeroScript : MonoBehaviour {
 		if(BagPropsId > 0) {
 			BagPropsId = 0;
 			Bag.gameObject.SetActive(false);
-			GetPropsCd = 1;
+			GetPropsCd = SysConfigScript.JJC_LOST_PROPS_CD;
 		}
 		return temp;
 	}
@@ -929,7 +929,7 @@ public class HeroScript : MonoBehaviour {
 				pullPrefab.transform.localScale = new Vector3(90, 90, 1);
 				pullPrefab.Play("pull");
 				
-				TrophyScript.Instance.TrophyTrigger(3, 1);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.DUG_SOIL, 1);
 				
 				int tMapItemCurrentID = BattleMap.instance.mapData[x_array, y_array] % 1000;
 				if(tMapItemCurrentID >= 260 && tMapItemCurrentID <= 266) {
@@ -1294,7 +1294,7 @@ public class HeroScript : MonoBehaviour {
 			tempObj.transform.localScale = Vector3.one;
 			if(target != null) {
 				Vector3 rot = target.transform.localPosition - transform.localPosition;
-				tempObj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -57.29578f*Mathf.Atan2(rot.x, rot.y)));
+				tempObj.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -Mathf.Rad2Deg*Mathf.Atan2(rot.x, rot.y)));
 				tempObj.AddComponent<BombFour>().SetData(props.ID, this.gameObject, target.transform.localPosition, true);
 			}
 		}
@@ -1323,7 +1323,7 @@ public class HeroScript : MonoBehaviour {
 				AudioManager.instance.PlayHurtVoise();
 				status.InvincibleFunction(2);
 			}
-			GameDataScript.AddIfFirstGetProps(4);
+			GameDataScript.AddIfFirstGetProps(GuideScript.HURT_GUIDE);
 		}
 		
 		//buff
@@ -1365,7 +1365,7 @@ public class HeroScript : MonoBehaviour {
 			StartCoroutine(PlayDieAnimator()); 
 			
 			if(judgeFail) {
-				TrophyScript.Instance.TrophyTrigger(7, 1);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.DEATH_TIMES, 1);
 				AnalyseScript.Instance.AnalyseTrigger("fail_level", GameDataScript.TaskId);
 			}
 		}

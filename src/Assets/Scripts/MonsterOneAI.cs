@@ -275,8 +275,8 @@ public class MonsterOneAI : MonoBehaviour
 				}
 				if (m.type != 3)
 				{
-					TaskScript.Instance.TaskTrigger(2, m.ID, 1);
-					TrophyScript.Instance.TrophyTrigger(2, 1);
+					TaskScript.Instance.TaskTrigger(TaskScript.KILL_MONSTER, m.ID, 1);
+					TrophyScript.Instance.TrophyTrigger(TrophyScript.KILL_MONSTER, 1);
 				}
                 Destroy(gameObject);
             }

@@ -167,7 +167,7 @@ public class QuickBuyScript : MonoBehaviour
 	{
 		
 		/// 任务完成速购
-		if(GameDataScript.TaskStatus == 2)
+		if(GameDataScript.TaskStatus == TaskScript.FINISH)
 		{
 			
 			currentQuickBuyId = RandItemIdFromCfg(ConfigData.QuickBuy[ENV_QUICKBUY_TASK_FINISH]);

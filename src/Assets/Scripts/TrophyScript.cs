@@ -187,7 +187,7 @@ public class TrophyScript : MonoBehaviour
 
 	public void TrophyTrigger(int TrophyType ,int AddValue)
 	{
-		if(GameDataScript.TaskId > ConfigData.NPC[6].OpenTask)
+		if(GameDataScript.TaskId > ConfigData.NPC[TaskScript.NPC_NZJ].OpenTask)
 		{
 			if(!ConfigData.trophy.ContainsKey(TrophyType)){
 				return;

@@ -267,7 +267,7 @@ public class GameDataScript  {
 	public static void SetBagAdvLv(int value) {
 		BagAdvLv = value;
 		PlayerPrefs.SetInt("BagAdvLv", BagAdvLv);
-		BagCellMax = GrowScript.Instance.GetAdvancedTypePara(4, BagAdvLv)[0];
+		BagCellMax = GrowScript.Instance.GetAdvancedTypePara(GrowScript.BAG_ADVANCED, BagAdvLv)[0];
 		PlayerPrefs.SetInt("BagCellMax", BagCellMax);
 	}
 	
@@ -312,13 +312,13 @@ public class GameDataScript  {
 			case -1:
 				if(PropsId == 200) {
 					SetMoney(Money + num);
-					TrophyScript.Instance.TrophyTrigger(1 ,num);	
+					TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MONEY ,num);	
 				}
 				else if(PropsId == 201) {
 					SetDaimond(Daimond + num);
 					AnalyseScript.Instance.Gain(num, GainType);
 				}
-				TaskScript.Instance.TaskTrigger(1, PropsId, num);
+				TaskScript.Instance.TaskTrigger(TaskScript.GET_PROPS, PropsId, num);
 				BattleMap.instance.ShowFlyGoods(PropsId);
 				return true;
 				
@@ -354,19 +354,19 @@ public class GameDataScript  {
 					AddToMineList(PropsId, num);
 					if(ConfigData.props[PropsId].SubType ==1)
 					{
-						TrophyScript.Instance.TrophyTrigger(4, num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MINERAL, num);
 					}
 					else if(ConfigData.props[PropsId].SubType ==2)
 					{
-						TrophyScript.Instance.TrophyTrigger(12, num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MESS, num);
 					}
 					else if(ConfigData.props[PropsId].SubType ==3)
 					{
-						TrophyScript.Instance.TrophyTrigger(11, num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_JEWELLERY, num);
 					}
 					else if(ConfigData.props[PropsId].SubType ==4)
 					{
-						TrophyScript.Instance.TrophyTrigger(14, num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_YCBW, num);
 					}	
 					//提升洞穴最大历史		
 					CaveScript.Instance.CaveBestHistory(PropsId);
@@ -392,7 +392,7 @@ public class GameDataScript  {
 					int countRandom = UnityEngine.Random.Range((int)ConfigData.props[PropsId].Para2, (int)ConfigData.props[PropsId].Para3+1);
 					if(ConfigData.props[PropsId].Para1 == 200) {
 						SetMoney(Money + countRandom * num);
-						TrophyScript.Instance.TrophyTrigger(1 ,countRandom * num);
+						TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MONEY ,countRandom * num);
 					}
 					else if(ConfigData.props[PropsId].Para1 == 201) {
 						SetDaimond(Daimond + countRandom * num);
@@ -402,7 +402,7 @@ public class GameDataScript  {
 				break;
 				
 			case 13:
-				TaskScript.Instance.TaskTrigger(3, PropsId, 1);
+				TaskScript.Instance.TaskTrigger(TaskScript.SAVE_NPC, PropsId, 1);
 				if (PropsId == 465) {
 					ShopScript.Instance.AddVipSeconds(4);
 				}
@@ -467,7 +467,7 @@ public class GameDataScript  {
 		{
 			UIEvent.instance.UpdatePropsUI(UseList);
 		}
-		TaskScript.Instance.TaskTrigger(1, PropsId, num);
+		TaskScript.Instance.TaskTrigger(TaskScript.GET_PROPS, PropsId, num);
 		BattleMap.instance.ShowFlyGoods(PropsId);
 		return true;
 	}
@@ -651,7 +651,7 @@ public class GameDataScript  {
 		{
 			int count = PropsList[PropsId] - num;
 			if(b) {
-				TrophyScript.Instance.TrophyTrigger(9, num);
+				TrophyScript.Instance.TrophyTrigger(TrophyScript.USE_PROPS, num);
 			}
 			
 			if(count > 0)

@@ -90,7 +90,7 @@ public class MapItemBox : MonoBehaviour {
         int srText = GrowScript.Instance.GetAdvancedTypePara(1, GameDataScript.DugAdvLv)[0];
         if (soil.Lv > srText)
         {
-            string strNEED = GrowScript.Instance.GetAdvancedNameByCfgAndLv(ConfigData.advanced[1], soil.Lv);
+            string strNEED = GrowScript.Instance.GetAdvancedNameByCfgAndLv(ConfigData.advanced[GrowScript.DUG_ADVANCED], soil.Lv);
 
             BattleMap.ShowTips(LangScript.MUST_USE_HIGHT_EQUIP.Replace("X", strNEED));
             return;

@@ -40,34 +40,34 @@ public class GameControy : MonoBehaviour {
     public void SetBigUIRoot()
     {
         UIPanel.transform.localScale = Vector3.one * 1.5f;
-        leftGap = 10.5f;
-        rightGap = 11.5f;
-        UpGap = 6.5f;
-        DownGap = 5.5f;
+        leftGap = SysConfigScript.UI_ROOT_WIDTH_BIG_LEFT_GAP;
+        rightGap = SysConfigScript.UI_ROOT_WIDTH_BIG_RIGHT_GAP;
+        UpGap = SysConfigScript.UI_ROOT_BIG_UP_GAP;
+        DownGap = SysConfigScript.UI_ROOT_BIG_DOWN_GAP;
         gameObject.transform.GetComponent<UIRoot>().fitWidth = true;
-        gameObject.transform.GetComponent<UIRoot>().manualWidth = 1920;
-        gameObject.transform.GetComponent<UIRoot>().manualHeight = 1080;
+        gameObject.transform.GetComponent<UIRoot>().manualWidth = SysConfigScript.UI_ROOT_BIG_WIDTH;
+        gameObject.transform.GetComponent<UIRoot>().manualHeight = SysConfigScript.UI_ROOT_BIG_HIGHT;
         if(HeroScript.instance != null)
         {
             HeroScript.instance.isUseTrans = true;
         }        
         if(BattleMap.instance != null)
         {
-            BattleMap.instance.SetShowDisX(12);
-            BattleMap.instance.SetShowDisY(10);
+            BattleMap.instance.SetShowDisX(SysConfigScript.UI_ROOT_BIG_SHOW_X_DIS);
+            BattleMap.instance.SetShowDisY(SysConfigScript.UI_ROOT_BIG_SHOW_Y_DIS);
         }
     }
 
     public void SetNormalUIRoot()
     {
         UIPanel.transform.localScale = Vector3.one;
-        leftGap = 6.5f;
-        rightGap = 7.5f;
-        UpGap = 4.5f;
-        DownGap = 3.5f;
+        leftGap = SysConfigScript.UI_ROOT_WIDTH_LEFT_GAP;
+        rightGap = SysConfigScript.UI_ROOT_WIDTH_RIGHT_GAP;
+        UpGap = SysConfigScript.UI_ROOT_UP_GAP;
+        DownGap = SysConfigScript.UI_ROOT_DOWN_GAP;
         gameObject.transform.GetComponent<UIRoot>().fitWidth = true;
-        gameObject.transform.GetComponent<UIRoot>().manualWidth = 1280;
-        gameObject.transform.GetComponent<UIRoot>().manualHeight = 720;
+        gameObject.transform.GetComponent<UIRoot>().manualWidth = SysConfigScript.UI_ROOT_WIDTH;
+        gameObject.transform.GetComponent<UIRoot>().manualHeight = SysConfigScript.UI_ROOT_HIGHT;
         if(HeroScript.instance != null)
         {
             HeroScript.instance.isUseTrans = true;
@@ -75,8 +75,8 @@ public class GameControy : MonoBehaviour {
         
         if(BattleMap.instance != null)
         {
-            BattleMap.instance.SetShowDisX(8);
-            BattleMap.instance.SetShowDisY(5);
+            BattleMap.instance.SetShowDisX(SysConfigScript.UI_ROOT_SHOW_X_DIS);
+            BattleMap.instance.SetShowDisY(SysConfigScript.UI_ROOT_SHOW_Y_DIS);
         }
     }
 
@@ -116,7 +116,7 @@ public class GameControy : MonoBehaviour {
     void OnClickZoom(GameObject go)
     {
         AudioManager.instance.PlayClick();
-        if (gameObject.transform.GetComponent<UIRoot>().manualWidth == 1280)
+        if (gameObject.transform.GetComponent<UIRoot>().manualWidth == SysConfigScript.UI_ROOT_WIDTH)
         {
             instance.SetBigUIRoot();
         }else{

@@ -93,7 +93,7 @@ public class GameOver : MonoBehaviour {
             levelModel.gameObject.GetComponent<Collider>().enabled = true;
             confirm.gameObject.GetComponent<Collider>().enabled = false;
             dekaron.gameObject.SetActive(false);
-            GuideScript.Instance.ShowPanel(7);
+            GuideScript.Instance.ShowPanel(GuideScript.DEAD_JJC_GUIDE);
             StartCoroutine(AutoClick());
         }
     }
@@ -129,10 +129,10 @@ public class GameOver : MonoBehaviour {
             TaskScript.Instance.JJCToLevel();
         }else if(BattleMap.instance.gameType == GameType.JJCGuidMode)
         {
-            TaskScript.Instance.JJCToLevel(2);
+            TaskScript.Instance.JJCToLevel(TaskScript.JJC_GUID);
         }else if(BattleMap.instance.gameType == GameType.JJCAmuseMode)
         {
-            TaskScript.Instance.JJCToLevel(3);
+            TaskScript.Instance.JJCToLevel(TaskScript.JJC_AMUSE);
         }
     }
 
@@ -166,7 +166,7 @@ public class GameOver : MonoBehaviour {
                 isloading.text = string.Empty;
                 yield return new WaitForSeconds(0.1f);
                 BattleMap.instance.DieToTop();
-                GuideScript.Instance.ShowPanel(6);
+                GuideScript.Instance.ShowPanel(GuideScript.DEAD_GUIDE);
                 gameObject.SetActive(false);
                 yield return null;
             }
@@ -185,12 +185,12 @@ public class GameOver : MonoBehaviour {
         {
             gameObject.SetActive(false);
             JJCScript.Instance.FinishJJCFight(false);
-            TaskScript.Instance.JJCToLevel(3);
+            TaskScript.Instance.JJCToLevel(TaskScript.JJC_AMUSE);
             yield return null;
         }else if(BattleMap.instance.gameType == GameType.JJCGuidMode)
         {
             gameObject.SetActive(false);
-            TaskScript.Instance.JJCToLevel(2);
+            TaskScript.Instance.JJCToLevel(TaskScript.JJC_GUID);
             yield return null;
         }
         gameObject.SetActive(false);

@@ -68,7 +68,7 @@ public class StoryScript : MonoBehaviour
         }
         else
         {
-            if (IsShowGuidePanel(1))
+            if (IsShowGuidePanel(GuideScript.MAIN_GUIDE))
             {
                 return;
             }
@@ -82,21 +82,21 @@ public class StoryScript : MonoBehaviour
     {
         if (GuideScript.Instance != null)
         {
-            if (ShowType == 1)
+            if (ShowType == GuideScript.MAIN_GUIDE)
             {
-                if (GameDataScript.TaskId == 2 && GameDataScript.TaskStatus == 1)
+                if (GameDataScript.TaskId == 2 && GameDataScript.TaskStatus == TaskScript.HAS_ACCEPT)
                 {
-                    GuideScript.Instance.ShowPanel(1);
+                    GuideScript.Instance.ShowPanel(GuideScript.MAIN_GUIDE);
                     this.UIStory.gameObject.SetActive(false);
                     BattleMap.instance.gameStop = false;
                     return true;
                 }
             }
-            else if (ShowType == 2)
+            else if (ShowType == GuideScript.ENDLESS_GUIDE)
             {
-                if (GameDataScript.TaskId == ConfigData.NPC[5].OpenTask + 1 && GameDataScript.TaskStatus == 1)
+                if (GameDataScript.TaskId == ConfigData.NPC[TaskScript.NPC_MXJ].OpenTask + 1 && GameDataScript.TaskStatus == TaskScript.HAS_ACCEPT)
                 {
-                    GuideScript.Instance.ShowPanel(2);
+                    GuideScript.Instance.ShowPanel(GuideScript.ENDLESS_GUIDE);
                     return true;
                 }
             }           
@@ -119,7 +119,7 @@ public class StoryScript : MonoBehaviour
             if (ConfigData.Dialogue.ContainsKey(CurrentDig))
             {
                 Dialogue D = ConfigData.Dialogue[CurrentDig];
-                if (D.Figure == 7)
+                if (D.Figure == TaskScript.NPC_ZJ)
                 {
                     m_value.DialogueBgL.gameObject.SetActive(true);
                     m_value.DialogueBgR.gameObject.SetActive(false);

@@ -123,7 +123,7 @@ public class BagScript : MonoBehaviour {
             // 触发任务
             foreach (KeyValuePair<int, int> k in GameDataScript.MineList)
             {
-                TaskScript.Instance.TaskTrigger(5, k.Key, k.Value);
+                TaskScript.Instance.TaskTrigger(TaskScript.SELL_PROPS, k.Key, k.Value);
             }
 
             // 数据处理
@@ -131,7 +131,7 @@ public class BagScript : MonoBehaviour {
             GameDataScript.SetMoney(GameDataScript.Money + MineTotalPrice);
 
             // 触发成就
-            TrophyScript.Instance.TrophyTrigger(1, MineTotalPrice);
+            TrophyScript.Instance.TrophyTrigger(TrophyScript.GAIN_MONEY, MineTotalPrice);
 
             // 重置MineTotalPrice数据
             MineTotalPrice = 0;

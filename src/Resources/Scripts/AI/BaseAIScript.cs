@@ -767,12 +767,12 @@ public class BaseAIScript : MonoBehaviour {
 		BattleMap.instance.mapData[x_borth_array, y_borth_array] = (v / 1000) * 1000;
 		
 		if(monster.Camp == 1){
-			if(GameDataScript.TaskStatus != 2){
+			if(GameDataScript.TaskStatus != TaskScript.FINISH){
 				BattleMap.ShowTips("我方村庄已被摧毁！");
 				HeroScript.instance.ImmediateDie();
 			}
 		}else{
-			TaskScript.Instance.TaskTrigger(8,monster.type,1);
+			TaskScript.Instance.TaskTrigger(TaskScript.JJC_TASK,monster.type,1);
 		}
 		
 		Destroy(gameObject);
@@ -1180,7 +1180,7 @@ public class BaseAIScript : MonoBehaviour {
 			BagPropsId = 0;
 			Bag.gameObject.SetActive(false);
 			
-			GetPropsCd = 1;
+			GetPropsCd = SysConfigScript.JJC_LOST_PROPS_CD;
 			ChangeStatus(AIStatus.thinking);
 		}
 		return ret;

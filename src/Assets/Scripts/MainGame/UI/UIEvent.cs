@@ -432,10 +432,10 @@ public class UIEvent : MonoBehaviour {
     //进入村口
     private void OnClickCZ(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(1))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_CZ))
             return;
 
-        TaskScript.Instance.TaskTrigger(4, 1, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_CZ, 1);
         if (GameDataScript.TaskId > 16)
         {
             AudioManager.instance.PlayClick();
@@ -535,10 +535,10 @@ public class UIEvent : MonoBehaviour {
     //进入升级铁匠铺
     private void OnClickUpgrade(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(4))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_GJ))
             return;
 
-        TaskScript.Instance.TaskTrigger(4, 4, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_GJ, 1);
 
         AudioManager.instance.PlayClick();
         GrowScript.Instance.ShowPanel();
@@ -547,10 +547,10 @@ public class UIEvent : MonoBehaviour {
     //进入选关洞口
     private void OnClickEndLess(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(5))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_MXJ))
             return;
 
-        TaskScript.Instance.TaskTrigger(4, 5, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_MXJ, 1);
 
         AudioManager.instance.PlayClick();
         CaveScript.Instance.ShowPanel();
@@ -559,10 +559,10 @@ public class UIEvent : MonoBehaviour {
     //进入商店
     private void OnClickBusiness(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(3))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_SR))
             return;
 
-        TaskScript.Instance.TaskTrigger(4, 3, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_SR, 1);
 
         AudioManager.instance.PlayClick();
         if (GameDataScript.MineList.Count > 0)
@@ -581,10 +581,10 @@ public class UIEvent : MonoBehaviour {
     //进入战绩
     private void OnClickGirl(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(6))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_NZJ))
             return;
 
-        TaskScript.Instance.TaskTrigger(4, 6, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_NZJ, 1);
 
         AudioManager.instance.PlayClick();
         TrophyScript.Instance.ShowPanel();
@@ -593,10 +593,10 @@ public class UIEvent : MonoBehaviour {
     //进入比拼
     private void OnClickTransfer(GameObject go)
     {
-        if (TaskScript.Instance.IsNpcHasTask(11))
+        if (TaskScript.Instance.IsNpcHasTask(TaskScript.NPC_CSM))
             return;
 
-        TaskScript.Instance.TaskTrigger(4, 11, 1);
+        TaskScript.Instance.TaskTrigger(TaskScript.VISIT_NPC, TaskScript.NPC_CSM, 1);
 
         AudioManager.instance.PlayClick();
         powerPanel.gameObject.SetActive(true);
@@ -695,13 +695,13 @@ public class UIEvent : MonoBehaviour {
     {
         if (task == 0)
         {
-            GameDataScript.SetTaskStatus(0);
+            GameDataScript.SetTaskStatus(TaskScript.NOT_ACCEPT);
             TaskScript.Instance.AcceptTask();
         }
         else if(ConfigData.Task.ContainsKey(task))
         {
             GameDataScript.SetTaskId(task);
-            GameDataScript.SetTaskStatus(0);
+            GameDataScript.SetTaskStatus(TaskScript.NOT_ACCEPT);
             TaskScript.Instance.AcceptTask();
 
             GameDataScript.ActivityAllFirstGetProps();
@@ -727,7 +727,7 @@ public class UIEvent : MonoBehaviour {
             GameDataScript.SetTaskId(taskId);
         }
 
-        GameDataScript.SetTaskStatus(0);
+        GameDataScript.SetTaskStatus(TaskScript.NOT_ACCEPT);
         TaskScript.Instance.AcceptTask();
     }
 

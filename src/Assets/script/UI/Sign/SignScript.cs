@@ -42,7 +42,7 @@ public class SignScript : MonoBehaviour
 		UIsign.SetActive(false);
 		m_value = UIsign.GetComponent<SignValueScript>();
 		m_Selected = null;
-		currentId = 1;
+		currentId = DEKARON_WJ;
 		InitLbText();
 	}
 
