@@ -343,9 +343,9 @@ public static class Scene
 			Prefab("Effector/Prefab/" + name, typeof(Animator), typeof(SpriteRenderer));
 		// monsters: the prefab names of the Monster table, a body child with the sprite and animator
 		string[] rows = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources/LevelData/Monster.txt"));
-		foreach (string row in rows.Skip(1).Where(r => r.Length >= 2).Select(r => r.Split('\t')[7]).Distinct())
+		foreach (string prefabName in rows.Skip(1).Where(r => r.Length >= 2).Select(r => r.Split('\t')[7]).Distinct())
 		{
-			GameObject monster = Prefab("Effector/Prefab/" + row);
+			GameObject monster = Prefab("Effector/Prefab/" + prefabName);
 			GameObject body = Child(monster, "Body");
 			body.AddComponent<SpriteRenderer>();
 			body.AddComponent<Animator>();

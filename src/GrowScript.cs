@@ -151,8 +151,8 @@ public class GrowScript : MonoBehaviour
 				
 				TaskScript.Instance.TaskTrigger(TaskScript.UPGRADE,1,1);
 				//提升等级时进行成就判断
-				int temp=Mathf.Min(GameDataScript.OxygenLv,Mathf.Min(GameDataScript.DefendLv,Mathf.Min(GameDataScript.DugLv,Mathf.Min(GameDataScript.BagLv,Mathf.Min(GameDataScript.FlyLv,GameDataScript.ShoesLv)))));
-				TrophyScript.Instance.TrophyTrigger((int)TROPHY_TYPE.TROPHY_ROLE_ALLUP,temp);
+				int lowestLv=Mathf.Min(GameDataScript.OxygenLv,Mathf.Min(GameDataScript.DefendLv,Mathf.Min(GameDataScript.DugLv,Mathf.Min(GameDataScript.BagLv,Mathf.Min(GameDataScript.FlyLv,GameDataScript.ShoesLv)))));
+				TrophyScript.Instance.TrophyTrigger((int)TROPHY_TYPE.TROPHY_ROLE_ALLUP,lowestLv);
 			}else{
 				switch(currentId)	//判断点击的升级图标是那个
 				{

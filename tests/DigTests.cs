@@ -93,7 +93,7 @@ public class DigTests
 	}
 }
 
-// the rules under the jobs, on the game's own code in this process
+// the rules they rest on, on the game's own code in this process
 [Collection("game")]
 public class DigRuleTests
 {

@@ -108,7 +108,7 @@ public class StoryTaskTests
 	}
 }
 
-// the task rules under the jobs, on the game's own code in this process
+// the task rules they rest on, on the game's own code in this process
 [Collection("game")]
 public class TaskRuleTests
 {

@@ -293,22 +293,19 @@ public class BattleMap : MonoBehaviour
 		string propsText = string.Empty;
 		foreach (int key in GameDataScript.PropsList.Keys)
 		{
-			string str = propsText;
-			propsText = str + key + ":" + GameDataScript.PropsList[key] + ";";
+			propsText = propsText + key + ":" + GameDataScript.PropsList[key] + ";";
 		}
 		PlayerPrefs.SetString("PropsList", propsText);
 		string mineText = string.Empty;
 		foreach (int key in GameDataScript.MineList.Keys)
 		{
-			string str = mineText;
-			mineText = str + key + ":" + GameDataScript.MineList[key] + ";";
+			mineText = mineText + key + ":" + GameDataScript.MineList[key] + ";";
 		}
 		PlayerPrefs.SetString("MineList", mineText);
 		string useText = string.Empty;
 		foreach (int key in GameDataScript.UseList.Keys)
 		{
-			string str = useText;
-			useText = str + key + ":" + GameDataScript.UseList[key] + ";";
+			useText = useText + key + ":" + GameDataScript.UseList[key] + ";";
 		}
 		PlayerPrefs.SetString("UseList", useText);
 		string firstGetText = string.Empty;
@@ -324,22 +321,19 @@ public class BattleMap : MonoBehaviour
 		string valueText = string.Empty;
 		foreach (int key in GameDataScript.TrophyCurrentValue.Keys)
 		{
-			string str = valueText;
-			valueText = str + key + ":" + GameDataScript.TrophyCurrentValue[key] + ";";
+			valueText = valueText + key + ":" + GameDataScript.TrophyCurrentValue[key] + ";";
 		}
 		PlayerPrefs.SetString("TrophyCurrentValue", valueText);
 		string lvText = string.Empty;
 		foreach (int key in GameDataScript.TrophyCurrentLv.Keys)
 		{
-			string str = lvText;
-			lvText = str + key + ":" + GameDataScript.TrophyCurrentLv[key] + ";";
+			lvText = lvText + key + ":" + GameDataScript.TrophyCurrentLv[key] + ";";
 		}
 		PlayerPrefs.SetString("TrophyCurrentLv", lvText);
 		string finishText = string.Empty;
 		foreach (int key in GameDataScript.TrophyCurrentLvFinish.Keys)
 		{
-			string str = finishText;
-			finishText = str + key + ":" + GameDataScript.TrophyCurrentLvFinish[key] + ";";
+			finishText = finishText + key + ":" + GameDataScript.TrophyCurrentLvFinish[key] + ";";
 		}
 		PlayerPrefs.SetString("TrophyCurrentLvFinish", finishText);
 	}
@@ -729,8 +723,7 @@ public class BattleMap : MonoBehaviour
 	{
 		x_coordinate_old = -1;
 		y_coordinate_old = -1;
-		Vector3 localPosition = SetPosition(18, 7);
-		heroScript.gameObject.transform.localPosition = localPosition;
+		heroScript.gameObject.transform.localPosition = SetPosition(18, 7);
 		heroScript.gameObject.SetActive(true);
 		heroHeart.gameObject.SetActive(true);
 		PlayerPrefs.SetInt("die", 1);
@@ -890,8 +883,7 @@ public class BattleMap : MonoBehaviour
 			NightbackGroundObject.SetActive(false);
 			dekaronBg.gameObject.SetActive(true);
 			villageObject.SetActive(false);
-			string path = "BackGround/backdrop01";
-			DepBg.mainTexture = (Texture2D)Resources.Load(path);
+			DepBg.mainTexture = (Texture2D)Resources.Load("BackGround/backdrop01");
 			Color bgColor = new Color();
 			int colorIndex = UnityEngine.Random.Range(1, 9);
 			string hexColor = "57a4ae";
@@ -1255,16 +1247,16 @@ public class BattleMap : MonoBehaviour
 		props = ConfigData.props[props_or_monster_id];
 		if (props.ID != -1)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
-			cacheGoodsObject.Add(gameObject);
+			GameObject goodsObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
+			cacheGoodsObject.Add(goodsObject);
 			if (props.Type == 13)
 			{
-				AddTargetItem(gameObject.transform);
+				AddTargetItem(goodsObject.transform);
 			}
-			gameObject.transform.parent = mapItemArray[x, y].gameObject.transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.AddComponent<GoodItem>().SetData(props);
+			goodsObject.transform.parent = mapItemArray[x, y].gameObject.transform;
+			goodsObject.transform.localScale = Vector3.one;
+			goodsObject.transform.localPosition = Vector3.zero;
+			goodsObject.AddComponent<GoodItem>().SetData(props);
 		}
 	}
 
@@ -1276,31 +1268,31 @@ public class BattleMap : MonoBehaviour
 		props = ConfigData.props[propsId];
 		if (props.ID != -1 && (propsId == 200 || propsId == 201))
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
-			gameObject.transform.GetComponent<UISprite>().spriteName = props.Icon.ToString();
-			gameObject.transform.parent = heroScript.transform.parent;
-			gameObject.transform.localScale = Vector3.one * 0.8f;
-			gameObject.transform.localPosition = heroScript.transform.localPosition;
+			GameObject goodsObject = UnityEngine.Object.Instantiate(MapGoodsPrefab);
+			goodsObject.transform.GetComponent<UISprite>().spriteName = props.Icon.ToString();
+			goodsObject.transform.parent = heroScript.transform.parent;
+			goodsObject.transform.localScale = Vector3.one * 0.8f;
+			goodsObject.transform.localPosition = heroScript.transform.localPosition;
 			float speedX = 0f;
 			float speedY = 15f;
 			if (BattleMap.instance.gameType == GameType.JJCAmuseMode)
 			{
 				speedY *= 1.5f;
 			}
-			gameObject.AddComponent<PropsFlyScript>().Init(speedX, speedY);
+			goodsObject.AddComponent<PropsFlyScript>().Init(speedX, speedY);
 		}
 	}
 
 	private void AddTargetItem(Transform father)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(TargetPrefab);
-		gameObject.transform.parent = father;
-		gameObject.transform.localPosition = new Vector3(0f, 50f, 0f);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.tag = "Finger";
-		SpriteRenderer component = gameObject.gameObject.GetComponent<SpriteRenderer>();
-		component.material = UnityEngine.Object.Instantiate(component.material);
-		cacheTargetObject.Add(gameObject);
+		GameObject targetObject = UnityEngine.Object.Instantiate(TargetPrefab);
+		targetObject.transform.parent = father;
+		targetObject.transform.localPosition = new Vector3(0f, 50f, 0f);
+		targetObject.transform.localScale = Vector3.one;
+		targetObject.tag = "Finger";
+		SpriteRenderer spriteRenderer = targetObject.gameObject.GetComponent<SpriteRenderer>();
+		spriteRenderer.material = UnityEngine.Object.Instantiate(spriteRenderer.material);
+		cacheTargetObject.Add(targetObject);
 	}
 
 	public string GetMapTerrainSpriteName(int mapTerrainNum)
@@ -1405,9 +1397,9 @@ public class BattleMap : MonoBehaviour
 	public void UpdateConner(int x_array, int y_array)
 	{
 		bool left = false;
-		bool down = false;
-		bool right = false;
 		bool up = false;
+		bool right = false;
+		bool down = false;
 		if (x_array - 1 < 0 || mapData[x_array - 1, y_array] / 1000 <= 100)
 		{
 			left = false;
@@ -1418,11 +1410,11 @@ public class BattleMap : MonoBehaviour
 		}
 		if (y_array - 1 < 0 || mapData[x_array, y_array - 1] / 1000 <= 100)
 		{
-			down = false;
+			up = false;
 		}
 		else
 		{
-			down = true;
+			up = true;
 		}
 		if (x_array + 1 >= map_width || mapData[x_array + 1, y_array] / 1000 <= 100)
 		{
@@ -1434,13 +1426,13 @@ public class BattleMap : MonoBehaviour
 		}
 		if (y_array + 1 >= map_height || mapData[x_array, y_array + 1] / 1000 <= 100)
 		{
-			up = false;
+			down = false;
 		}
 		else
 		{
-			up = true;
+			down = true;
 		}
-		GetMapConnerSpriteName(mapItemArray[x_array, y_array].uiSprite, left, up, right, down);
+		GetMapConnerSpriteName(mapItemArray[x_array, y_array].uiSprite, left, down, right, up);
 	}
 
 	public void JudgeNeedUpdateShowMap()
@@ -1560,34 +1552,33 @@ public class BattleMap : MonoBehaviour
 
 	public static void ShowTips(GameObject go, string str)
 	{
-		GameObject gameObject = NGUITools.AddChild(go, instance.tipsPrefab);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.AddComponent<ShowTips>().SetData(str);
+		GameObject tips = NGUITools.AddChild(go, instance.tipsPrefab);
+		tips.transform.localPosition = Vector3.zero;
+		tips.transform.localScale = Vector3.one;
+		tips.AddComponent<ShowTips>().SetData(str);
 	}
 
 	public static void ShowTips(string str)
 	{
-		GameObject gameObject = NGUITools.AddChild(Camera.main.gameObject, instance.tipsPrefab);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.AddComponent<ShowTips>().SetData(str);
+		GameObject tips = NGUITools.AddChild(Camera.main.gameObject, instance.tipsPrefab);
+		tips.transform.localPosition = Vector3.zero;
+		tips.transform.localScale = Vector3.one;
+		tips.AddComponent<ShowTips>().SetData(str);
 	}
 
 	public static void ShowTips2(string str, int size, string color)
 	{
-		GameObject gameObject = NGUITools.AddChild(Camera.main.gameObject, instance.tipsPrefab);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.AddComponent<ShowTips>().SetData(str, size, color);
+		GameObject tips = NGUITools.AddChild(Camera.main.gameObject, instance.tipsPrefab);
+		tips.transform.localPosition = Vector3.zero;
+		tips.transform.localScale = Vector3.one;
+		tips.AddComponent<ShowTips>().SetData(str, size, color);
 	}
 
 	public static Vector3 SetPosition(int x, int y)
 	{
 		float posX = BattleMap.box_width * x;
 		float posY = BattleMap.box_height * y * -1f;
-		Vector3 result = new Vector3(posX, posY, 0f);
-		return result;
+		return new Vector3(posX, posY, 0f);
 	}
 
 	public static int PositionToCoordinateX(float x)

@@ -270,7 +270,7 @@ public class JJCScript : MonoBehaviour
         int curLv = GetJJCLv();//获得当前竞技等级
         int curMMr = GetJJCmmr();//获得竞技mmr值
         Cup cup = ConfigData.cup[curLv];//获得竞技等级配置
-        Cup cup2;
+        Cup nextCup;
         m_value.Jf.text = curMMr.ToString();
         float downTmp = cup.Fallnum > 0 ? curMMr - cup.Fallnum : curMMr;
         float upTmp = cup.Upgradenum;
@@ -280,9 +280,9 @@ public class JJCScript : MonoBehaviour
         m_value.CurTilte.text = cup.Name;
         if (ConfigData.cup.ContainsKey(curLv + 1))
         {
-            cup2 = ConfigData.cup[curLv + 1];
-            m_value.NextTag.spriteName = cup2.Icon.ToString();
-            m_value.NextTilte.text = cup2.Name;
+            nextCup = ConfigData.cup[curLv + 1];
+            m_value.NextTag.spriteName = nextCup.Icon.ToString();
+            m_value.NextTilte.text = nextCup.Name;
         }
         else
         {
@@ -328,17 +328,14 @@ public class JJCScript : MonoBehaviour
         int curLv = GetJJCLv();
         Cup cup = ConfigData.cup[curLv];
 
-        float R = Random.Range(cup.Aispeedmin, cup.Aispeedmax);
-
-        return R;
+        return Random.Range(cup.Aispeedmin, cup.Aispeedmax);
     }
 
     public int JJCAiHp()
     {
         int curLv = GetJJCLv();
         Cup cup = ConfigData.cup[curLv];
-        int R = Random.Range(cup.Aihpmin, cup.Aihpmax + 1);
-        return R;
+        return Random.Range(cup.Aihpmin, cup.Aihpmax + 1);
     }
 
     public int JJCAiBaseHp(int Camp)
@@ -365,8 +362,7 @@ public class JJCScript : MonoBehaviour
     {
         int curLv = GetJJCLv();
         Cup cup = ConfigData.cup[curLv];
-        int R = Random.Range(cup.Aicdmin, cup.Aicdmax + 1);
-        return R;
+        return Random.Range(cup.Aicdmin, cup.Aicdmax + 1);
     }
 
     public string[] JJCRewords(bool IsWin)
@@ -406,8 +402,7 @@ public class JJCScript : MonoBehaviour
     {
         int curLv = GetJJCLv();
         Cup cup = ConfigData.cup[curLv];
-        int R = Random.Range(cup.Taskmin, cup.Taskmax + 1);
-        return R;
+        return Random.Range(cup.Taskmin, cup.Taskmax + 1);
     }
 
 

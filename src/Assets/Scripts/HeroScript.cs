@@ -577,9 +577,9 @@ public class HeroScript : MonoBehaviour {
 		else if(rightButton && downButton) {
 			transform.localScale= new Vector3(-HeroScalX, HeroScalY, 1);
 			
-			bool tIsJudgeRightMapPointIsEmpty = BattleMap.instance.JudgeMapPointIsEmpty(right_x_array, y_array);
+			bool tIsJudgeRightUpMapPointIsEmpty = BattleMap.instance.JudgeMapPointIsEmpty(right_x_array, y_array);
 			
-			bool tIsJudgeLeftMapPointIsEmpty = BattleMap.instance.JudgeMapPointIsEmpty(right_x_array, leftRightYY.y1) 
+			bool tIsJudgeRightMapPointIsEmpty = BattleMap.instance.JudgeMapPointIsEmpty(right_x_array, leftRightYY.y1) 
 				&& BattleMap.instance.JudgeMapPointIsEmpty(right_x_array, leftRightYY.y2);
 			bool tIsJudgeUpDownMapPointIsEmpty;
 			if(currentUpDownSpeed - downAddSpeed > 0) {
@@ -597,12 +597,12 @@ public class HeroScript : MonoBehaviour {
 				RocketFireAnimator.Play(noneEffector);
 			    animator.Play(Right);
 
-				if(!tIsJudgeLeftMapPointIsEmpty) {
+				if(!tIsJudgeRightMapPointIsEmpty) {
 					ReduceUpDownSpeed();
 					just_is_up_down=true;
 					Move(0, currentUpDownSpeed * Time.deltaTime);
 					
-				} else if(tIsJudgeLeftMapPointIsEmpty) {
+				} else if(tIsJudgeRightMapPointIsEmpty) {
 					if(tIsJudgeRigthDownMapPointIsEmpty) {
 						ReduceUpDownSpeed();
 						Move(LeftRightSpeed*Time.deltaTime, currentUpDownSpeed * Time.deltaTime);
@@ -617,7 +617,7 @@ public class HeroScript : MonoBehaviour {
 			} else if(!tIsJudgeUpDownMapPointIsEmpty) {
 				ZeroUpDownSpeed();
 				just_is_up_down = false;
-				if(!tIsJudgeLeftMapPointIsEmpty && !tIsJudgeRightMapPointIsEmpty) {
+				if(!tIsJudgeRightMapPointIsEmpty && !tIsJudgeRightUpMapPointIsEmpty) {
 					if(oxygen <= 0)
 						AudioManager.instance.PlayDug2();
 					else

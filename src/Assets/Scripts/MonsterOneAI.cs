@@ -212,8 +212,8 @@ public class MonsterOneAI : MonoBehaviour
 
 				if (BattleMap.instance.mapItemArray[x, y] != null && ConfigData.drops.ContainsKey(m.props))
 				{
-					int iD = GetDropPropsId(m.props);
-					if (iD > 0 && ConfigData.props.ContainsKey(iD))
+					int dropPropsId = GetDropPropsId(m.props);
+					if (dropPropsId > 0 && ConfigData.props.ContainsKey(dropPropsId))
 					{
 						int index = 0;
 						for (index = 0; index < BattleMap.instance.cacheGoodsObject.Count; index++)
@@ -236,7 +236,7 @@ public class MonsterOneAI : MonoBehaviour
 						go.transform.parent = BattleMap.instance.mapItemArray[x, y].transform;
 						go.transform.localPosition = Vector3.zero;
 
-						Props _props = ConfigData.props[iD];
+						Props _props = ConfigData.props[dropPropsId];
 						if (go.GetComponent<FunctionProps>())
 						{
 							Destroy(go.GetComponent<FunctionProps>());

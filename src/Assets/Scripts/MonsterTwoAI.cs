@@ -24,16 +24,16 @@ public class MonsterTwoAI : MonoBehaviour
 			AttackCD += Time.deltaTime;
 			if (AttackCD > attackTime)
 			{
-				int width = BattleMap.PositionToCoordinateX(transform.localPosition.x);
-				int height = BattleMap.PositionToCoordinateY(transform.localPosition.y);
+				int x = BattleMap.PositionToCoordinateX(transform.localPosition.x);
+				int y = BattleMap.PositionToCoordinateY(transform.localPosition.y);
 
 				GameObject obj = GameObject.Instantiate(BattleMap.instance.ShootPrefab);
 				obj.transform.parent = gameObject.transform.parent;
-				obj.transform.localPosition = BattleMap.SetPosition(width, height);
+				obj.transform.localPosition = BattleMap.SetPosition(x, y);
 				obj.transform.localScale = Vector3.one;
-				Vector3 heroPosition = (BattleMap.instance.heroScript.transform.localPosition-
+				Vector3 heroDirection = (BattleMap.instance.heroScript.transform.localPosition-
 				                        transform.localPosition).normalized;
-				obj.transform.rotation = Quaternion.Euler (new Vector3 (0, 0, -Mathf.Atan2(heroPosition.x, heroPosition.y)*Mathf.Rad2Deg));
+				obj.transform.rotation = Quaternion.Euler (new Vector3 (0, 0, -Mathf.Atan2(heroDirection.x, heroDirection.y)*Mathf.Rad2Deg));
                 obj.AddComponent<BombFour>().SetData(494, gameObject, BattleMap.instance.heroScript.transform.localPosition, false);
 				AttackCD = 0;
 			}

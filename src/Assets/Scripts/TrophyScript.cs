@@ -298,8 +298,7 @@ public class TrophyScript : MonoBehaviour
 			{
 				GameObject item = Instantiate(m_value.PrefabItem);
 				TrophyItemValueScript gs = item.GetComponent<TrophyItemValueScript>();
-				int TrpID = pair.Key;
-				ShowTrophyItem(TrpID, gs);
+				ShowTrophyItem(pair.Key, gs);
 
 				m_value.Grid.AddChild(item.transform);
 				item.transform.localPosition = Vector3.one;
@@ -322,8 +321,7 @@ public class TrophyScript : MonoBehaviour
 			}
 			GameObject item = Instantiate(m_value.PrefabItem);
 			TrophyItemValueScript gs = item.GetComponent<TrophyItemValueScript>();
-			int TrpID = tro.ID;
-			ShowTrophyItem(TrpID, gs);
+			ShowTrophyItem(tro.ID, gs);
 
 			m_value.Grid.AddChild(item.transform);
 			item.transform.localPosition = Vector3.one;

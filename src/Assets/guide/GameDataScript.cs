@@ -607,8 +607,7 @@ public class GameDataScript  {
 	{
 		if(UseList.ContainsKey(position))
 		{
-			int propsId = UseList[position];
-			return propsId;
+			return UseList[position];
 		}
 		
 		return -1;

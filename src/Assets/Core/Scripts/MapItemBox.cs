@@ -87,8 +87,8 @@ public class MapItemBox : MonoBehaviour {
         {
             return;
         }
-        int srText = GrowScript.Instance.GetAdvancedTypePara(1, GameDataScript.DugAdvLv)[0];
-        if (soil.Lv > srText)
+        int maxDugSoilLv = GrowScript.Instance.GetAdvancedTypePara(GrowScript.DUG_ADVANCED, GameDataScript.DugAdvLv)[0];
+        if (soil.Lv > maxDugSoilLv)
         {
             string strNEED = GrowScript.Instance.GetAdvancedNameByCfgAndLv(ConfigData.advanced[GrowScript.DUG_ADVANCED], soil.Lv);
 

@@ -79,10 +79,10 @@ public class FunctionJJCScript : MonoBehaviour
             }                
         }
     }
-    private System.Collections.IEnumerator DelayShowDropIcon(GameObject go,int DropId)
+    private System.Collections.IEnumerator DelayShowDropIcon(GameObject go,int PropsId)
     {
         yield return new WaitForSeconds(1f);
-        DropPropsId = DropId;
+        DropPropsId = PropsId;
         sprite.enabled = true;
         Destroy(go);
     }

@@ -11,7 +11,7 @@ public class SignItemValueScript : MonoBehaviour {
 
 	void OnClick()
 	{
-		SignScript.Instance.OnGrowItemSelect(gameObject);
+		SignScript.Instance.OnDekaronItemSelect(gameObject);
 	}
 
 }

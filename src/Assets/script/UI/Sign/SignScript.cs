@@ -186,9 +186,9 @@ public class SignScript : MonoBehaviour
         if (s.Reward == 201)
         {
             GameDataScript.BagPropsAdd(s.Reward, s.Num, 6);
-            var FirstPassReward = new Dictionary<int, int>();
-            FirstPassReward.Add(201, s.Num);
-            RewardScript.Instance.ShowPanel(FirstPassReward, "sign_reward");
+            var signReward = new Dictionary<int, int>();
+            signReward.Add(201, s.Num);
+            RewardScript.Instance.ShowPanel(signReward, "sign_reward");
         }
 		if(s.Time > signTimes+1)
 		{
@@ -359,7 +359,7 @@ public class SignScript : MonoBehaviour
                     }else {
                         script.LockBg.gameObject.SetActive(!IsCurrentIdUnLock(script.ID));
                     }
-					OnGrowItemSelect(m_value.Grid.transform.GetChild(i).gameObject);
+					OnDekaronItemSelect(m_value.Grid.transform.GetChild(i).gameObject);
 					FlushMoneyData();
 					m_value.Grid.repositionNow = true;
 					return;
@@ -384,7 +384,7 @@ public class SignScript : MonoBehaviour
 			SignItemValueScript script = go.GetComponent<SignItemValueScript>();
 			script.ID = data.ID;
 			if(script.ID == currentId) {
-				OnGrowItemSelect(go);
+				OnDekaronItemSelect(go);
 			}else{
 				script.SelectSp.gameObject.SetActive(false);
 			}
@@ -422,7 +422,7 @@ public class SignScript : MonoBehaviour
         m_value.SignRewords.text = curSignLv.Num.ToString();
     }
     
-    public void OnGrowItemSelect(GameObject go)
+    public void OnDekaronItemSelect(GameObject go)
     {
 		AudioManager.instance.PlayClick();
         SignItemValueScript s = go.GetComponent<SignItemValueScript>();
